@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Btn_Honey_Add : MonoBehaviour {
+
+	void OnClick() {
+		AudioPlay_Manager.Lobby_Play_ShowPopup ();
+		GameObject.Find("PopupManager").GetComponent<PopupManager>().TurnOffAll();
+		GameObject.Find("PopupManager").GetComponent<PopupManager>().TurnOn(PopupManager.PopupType.HoneyStore,null);		
+	}
+
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class Obstacle_Larva : MonoBehaviour
+{
+
+	void Start () 
+	{
+	
+	}
+
+    public void Init()
+    {
+
+    }
+
+	
+}

@@ -1,0 +1,7 @@
+public class SalesEvent : EventBase
+{
+    public SalesEvent(JSON_EventData info) : base(info)
+    {
+        
+    }
+}

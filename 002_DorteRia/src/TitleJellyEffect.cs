@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TitleJellyEffect : MonoBehaviour
+{
+	void Start ()
+	{
+	}
+}

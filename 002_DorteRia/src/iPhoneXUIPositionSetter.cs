@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public static class iPhoneXUIPositionSetter
+{
+    public static float iPhoneXMargin(bool isTop = true)
+    {
+        float margin = 0f;
+
+        return margin;
+    }
+}
