@@ -25,6 +25,9 @@ public enum EnumADType
 
     /* 인터스티셜 광고 */
     IA_Interstitial,
+
+    AD_WelcomeBack,
+    AD_TokenExchange,
 }
 
 

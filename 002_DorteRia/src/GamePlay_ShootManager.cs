@@ -1592,7 +1592,7 @@ public class GamePlay_ShootManager : MonoBehaviour
                             GamePlayDatas.Bubble_Tile[i, j].CurrentBubbleType == Define_GamePlay.BubbleType.Yellow_Bubble)
                         {
                             if (GamePlayDatas.Bubble_Tile[i, j].CurrentObstacleType == Define_GamePlay.ObstacleType.None &&
-                                GamePlayDatas.Bubble_Tile[i, j].CurrentObstacle == Define_GamePlay.Obstacle.None &&
+                                GamePlayDatas.Bubble_Tile[i, j].CurrentObstacle == Define_GamePlay.CurrentObstacle.None &&
                                 GamePlayDatas.Bubble_Tile[i, j].CurrentPlugType == Define_GamePlay.PlugType.None &&
                                 GamePlayDatas.Bubble_Tile[i, j].CurrentHoneyChipType == Define_GamePlay.HoneyChipType.None &&
                                 !GamePlayDatas.Bubble_Tile[i, j].isLadybug &&

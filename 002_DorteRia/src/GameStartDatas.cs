@@ -16,6 +16,7 @@ public class GameStartDatas : MonoBehaviour
     public static int readyToPlayLevel = 0;
     public static int continuingFailedCount;
     public static UserType userType;
+    public enum USER_TYPE { TYPE_A, TYPE_B, User = TYPE_A }
     public static bool isPlayerPictureMoving = false;
     public static bool is_heart_counting = true;
     public static JSON_MAPPOSITION_ROOT JSONMapPositionData = null;

@@ -27,7 +27,10 @@ public class JSON_ADReward
 
 public class JSON_GameInfo
 {
+	public string network_result;
+	public string ca_command;
 	public JSON_GameInfo_User user;
+	public JSON_EventInfo @event;
 
     public JSON_ADReward ad_reward;
     public JSON_InterstitialInfo interstitial;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Define_GamePlay;
+using static Define_GamePlay;
 
 public abstract class ObstacleBase : MonoBehaviour
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Define_GamePlay;
+using static Define_GamePlay;
 using Holoville.HOTween;
 
 public class Obstacle_Ant : ObstacleBase

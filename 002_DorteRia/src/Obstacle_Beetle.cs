@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Define_GamePlay;
+using static Define_GamePlay;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Define_GamePlay;
+using static Define_GamePlay;
 
 public class Obstacle_Butterfly : ObstacleBase
 {

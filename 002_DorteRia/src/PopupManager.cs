@@ -76,7 +76,10 @@ public class PopupManager : MonoBehaviour {
 
         All,			// 49
 
-		None			// 50
+		None,			// 50
+
+		Lobby,
+		BuggleFriends_Test
 	}
 
 	// Landscape : 0.65, Portrait : 1

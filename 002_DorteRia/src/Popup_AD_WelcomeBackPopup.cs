@@ -35,7 +35,7 @@ public class Popup_AD_WelcomeBackPopup : Popup_AD_DefaultPopup {
 		if(!IsNetVerified())
 			return false;
 
-		if(!Data.c_data.isWelcomeBack)
+		if(!DorteRia.Data.c_data.isWelcomeBack)
 			return false;
 
 		return true;
@@ -118,7 +118,7 @@ public class Popup_AD_WelcomeBackPopup : Popup_AD_DefaultPopup {
 		info.fb_credit = nHoney.ToString();
 		LocalDataManager.Save_USER_INFO(info);
 		
-		Data.c_data.isWelcomeBack = false;		// 이 아이 몇번이고 보상 받을지 몰라서 재 체크 허용
+		DorteRia.Data.c_data.isWelcomeBack = false;		// 이 아이 몇번이고 보상 받을지 몰라서 재 체크 허용
 		
 		// UI 갱신
 		Core.sceneManager.HideLoadingScene();

@@ -7,7 +7,7 @@ public class Protocol_m_json_buy_credit
 {
 	public static Action<JSON_Buy_Credit> OnCallBack;
 
-	public static void Request(string productID, Action<JSON_Buy_Credit> callBack, string hid, string signature, string signed_data, string iap_item, string receipt, string buy_type = "", bool isRetry = false)
+	public static void Request(string productID, Action<JSON_Buy_Credit> callBack, string hid, string signature, string signed_data = null, string iap_item = null, string receipt = null, string buy_type = "", bool isRetry = false)
 	{
 		if (isRetry)
 		{

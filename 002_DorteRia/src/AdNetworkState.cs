@@ -1,0 +1,7 @@
+/// <summary>How an ad ended.</summary>
+public enum AdNetworkState
+{
+    FullyWatched,
+    Closed,
+    Failed
+}

@@ -1,0 +1,10 @@
+public enum EnumBuggleFriendsAnimationState
+{
+    Default,
+    LongDefault,
+    Throw,
+    SkillRecharging,
+    Remain5Bubble,
+    Fail,
+    Hooray
+}

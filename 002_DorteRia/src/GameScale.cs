@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GameScale : MonoBehaviour
+{
+    public void Force_Portrait() { throw new System.NotImplementedException("[5 gameplay]"); }
+}

@@ -1,0 +1,3 @@
+public class JSON_Schema_Data_Data
+{
+}

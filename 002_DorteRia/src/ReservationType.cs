@@ -1,0 +1,6 @@
+/// <summary>How NetworkManager sends a request: queued in order, or at once.</summary>
+public enum ReservationType
+{
+    Reservation,
+    Direct
+}

@@ -1,0 +1,3 @@
+public class spec_honey_price
+{
+}

@@ -1,0 +1,3 @@
+public class spec_respin_m
+{
+}

@@ -1,0 +1,46 @@
+// Stand-in for Unity IAP (UnityEngine.Purchasing): the store answers every purchase as not paid.
+// Only a test may set it to paid, through Store.TestPaid in its own code.
+namespace UnityEngine.Purchasing
+{
+    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum PurchaseProcessingResult { Complete, Pending }
+
+    public class ProductDefinition
+    {
+        public string id { get; }
+        public string storeSpecificId => id;
+        public ProductType type { get; }
+        public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+    }
+    public class Product
+    {
+        public ProductDefinition definition { get; }
+        public string receipt { get; }
+        public string transactionID { get; }
+        public bool hasReceipt => !string.IsNullOrEmpty(receipt);
+        public Product(ProductDefinition definition, string receipt, string transactionID) { this.definition = definition; this.receipt = receipt; this.transactionID = transactionID; }
+    }
+    public class PurchaseEventArgs
+    {
+        public Product purchasedProduct { get; }
+        public PurchaseEventArgs(Product purchasedProduct) { this.purchasedProduct = purchasedProduct; }
+    }
+
+    /// <summary>The store itself: a purchase fails as PaymentDeclined unless a test set TestPaid.</summary>
+    public static class Store
+    {
+        public static bool TestPaid { get; set; }
+        static int transactions;
+        public static void Purchase(string productId, System.Action<PurchaseEventArgs> paid, System.Action<PurchaseFailureReason> failed)
+        {
+            if (!TestPaid) { failed?.Invoke(PurchaseFailureReason.PaymentDeclined); return; }
+            string tid = "test-" + (++transactions);
+            string payload = "{\\\"json\\\":\\\"{\\\\\\\"orderId\\\\\\\":\\\\\\\"" + tid + "\\\\\\\",\\\\\\\"productId\\\\\\\":\\\\\\\"" + productId + "\\\\\\\"}\\\",\\\"signature\\\":\\\"test\\\"}";
+            string receipt = "{\"Store\":\"GooglePlay\",\"TransactionID\":\"" + tid + "\",\"Payload\":\"" + payload + "\"}";
+            paid?.Invoke(new PurchaseEventArgs(new Product(new ProductDefinition(productId, ProductType.Consumable), receipt, tid)));
+        }
+    }
+}
+
+namespace UnityEngine.Purchasing.Security { public class IAPSecurityException : System.Exception { } }

@@ -1,0 +1,100 @@
+// Stand-in for Unity's physics: 2D bodies and colliders (their simulation hands on to
+// Aether.Physics2D) and the 3D Raycast the game uses to pick colliders under the pointer.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+    }
+    public class BoxCollider : Collider { public Vector3 size { get; set; } = Vector3.one; public Vector3 center { get; set; } }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger { get; set; }
+        public Vector2 offset { get; set; }
+        public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
+    }
+    public class CircleCollider2D : Collider2D { public float radius { get; set; } = 0.5f; }
+    public class BoxCollider2D : Collider2D { public Vector2 size { get; set; } = Vector2.one; }
+
+    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+    public enum ForceMode2D { Force, Impulse }
+
+    public class Rigidbody2D : Component
+    {
+        public bool isKinematic { get; set; }
+        public Vector2 velocity { get; set; }
+        public float angularVelocity { get; set; }
+        public float gravityScale { get; set; } = 1;
+        public float mass { get; set; } = 1;
+        public float drag { get; set; }
+        public bool fixedAngle { get; set; }
+        public RigidbodyType2D bodyType { get => isKinematic ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; set => isKinematic = value != RigidbodyType2D.Dynamic; }
+        public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
+        public void AddForce(Vector2 force, ForceMode2D mode) { velocity += mode == ForceMode2D.Impulse ? force / mass : force * Time.fixedDeltaTime / mass; }
+        public void Sleep() { velocity = Vector2.zero; }
+        public void WakeUp() { }
+    }
+
+    public struct ContactPoint2D { public Vector2 point { get; set; } public Vector2 normal { get; set; } }
+
+    public class Collision2D
+    {
+        public Collider2D collider { get; internal set; }
+        public Collider2D otherCollider { get; internal set; }
+        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
+        public GameObject gameObject => collider?.gameObject;
+        public Transform transform => collider?.transform;
+        public ContactPoint2D[] contacts { get; internal set; } = new ContactPoint2D[0];
+        public Vector2 relativeVelocity { get; internal set; }
+    }
+
+    public struct RaycastHit2D
+    {
+        public Collider2D collider { get; set; }
+        public Vector2 point { get; set; }
+        public Vector2 normal { get; set; }
+        public float distance { get; set; }
+        public Transform transform => collider?.transform;
+        public static implicit operator bool(RaycastHit2D h) => h.collider != null;
+    }
+
+    public struct RaycastHit
+    {
+        public Collider collider { get; set; }
+        public Vector3 point { get; set; }
+        public float distance { get; set; }
+        public Transform transform => collider?.transform;
+    }
+
+    public struct Ray2D
+    {
+        public Vector2 origin { get; set; }
+        public Vector2 direction { get; set; }
+        public Ray2D(Vector2 origin, Vector2 direction) { this.origin = origin; this.direction = direction.normalized; }
+        public Vector2 GetPoint(float d) => origin + direction * d;
+    }
+
+    public static class Physics
+    {
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) => Raycast(origin, direction, out hit, float.PositiveInfinity);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance)
+        {
+            hit = default;
+            return false;
+        }
+        public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray.origin, ray.direction, out hit);
+        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) => Raycast(ray.origin, ray.direction, out hit, maxDistance);
+    }
+
+    public static class Physics2D
+    {
+        public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity);
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => default;
+        internal static void Step(float dt) { }
+    }
+}
