@@ -36,6 +36,16 @@ namespace UnityEngine
         /// <summary>(game object, method, message) the plug-in sends back with UnitySendMessage.</summary>
         public static Action<string, string, string> UnitySendMessage = (obj, method, msg) =>
             GameObject.Find(obj)?.SendMessage(method, msg, SendMessageOptions.DontRequireReceiver);
-        internal static void Handle(string cls, string method, object[] args) { }
+        /// <summary>The device's answers: the permission checker grants every permission and says so
+        /// to the game object "AndroidNativeManager" on the next frame; runOnUiThread runs its task.</summary>
+        internal static void Handle(string cls, string method, object[] args)
+        {
+            if (method == "runOnUiThread" && args.Length > 0 && args[0] is AndroidJavaRunnable run) run();
+            else if (cls == "com.dorteria.androidnative.PermissionRequester" && (method == "GetPermissions" || method == "GetRequestPermissions"))
+            {
+                string reply = method.Substring(3) + "\ntrue\ntrue\ntrue";
+                MainThread.Post(() => UnitySendMessage("AndroidNativeManager", "CallUnityFunc", reply));
+            }
+        }
     }
 }

@@ -15,6 +15,7 @@ namespace UnityEngine
         static readonly System.Collections.Concurrent.ConcurrentQueue<Action> queue = new System.Collections.Concurrent.ConcurrentQueue<Action>();
         public static void Post(Action a) => queue.Enqueue(a);
         public static int Pending => queue.Count;
+        internal static void Clear() { while (queue.TryDequeue(out _)) { } }
         internal static void Run()
         {
             while (queue.TryDequeue(out var a))
@@ -35,27 +36,27 @@ namespace UnityEngine
 
         /// <summary>False while the host builds the scene: Awake and OnEnable wait for StartScene.</summary>
         public static bool SceneStarted { get; private set; }
-        /// <summary>Hooks the placeholder rules (serialized references, missing children and components) plug into.</summary>
-        public static Action<MonoBehaviour> OnAwaking;
-        public static Func<Transform, string, Transform> MissingChildHook;
-        public static Func<GameObject, Type, Component> MissingComponentHook;
+        /// <summary>True while the host builds the scene and its prefabs: what it makes stands in for them.</summary>
+        public static bool BuildingScene { get; set; }
 
         class InvokeEntry { public MonoBehaviour owner; public string method; public float at, repeat; }
 
         /// <summary>Forgets every object and resets time: a new process, as far as the engine knows.</summary>
         public static void Reset()
         {
+            foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             objects.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
-            SceneStarted = false; fixedAccumulator = 0;
+            SceneStarted = false; BuildingScene = false; fixedAccumulator = 0;
             Time.Reset();
-            OnAwaking = null; MissingChildHook = null; MissingComponentHook = null;
+            Input.Reset();
+            Application.Reset();
+            MainThread.Clear();
         }
 
         internal static void Register(GameObject go) => objects.Add(go);
         public static IEnumerable<GameObject> AllObjects() => objects.Where(o => !o.destroyed).ToArray();
 
-        internal static Transform MissingChild(Transform t, string path) => MissingChildHook?.Invoke(t, path);
-        internal static Component MissingComponent(GameObject go, Type type) => MissingComponentHook?.Invoke(go, type);
+        internal static Component MissingComponent(GameObject go, Type type) => Placeholders.MissingComponent(go, type);
 
         internal static GameObject FindActive(string path)
         {
@@ -96,7 +97,7 @@ namespace UnityEngine
         {
             if (mb.awoken || mb.destroyed) return;
             mb.awoken = true;
-            OnAwaking?.Invoke(mb);
+            if (mb.gameObject.isPlaceholder) Placeholders.FillFields(mb);
             Call(mb, "Awake", null, false);
         }
         static void Enable(MonoBehaviour mb)
@@ -297,7 +298,7 @@ namespace UnityEngine
         static readonly MethodInfo memberwise = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(src.name) { tag = src.tag, layer = src.layer };
+            var go = new GameObject(src.name) { tag = src.tag, layer = src.layer, isPlaceholder = src.isPlaceholder };
             go.activeSelfFlag = src.activeSelfFlag;
             map[src] = go; map[src.transform] = go.transform;
             go.transform.localPosition = src.transform.localPosition;

@@ -65,6 +65,8 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfFlag = true;
+        /// <summary>A blank object standing in for one a scene or prefab held.</summary>
+        internal bool isPlaceholder = EngineHost.BuildingScene;
         public Transform transform { get; }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }

@@ -89,6 +89,7 @@ namespace UnityEngine
         public static bool QuitRequested { get; private set; }
         public static void OpenURL(string url) { OpenedUrls.Add(url); Debug.Log("OpenURL " + url); }
         public static void Quit() { QuitRequested = true; }
+        internal static void Reset() { QuitRequested = false; OpenedUrls.Clear(); }
         public static AsyncOperation LoadLevelAsync(string name) => new AsyncOperation();
         public delegate void AdvertisingIdentifierCallback(string advertisingId, bool trackingEnabled, string errorMsg);
         public static bool RequestAdvertisingIdentifierAsync(AdvertisingIdentifierCallback callback) { callback?.Invoke("", false, "not supported"); return false; }
@@ -168,6 +169,11 @@ namespace UnityEngine
             touches.Add(new Touch { fingerId = 0, position = new Vector2(x, y), deltaPosition = new Vector2(x - prev.x, y - prev.y), phase = phase, tapCount = 1 });
         }
         public static void PressKey(KeyCode k) => keysDown.Add(k);
+        internal static void Reset()
+        {
+            buttonsDown.Clear(); buttonsHeld.Clear(); buttonsUp.Clear(); keysDown.Clear(); touches.Clear();
+            mousePosition = Vector3.zero;
+        }
         internal static void EndFrame()
         {
             buttonsDown.Clear(); buttonsUp.Clear(); keysDown.Clear();

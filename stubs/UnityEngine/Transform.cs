@@ -84,7 +84,7 @@ namespace UnityEngine
 
         /// <summary>Finds a child by name or by a path of names ("A/B"); a missing one comes back
         /// as a blank placeholder child when the stand-in fills in what prefabs held.</summary>
-        public Transform Find(string path) => FindExisting(path) ?? EngineHost.MissingChild(this, path);
+        public Transform Find(string path) => FindExisting(path) ?? Placeholders.NewChild(this, path);
         public Transform FindChild(string path) => Find(path);
         internal Transform FindExisting(string path)
         {

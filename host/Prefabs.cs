@@ -1,0 +1,87 @@
+// The pool prefabs the game spawns, as blank placeholders: each has the name the game asks for and
+// the components the game reads from it (its main component first, as PopupManager takes the first
+// MonoBehaviour of a popup as the popup).
+using System;
+using System.Collections.Generic;
+using PathologicalGames;
+using UnityEngine;
+
+namespace DorteRia.Host
+{
+    public static class Prefabs
+    {
+        static readonly Dictionary<string, Type[]> popups = new Dictionary<string, Type[]>
+        {
+            { "Popup_Life_Store", new[] { typeof(Popup_Life_Store) } },
+            { "Popup_Invite", new Type[0] },
+            { "Popup_Invite_Scrollable", new[] { typeof(Popup_Invite_Scrollable) } },
+            { "Popup_Honey_Store", new[] { typeof(Popup_Honey_Store) } },
+            { "Popup_Levelstart", new Type[0] },
+            { "Popup_Askforlives", new Type[0] },
+            { "Popup_Askforlives_Scrollable", new[] { typeof(Popup_AskForLives_Scrollable) } },
+            { "Popup_Unlock", new[] { typeof(Popup_Unlock) } },
+            { "Popup_Messagecenter", new Type[0] },
+            { "Popup_Messagecenter_Scrollable", new[] { typeof(Popup_MessageCenter_Scrollable) } },
+            { "Popup_Congratulations", new[] { typeof(Popup_Congratulations) } },
+            { "Popup_Completed", new[] { typeof(PopupCompleted) } },
+            { "Popup_Failed", new[] { typeof(PopupFailed) } },
+            { "Popup_Connectlost", new[] { typeof(Popup_Connectlost) } },
+            { "Popup_quit", new[] { typeof(Popup_Quit) } },
+            { "Popup_Update", new[] { typeof(Popup_Update) } },
+            { "Popup_Askfortokens_Scrollable", new[] { typeof(Popup_AskForTokens_Scrollable) } },
+            { "Popup_Rate_Me", new[] { typeof(Popup_RateMe) } },
+            { "Popup_Daily_Bonus", new[] { typeof(Popup_DailyBonus) } },
+            { "Popup_Buggle_Friends", new[] { typeof(PopupBuggleFriends) } },
+            { "Popup_fail_LowPoint", new[] { typeof(Popup_fail_LowPoint) } },
+            { "Popup_StarterPack", new[] { typeof(Popup_StarterPack) } },
+            { "Popup_CrossPromotion", new[] { typeof(Popup_CrossPromotion) } },
+            { "Popup_Stuck_HoneyDipper", new[] { typeof(PopupStuck) } },
+            { "Popup_Stuck_LongGuideLine", new[] { typeof(PopupStuck) } },
+            { "Popup_Stuck_Rainbow", new[] { typeof(PopupStuck) } },
+            { "Popup_Stuck_Swatter", new[] { typeof(PopupStuck) } },
+            { "Popup_Stuck_Fireball", new[] { typeof(PopupStuck) } },
+            { "Popup_NewItem_Fireball", new Type[0] },
+            { "Popup_AD_Life_Result", new[] { typeof(Popup_LifeAds) } },
+            { "Popup_Notice", new[] { typeof(Popup_Notice) } },
+            { "Popup_AD_BonusItem", new[] { typeof(Popup_AD_BonusItem) } },
+            { "Popup_AD_BonusItem_Result", new[] { typeof(Popup_AD_RewardResult) } },
+            { "Popup_AD_PrettyPlease", new[] { typeof(Popup_AD_DefaultPopup) } },
+            { "Popup_AD_SurpriseFreeGift", new[] { typeof(Popup_AD_DefaultPopup) } },
+            { "Popup_AD_SurpriseFreeGift_Result", new[] { typeof(Popup_AD_RewardResult) } },
+            { "Popup_AD_WaitDontLeave", new[] { typeof(Popup_AD_DefaultPopup) } },
+            { "Popup_AD_WaitDontLeave_Result", new[] { typeof(Popup_AD_RewardResult) } },
+            { "Popup_AD_Dontworry_Line", new[] { typeof(Popup_AD_DefaultPopup) } },
+            { "Popup_AD_Dontworry_Line_Result", new[] { typeof(Popup_AD_RewardResult) } },
+            { "Popup_AD_Dontworry_Rainbow", new[] { typeof(Popup_AD_DefaultPopup) } },
+            { "Popup_AD_Dontworry_Rainbow_Result", new[] { typeof(Popup_AD_RewardResult) } },
+            { "Popup_AD_WelcomeBack", new[] { typeof(Popup_AD_WelcomeBackPopup) } },
+            { "Popup_AD_RetrySpin", new[] { typeof(Popup_AD_RetrySpin) } },
+            { "Popup_Event_Sale", new[] { typeof(Popup_DefaultEvent) } },
+            { "Popup_TokenExchangeStore", new[] { typeof(Popup_TokenExchangeStore) } },
+            { "Popup_Rankbox_Scrollable", new[] { typeof(Popup_Rankbox_Scrollable), typeof(tk2dCameraAnchor) } },
+            { "Popup_Rankbox_Scrollable_Vertical", new[] { typeof(Popup_Rankbox_Scrollable_Vertical), typeof(tk2dCameraAnchor) } },
+            { "Popup_ComingSoon_Andrew", new[] { typeof(tk2dSprite) } },
+            { "Popup_Partition", new Type[0] },
+            { "Popup_Partition_Vertical", new Type[0] },
+        };
+
+        /// <summary>Creates the pools and registers every prefab the game spawns.</summary>
+        public static void Register()
+        {
+            PoolManager.Pools.Clear();
+            var pool = PoolManager.Pools.Create("PoolManager");
+            PoolManager.Pools.Create("PoolManagerForEvent");
+            foreach (var popup in popups)
+                Add(pool, popup.Key, popup.Value);
+        }
+
+        static void Add(SpawnPool pool, string name, params Type[] components)
+        {
+            var prefab = new GameObject(name);
+            prefab.SetActive(false);
+            foreach (var type in components)
+                prefab.AddComponent(type);
+            pool.AddPrefab(prefab.transform);
+        }
+    }
+}
