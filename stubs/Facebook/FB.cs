@@ -61,7 +61,18 @@ namespace Facebook.Unity
         public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
         public static string AppId { get; private set; } = "local";
 
-        static JObject Data => File.Exists(DataFile) ? JObject.Parse(File.ReadAllText(DataFile)) : new JObject();
+        /// <summary>The data file, with each picture's path made a file URL beside it.</summary>
+        static JObject Data
+        {
+            get
+            {
+                var data = File.Exists(DataFile) ? JObject.Parse(File.ReadAllText(DataFile)) : new JObject();
+                foreach (var url in data.SelectTokens("$..picture.data.url").OfType<JValue>().ToList())
+                    if (!Uri.IsWellFormedUriString((string)url, UriKind.Absolute))
+                        url.Value = new Uri(Path.Combine(Path.GetDirectoryName(DataFile), (string)url)).AbsoluteUri;
+                return data;
+            }
+        }
 
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
         {
@@ -96,10 +107,21 @@ namespace Facebook.Unity
             {
                 string id = path == "me" ? AccessToken.CurrentAccessToken.UserId : path;
                 var person = ((data["friends"] as JArray) ?? new JArray()).Concat(new[] { data["me"] ?? new JObject() }).FirstOrDefault(f => (string)f["id"] == id);
-                answer = person == null ? new JObject { ["error"] = new JObject { ["message"] = "unknown id " + id } } : person.DeepClone();
+                answer = person == null ? new JObject { ["error"] = new JObject { ["message"] = "unknown id " + id } } : Fields(person, query);
             }
             string raw = answer.ToString(Formatting.None);
             callback?.Invoke(new Result { RawResult = raw, Error = answer["error"] != null ? raw : null });
+        }
+
+        /// <summary>The fields a query asks for ("?fields=a,b"), with the id; all when it names none.</summary>
+        static JToken Fields(JToken person, string query)
+        {
+            int at = query.IndexOf("fields=", StringComparison.Ordinal);
+            if (at < 0) return person.DeepClone();
+            var answer = new JObject { ["id"] = person["id"] };
+            foreach (var field in query.Substring(at + 7).Split('&')[0].Split(','))
+                if (person[field] != null) answer[field] = person[field].DeepClone();
+            return answer;
         }
 
         /// <summary>Every app request sent, for tests to read.</summary>

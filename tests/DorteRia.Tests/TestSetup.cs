@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using DorteRia.Host;
+using GameServerStandIn;
 using UnityEngine;
 using Xunit;
 
@@ -7,10 +9,12 @@ using Xunit;
 
 namespace DorteRia.Tests
 {
-    /// <summary>Gives each test its own empty data folder and a fresh engine.</summary>
+    /// <summary>Gives each test its own empty data folder and a fresh engine, as a new install would have.</summary>
     public abstract class GameTest : IDisposable
     {
         protected readonly string DataFolder;
+        protected StandInServer Server;
+        protected readonly HostCommands Host = new HostCommands();
 
         protected GameTest()
         {
@@ -18,11 +22,40 @@ namespace DorteRia.Tests
             Directory.CreateDirectory(DataFolder);
             EngineHost.Reset();
             Application.persistentDataPath = DataFolder;
+            NewProcess();
+        }
+
+        /// <summary>The game's static state as a new process has it.</summary>
+        protected static void NewProcess()
+        {
+            StaticSet.isFirstStart = true;
+            GameStartDatas.isStartingCompleted = false;
+            GameStartDatas.JSONVersionData = null;
+            NetworkManager.Signed_Key = null;
+            Facebook.Unity.FB.LogOut();
+        }
+
+        /// <summary>Starts the stand-in game server on a free port and points the game at it.</summary>
+        protected StandInServer StartServer()
+        {
+            Server = new StandInServer(Path.Combine(AppContext.BaseDirectory, "data"));
+            Server.Start();
+            BuildSet.ServerURL = Server.Url;
+            return Server;
+        }
+
+        /// <summary>Starts the game as the host does, with no server answering unless one was started.</summary>
+        protected void StartGame()
+        {
+            if (Server == null)
+                BuildSet.ServerURL = "http://127.0.0.1:9/";
+            DorteRia.Host.Program.Start(DataFolder);
         }
 
         public virtual void Dispose()
         {
             EngineHost.Reset();
+            Server?.Dispose();
             try { Directory.Delete(DataFolder, true); } catch (IOException) { }
         }
     }

@@ -1,0 +1,74 @@
+using System.Linq;
+using Buggle2.GameStart;
+using UnityEngine;
+using Xunit;
+
+namespace DorteRia.Tests
+{
+    public class StartTests : GameTest
+    {
+        [Fact]
+        public void TheGameReachesTheTitleAndChecksItsVersionWithTheServer()
+        {
+            StartServer();
+            StartGame();
+            Host.Wait(3);
+
+            Assert.Equal(SceneManager.SceneType.Title, Core.sceneManager.currentSceneType);
+            Assert.Equal(SceneState.STATE_TITLE, GameStartDatas.currentSceneState);
+            string title = Host.Show("Title");
+            Assert.Contains("Text_Ver_Portrait \"ver. " + StaticSet.AppVer + "\"", title);
+            Assert.Contains("Text_Device_Id_Portrait \"Device " + SystemInfo.deviceUniqueIdentifier + "\"", title);
+            Assert.Contains("Btn_Connect [title_btn_connect]", title);
+            Assert.Equal(InternetReachabilityVerifier.Status.NetVerified, GameStart.Instance().mIRVManager.CurrentNetStatus);
+            Assert.Contains(Server.Log, l => l.StartsWith("POST /m_json_version.php"));
+            Assert.Equal("1.0.0", GameStartDatas.JSONVersionData.min_version);
+            Assert.Equal(PopupManager.PopupType.None, Core.popupManager.currentPopupType);
+        }
+
+        [Fact]
+        public void AnAppOlderThanTheServersMinimumMustUpdate()
+        {
+            StartServer().Version["min_version"] = "9.0.0";
+            StartGame();
+            Host.Wait(3);
+
+            Assert.Equal(PopupManager.PopupType.Update, Core.popupManager.currentPopupType);
+            var popup = Core.popupManager.updatePopup.GetComponent<Popup_Update>();
+            Assert.True(popup.isForceUpdate);
+            Assert.Equal((string)Server.Version["notice"], popup.noti_text.text);
+
+            Host.Escape();
+            Assert.Equal(PopupManager.PopupType.Update, Core.popupManager.currentPopupType);
+        }
+
+        [Fact]
+        public void WithTheServerDownTheTitleStillShowsAndTheNetworkIsNotVerified()
+        {
+            StartGame();
+            Host.Wait(3);
+
+            Assert.Equal(SceneManager.SceneType.Title, Core.sceneManager.currentSceneType);
+            Assert.NotEqual(InternetReachabilityVerifier.Status.NetVerified, GameStart.Instance().mIRVManager.CurrentNetStatus);
+            Assert.Contains("Btn_Connect [title_btn_connect]", Host.Show("Title"));
+            Assert.Null(GameStartDatas.JSONVersionData);
+            Assert.False(Core.sceneManager.IsLoadingSceneActive());
+        }
+
+        [Fact]
+        public void LeavingTheAppSavesItsData()
+        {
+            StartGame();
+            Host.Wait(2);
+            var info = DorteRia.LocalData.LocalDataManager.Load_LOCAL_INFO();
+            info.item_2 = 4;
+            DorteRia.LocalData.LocalDataManager.Save_LOCAL_INFO(info, false);
+
+            Host.Focus(false);
+            NewProcess();
+            Host.Wait(0.1f);
+            StartGame();
+            Assert.Equal(4, DorteRia.LocalData.LocalDataManager.Load_LOCAL_INFO().item_2);
+        }
+    }
+}
