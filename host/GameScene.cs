@@ -75,6 +75,7 @@ namespace DorteRia.Host
             Make("GameStartDataSetter", typeof(GameStartDataSetter));
             Make("CrossPromotionManager", typeof(CrossPromotionManager));
             Make("AndroidNativeManager", typeof(AndroidNativeManager));
+            Make("DontDestroy\u0010Set/NoticeManager", typeof(NoticeManager));
             var orientation = Make("OrientationManager", typeof(OrientationManager)).GetComponent<OrientationManager>();
             orientation.camera2D = camera2d.GetComponent<tk2dCamera>();
             Make("PopupManager", typeof(PopupManager));

@@ -722,7 +722,7 @@ public class FacebookManager : MonoBehaviour
 
 		if(StaticSet.IS_LOG_FB)Debug.Log(" CallAPI_friends_ForGameInfo");
 		
-		FB.API("/me/friends?fields=id,name,first_name,picture&offset=0&limit=1000", HttpMethod.GET, this.CallBack_friends_ForGameInfo);
+		FB.API("/me/friends?fields=id,name,first_name,picture&offset=0&limit=1000", HttpMethod.GET, this.CallBack_friends_List);
 		
 	}
 	

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 
+/// <summary>Game data the server hands out that lives only for the session: the retry wheel's free
+/// spin and price, and the token shop's products and daily deal.</summary>
 public static class GameDataManager
 {
     public static readonly RetrySpinInfo RetrySpinManager = new RetrySpinInfo();
@@ -7,37 +10,113 @@ public static class GameDataManager
 
     public class RetrySpinInfo
     {
-        public void SetFreeSpinInfo(int freeSpin, long coolTime) { throw new System.NotImplementedException("[3 server]"); }
+        DateTime freeSpinAt = DateTime.MaxValue;
+        spec_respin_m spinSpec;
 
-        public bool IsAbleToUseFreeSpin() { throw new System.NotImplementedException("[3 server]"); }
+        /// <summary>The wheel and the price of a honey spin (schema reply).</summary>
+        public void SetSpinSpec(spec_respin_m spec)
+        {
+            spinSpec = spec;
+        }
 
-        public bool IsAbleToUseADFreeSpin() { throw new System.NotImplementedException("[3 server]"); }
+        /// <summary>freeSpin is 1 while a free spin is ready; otherwise one comes after coolTime seconds.</summary>
+        public void SetFreeSpinInfo(int freeSpin, long coolTime)
+        {
+            freeSpinAt = freeSpin > 0 ? DateTime.Now : DateTime.Now.AddSeconds(coolTime);
+        }
 
-        public TimeSpan FreeSpinTimeLeft() { throw new System.NotImplementedException("[3 server]"); }
+        public bool IsAbleToUseFreeSpin()
+        {
+            return DateTime.Now >= freeSpinAt;
+        }
 
-        public int GetRetrySpinPrice() { throw new System.NotImplementedException("[3 server]"); }
+        public bool IsAbleToUseADFreeSpin()
+        {
+            return ADConditionManager.Instance.CheckCondition(EnumADType.AD_RetrySpin);
+        }
 
-        public void UpdateSpinInfo(long coolTime) { throw new System.NotImplementedException("[3 server]"); }
+        public TimeSpan FreeSpinTimeLeft()
+        {
+            return freeSpinAt == DateTime.MaxValue ? TimeSpan.MaxValue : freeSpinAt - DateTime.Now;
+        }
 
-        public int GetItemId(int slotIndex) { throw new System.NotImplementedException("[3 server]"); }
+        public int GetRetrySpinPrice()
+        {
+            return spinSpec != null ? spinSpec.price : 0;
+        }
+
+        /// <summary>After a spin: the next free spin comes after coolTime seconds.</summary>
+        public void UpdateSpinInfo(long coolTime)
+        {
+            freeSpinAt = DateTime.Now.AddSeconds(coolTime);
+        }
+
+        /// <summary>The reward (an EnumSpinReward value) on the wheel's slot, counted from 0.</summary>
+        public int GetItemId(int slotIndex)
+        {
+            return spinSpec.wheel[slotIndex];
+        }
     }
 
     public class TokenShop
     {
-        public void InitTokenShopInfo(JSON_GameInfo_Token_Shop tokenShop) { throw new System.NotImplementedException("[3 server]"); }
+        bool isOpened;
+        JSON_TokenShop_ProductList[] products = new JSON_TokenShop_ProductList[0];
+        DateTime dailyPurchaseAt = DateTime.MinValue;
+        Action onOpened;
 
-        public bool IsOpened() { throw new System.NotImplementedException("[3 server]"); }
+        public void InitTokenShopInfo(JSON_GameInfo_Token_Shop tokenShop)
+        {
+            products = tokenShop.product_list ?? new JSON_TokenShop_ProductList[0];
+            isOpened = tokenShop.enabled && products.Length > 0;
+            if (products.Length > 0)
+                SetDailyPurchaseTime((int)products[0].purchase_left_time);
+            if (isOpened && onOpened != null)
+            {
+                Action opened = onOpened;
+                onOpened = null;
+                opened();
+            }
+        }
 
-        public void RegistEvent(Action onOpened) { throw new System.NotImplementedException("[3 server]"); }
+        public bool IsOpened()
+        {
+            return isOpened;
+        }
 
-        public JSON_TokenShop_ProductList[] GetShopInfo() { throw new System.NotImplementedException("[3 server]"); }
+        /// <summary>Runs once the shop opens.</summary>
+        public void RegistEvent(Action opened)
+        {
+            onOpened += opened;
+        }
 
-        public JSON_TokenShop_ProductList GetRewardInfo(int productId) { throw new System.NotImplementedException("[3 server]"); }
+        public JSON_TokenShop_ProductList[] GetShopInfo()
+        {
+            return products;
+        }
 
-        public TimeSpan DailyPurchaseTimeLeft() { throw new System.NotImplementedException("[3 server]"); }
+        public JSON_TokenShop_ProductList GetRewardInfo(int productId)
+        {
+            return Array.Find(products, p => p.product_id == productId);
+        }
 
-        public void SetDailyPurchaseTime(int seconds) { throw new System.NotImplementedException("[3 server]"); }
+        public TimeSpan DailyPurchaseTimeLeft()
+        {
+            return dailyPurchaseAt - DateTime.Now;
+        }
 
-        public void SetEnableAD(bool enable) { throw new System.NotImplementedException("[3 server]"); }
+        /// <summary>The daily deal can be bought again after seconds.</summary>
+        public void SetDailyPurchaseTime(int seconds)
+        {
+            dailyPurchaseAt = DateTime.Now.AddSeconds(seconds);
+            if (products.Length > 0)
+                products[0].purchase_left_time = seconds;
+        }
+
+        public void SetEnableAD(bool enable)
+        {
+            if (products.Length > 0)
+                products[0].enable_ad = enable;
+        }
     }
 }

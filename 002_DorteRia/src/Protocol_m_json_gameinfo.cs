@@ -207,6 +207,9 @@ public class Protocol_m_json_gameinfo
                     USER_GAME_ZONE_ITEM item = new USER_GAME_ZONE_ITEM();
                     item.zid = cData.user.game_zone[i].zid;
                     item.stage_unlock = cData.user.game_zone[i].stage_unlock;
+                    item.open_key_cnt = cData.user.game_zone[i].open_key_cnt;
+                    item.key_cnt = cData.user.game_zone[i].key_cnt;
+                    item.freekey_time = cData.user.game_zone[i].freekey_time;
                     GameStartDatas.stage_unlock = item.stage_unlock;
                     if (item.open_key_cnt == null)
                     {

@@ -74,6 +74,7 @@ namespace GameServerStandIn
         void Answer(HttpListenerContext context)
         {
             string body;
+            byte[] raw = null;
             int status = 200;
             try
             {
@@ -87,7 +88,8 @@ namespace GameServerStandIn
                 {
                     object reply;
                     lock (gate) reply = handler(form);
-                    body = reply is string s ? s : JsonConvert.SerializeObject(reply, Formatting.None);
+                    raw = reply as byte[];
+                    body = reply is string s ? s : raw != null ? "" : JsonConvert.SerializeObject(reply, Formatting.None);
                 }
                 else { status = 404; body = "no such endpoint"; }
             }
@@ -96,9 +98,9 @@ namespace GameServerStandIn
                 status = 500;
                 body = e.Message;
             }
-            var bytes = Encoding.UTF8.GetBytes(body);
+            var bytes = raw ?? Encoding.UTF8.GetBytes(body);
             context.Response.StatusCode = status;
-            context.Response.ContentType = "application/json; charset=utf-8";
+            context.Response.ContentType = raw != null ? "image/png" : "application/json; charset=utf-8";
             context.Response.ContentLength64 = bytes.Length;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();

@@ -349,6 +349,8 @@ namespace UnityEngine
         /// Invoke, coroutines, LateUpdate, end-of-frame coroutines, then pending destroys.</summary>
         public static void Frame(float dt)
         {
+            NetworkClock.Start();
+            long frameStart = NetworkClock.Now;
             Time.Advance(dt);
             MainThread.Run();
             fixedAccumulator += dt;
@@ -371,6 +373,7 @@ namespace UnityEngine
                 DestroyNow(p.obj);
             }
             Input.EndFrame();
+            NetworkClock.Pace(dt, frameStart);
         }
 
         static void ForEachLive(Action<MonoBehaviour> a)

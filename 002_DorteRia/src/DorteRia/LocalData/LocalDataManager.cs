@@ -125,6 +125,26 @@ namespace DorteRia.LocalData
         /// <summary>Sets the new table versions aside; they are written once the tables themselves are saved.</summary>
         public static void Pre_Save_DATA_VERSION_INFO(DATA_VERSION_INFO info) { pendingVersionInfo = info; }
 
+        /// <summary>Writes the versions set aside, once their tables are saved.</summary>
+        public static void Save_DATA_VERSION_INFO()
+        {
+            if (pendingVersionInfo != null)
+                Save(GlobalFile(DefineKey.FileName_DATA_VERSION_INFO), pendingVersionInfo);
+            pendingVersionInfo = null;
+        }
+
+        public static void Save_SPEC_OPTION(SPEC_OPTION table) { Save(GlobalFile(DefineKey.FileName_SPEC_OPTION), table); }
+        public static void Save_SPEC_GAME_MAP_M(SPEC_GAME_MAP_M table) { Save(GlobalFile(DefineKey.FileName_SPEC_GAME_MAP_M), table); }
+        public static void Save_SPEC_GAME_ZONE(SPEC_GAME_ZONE table) { Save(GlobalFile(DefineKey.FileName_SPEC_GAME_ZONE), table); }
+        public static void Save_SPEC_HONEY_PRICE(SPEC_HONEY_PRICE table) { Save(GlobalFile(DefineKey.FileName_SPEC_HONEY_PRICE), table); }
+        public static void Save_SPEC_ITEM(SPEC_ITEM table) { Save(GlobalFile(DefineKey.FileName_SPEC_ITEM), table); }
+        public static void Save_SPEC_DAILY_REWARD(SPEC_DAILY_REWARD table) { Save(GlobalFile(DefineKey.FileName_SPEC_DAILY_REWARD), table); }
+        public static void Save_SPEC_PET(SPEC_PetContainer table) { Save(GlobalFile(DefineKey.FileName_SPEC_PET), table); }
+        public static void Save_SPEC_PET_LEVEL(SPEC_PetLevelContainer table) { Save(GlobalFile(DefineKey.FileName_SPEC_PET_LEVEL), table); }
+        public static void Save_SPEC_PACKAGE_PRICE(SPEC_PACKAGE_PRICE table) { Save(GlobalFile(DefineKey.FileName_SPEC_PACKAGE_PRICE), table); }
+        public static void Save_SPEC_PACKAGE_ITEM_M(SPEC_PACKAGE_ITEM_M table) { Save(GlobalFile(DefineKey.FileName_SPEC_PACKAGE_ITEM_M), table); }
+        public static void Save_SPEC_ITEM_PRICE_M(SPEC_ITEM_PRICE_M table) { Save(GlobalFile(DefineKey.FileName_SPEC_ITEM_PRICE_M), table); }
+
         public static SPEC_OPTION Load_SPEC_OPTION() { return Load<SPEC_OPTION>(GlobalFile(DefineKey.FileName_SPEC_OPTION)); }
         public static SPEC_GAME_MAP_M Load_SPEC_GAME_MAP_M() { return Load<SPEC_GAME_MAP_M>(GlobalFile(DefineKey.FileName_SPEC_GAME_MAP_M)); }
         public static SPEC_GAME_ZONE Load_SPEC_GAME_ZONE() { return Load<SPEC_GAME_ZONE>(GlobalFile(DefineKey.FileName_SPEC_GAME_ZONE)); }
