@@ -108,7 +108,7 @@ namespace GameServerStandIn
         {
             string device = Field(form, "device_id");
             if (device == "") return Error("no device_id");
-            var user = users.Values.FirstOrDefault(u => u.DeviceId == device && u.FacebookId == null);
+            var user = users.Values.Where(u => u.DeviceId == device).OrderByDescending(u => u.LastSeen).FirstOrDefault();
             bool first = user == null;
             if (first)
             {
@@ -133,7 +133,8 @@ namespace GameServerStandIn
             });
         }
 
-        /// <summary>Links the session's player to a Facebook account: a known account becomes the session's player.</summary>
+        /// <summary>Links the session's player to a Facebook account: a known account becomes the session's
+        /// player, and the device's from now on.</summary>
         object FacebookLogin(Dictionary<string, string> form)
         {
             var user = Session(form);
@@ -146,6 +147,8 @@ namespace GameServerStandIn
                 linked = user;
                 linked.FacebookId = fbId;
             }
+            linked.DeviceId = user.DeviceId;
+            linked.LastSeen = DateTime.Now.AddTicks(1);
             sessions[Field(form, "signed_key")] = linked.Uid;
             return Reply(linked, new JObject { ["state"] = "success" });
         }
@@ -181,6 +184,7 @@ namespace GameServerStandIn
                 var spec = SpecItem("spec_game_zone_m", "zid", zid.ToString());
                 int open = spec == null ? 3 : int.Parse((string)spec["open_key_cnt"]);
                 zone = new Zone { Zid = zid, OpenKeys = open, Unlocked = zid == 1, SendUid = Enumerable.Repeat("0", open).ToArray(), NextFreeKey = DateTime.Now.AddSeconds(KeyWait(zid)) };
+                if (zone.Unlocked) FillKeys(zone);
                 user.Zones[zid] = zone;
             }
             return zone;

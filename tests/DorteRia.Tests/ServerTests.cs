@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using DorteRia.LocalData;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -9,13 +12,46 @@ namespace DorteRia.Tests
     public class ServerTests : GameTest
     {
         /// <summary>Starts the game with the server up and signs in as the world map's first entry does.</summary>
-        void SignIn()
+        void SignIn(bool withFacebook = false)
         {
             if (Server == null) StartServer();
             StartGame();
             Host.Wait(1.5f);
-            Protocol_m_json_mobile_auth.Request(false, false);
+            if (withFacebook)
+            {
+                Buggle2.GameStart.GameStart.Instance().mFacebookManager.CallFBLogin();
+                Host.Wait(0.2f);
+            }
+            Protocol_m_json_mobile_auth.Request(false, Facebook.Unity.FB.IsLoggedIn);
             Host.Wait(1);
+        }
+
+        static int Honey => int.Parse(LocalDataManager.Load_USER_INFO().fb_credit);
+        static int Tokens => LocalDataManager.Load_USER_INFO().ticket;
+        GameServerStandIn.StandInServer.User Me => Server.Users[LocalDataManager.Load_USER_INFO().uid];
+
+        /// <summary>Another player, on another device, talking to the same server.</summary>
+        class Friend
+        {
+            readonly HttpClient http = new HttpClient();
+            readonly string url, key;
+            public readonly string FacebookId;
+
+            public Friend(string serverUrl, string facebookId)
+            {
+                url = serverUrl;
+                FacebookId = facebookId;
+                key = (string)Post("m_json_auth.php", ("device_id", "device-" + facebookId))["ca_mobile_auth"]["signed_key"];
+                Post("m_json_fb_login.php", ("fb_id", facebookId));
+            }
+
+            public JObject Post(string endpoint, params (string key, string value)[] fields)
+            {
+                var form = fields.ToDictionary(f => f.key, f => f.value);
+                if (key != null) form["signed_key"] = key;
+                var reply = http.PostAsync(url + endpoint, new FormUrlEncodedContent(form)).Result;
+                return JObject.Parse(reply.Content.ReadAsStringAsync().Result);
+            }
         }
 
         [Fact]
@@ -32,8 +68,10 @@ namespace DorteRia.Tests
             Assert.Equal(1, LocalDataManager.Load_DATA_VERSION_INFO().spec_item);
             var user = LocalDataManager.Load_USER_INFO();
             Assert.Equal(Server.Users.Keys.Single(), user.uid);
-            Assert.Equal("100", user.fb_credit);
-            Assert.Equal("1", LocalDataManager.Load_USER_GAME_ZONE().USER_GAME_ZONE_Dic["1"].stage_unlock);
+            Assert.Equal(100, Honey);
+            var zone = LocalDataManager.Load_USER_GAME_ZONE().USER_GAME_ZONE_Dic["1"];
+            Assert.Equal("1", zone.stage_unlock);
+            Assert.Equal("3", zone.key_cnt);
             Assert.Equal("1", LocalDataManager.Load_USER_DAILY_REWARD().days);
             Assert.True(GameDataManager.TokenShopInfo.IsOpened());
 
@@ -41,9 +79,201 @@ namespace DorteRia.Tests
             Server.Log.Clear();
             NewProcess();
             SignIn();
-            Assert.Contains(Server.Log, l => l.StartsWith("POST /m_json_schema_data.php"));
+            var schema = Server.Log.Single(l => l.StartsWith("POST /m_json_schema_data.php"));
             Assert.Equal(2, LocalDataManager.Load_DATA_VERSION_INFO().spec_item);
             Assert.Equal(1, LocalDataManager.Load_DATA_VERSION_INFO().spec_game_map_m);
+            Assert.Equal(user.uid, LocalDataManager.Load_USER_INFO().uid);
+        }
+
+        [Fact]
+        public void FriendsRanksComeBestFirstForAFacebookPlayerOnly()
+        {
+            StartServer();
+            var anna = new Friend(Server.Url, "10000000000002");
+            var bo = new Friend(Server.Url, "10000000000003");
+            anna.Post("m_json_game_data.php", ("game_data", "[{\"pt\":\"ge\",\"gid\":\"1\",\"result\":\"1\",\"score\":\"900\"}]"));
+            bo.Post("m_json_game_data.php", ("game_data", "[{\"pt\":\"ge\",\"gid\":\"1\",\"result\":\"1\",\"score\":\"1500\"}]"));
+
+            SignIn();
+            Protocol_m_json_game_rank.Request("1");
+            Host.Wait(0.5f);
+            Assert.Null(LocalDataManager.Load_GAME_RANK(1));
+
+            Facebook.Unity.FB.LogOut();
+            NewProcess();
+            SignIn(withFacebook: true);
+            Assert.Equal(3, LocalDataManager.Load_FB_FRIENDS().FB_FRIENDS_Dic.Count);
+            Protocol_m_json_game_rank.Request("1");
+            Host.Wait(0.5f);
+            var rank = LocalDataManager.Load_GAME_RANK(1).GAME_RANK_Dic.Values.ToList();
+            Assert.Equal(new[] { "10000000000003", "10000000000002" }, rank.Select(r => r.uid));
+            Assert.Equal("1500", rank[0].score);
+        }
+
+        [Fact]
+        public void GiftsFromFriendsArriveAsMessagesAndAreTaken()
+        {
+            StartServer();
+            var anna = new Friend(Server.Url, "10000000000002");
+            SignIn(withFacebook: true);
+            anna.Post("m_json_gift_send.php", ("action_type", "send"), ("send_type", "ticket"), ("s_uid", "10000000000001"));
+            Assert.Single(Me.Inbox);
+
+            Core.popupManager.TurnOn(PopupManager.PopupType.MessageCenter_Scrollable);
+            StaticSet.IS_MESSAGE_LOADING = true;
+            Protocol_m_json_message.Request();
+            Host.Wait(0.5f);
+            Assert.False(StaticSet.IS_MESSAGE_LOADING);
+
+            int tokens = Tokens;
+            Protocol_m_json_gift_get.Request("10000000000002", "rev", "ticket");
+            Host.Wait(0.5f);
+            Assert.Equal(tokens + 5, Tokens);
+            Assert.Equal(tokens + 5, Me.Ticket);
+            Assert.Empty(Me.Inbox);
+        }
+
+        [Fact]
+        public void AFailedRequestOpensTheConnectionLostPopupAndIsSentAgainOnRetry()
+        {
+            SignIn();
+            int port = Server.Port;
+            Server.Dispose();
+            Protocol_m_json_game_data.RequestWhenGameEnd("1", "1", "1", "1200", "3");
+            Host.Wait(0.5f);
+            Assert.Equal(PopupManager.PopupType.ConnectLost, Core.popupManager.currentPopupType);
+
+            var restarted = new GameServerStandIn.StandInServer(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data"));
+            restarted.Start(port);
+            Server = restarted;
+            Buggle2.GameStart.GameStart.Instance().mNetworkManager.FlushProtocols();
+            Host.Wait(0.5f);
+            Assert.Contains(Server.Log, l => l.StartsWith("POST /m_json_game_data.php"));
+        }
+
+        [Fact]
+        public void HoneyAndTokensBuyLivesAndKeysUntilTheBalanceIsTooSmall()
+        {
+            SignIn();
+            Protocol_m_json_exchange_honey.Request(10, "item", "1");
+            Host.Wait(0.5f);
+            Assert.Equal(90, Honey);
+
+            Protocol_m_json_exchange_ticket.Request("key", "2");
+            Host.Wait(0.5f);
+            Assert.Equal(7, Tokens);
+            Protocol_m_json_game_data.RequestWhenGateKeyCheck("2");
+            Host.Wait(0.5f);
+            var zone = LocalDataManager.Load_USER_GAME_ZONE().USER_GAME_ZONE_Dic["2"];
+            Assert.Equal("1", zone.stage_unlock);
+            Assert.Equal("3", zone.key_cnt);
+
+            Protocol_m_json_exchange_ticket.Request("pet", "3", "buy");
+            Host.Wait(0.5f);
+            Assert.Equal(7, Tokens);
+            Assert.Equal(PopupManager.PopupType.AskForTokens_Scrollable, Core.popupManager.currentPopupType);
+            Assert.False(LocalDataManager.Load_LOCAL_PET().LOCAL_PET_Dic.ContainsKey("3"));
+        }
+
+        [Fact]
+        public void TheDailyRewardIsGivenOncePerDay()
+        {
+            SignIn();
+            Protocol_m_json_daily_reward.Request();
+            Host.Wait(0.5f);
+            Assert.Equal(105, Honey);
+            Assert.Equal("1", LocalDataManager.Load_USER_DAILY_REWARD().r_get);
+
+            Protocol_m_json_daily_reward.Request();
+            Host.Wait(0.5f);
+            Assert.Equal(105, Honey);
+            Assert.Equal(105, Me.Honey);
+        }
+
+        [Fact]
+        public void AFreePetIsGivenOnceAndAPetIsBoughtAndUpgradedWithHoney()
+        {
+            SignIn();
+            Protocol_m_json_pet_free.Request("1");
+            Host.Wait(0.5f);
+            var pet = LocalDataManager.Load_LOCAL_PET().LOCAL_PET_Dic["1"];
+            Assert.Equal("1", pet.p_lv);
+            Assert.True(int.Parse(pet.free_end_time) > 0);
+            Assert.Contains("1", LocalDataManager.Load_USER_PET_FREE().USER_PET_FREE_List);
+
+            Protocol_m_json_pet_free.Request("1");
+            Host.Wait(0.5f);
+            Assert.Equal(PopupManager.PopupType.ConnectLost, Core.popupManager.currentPopupType);
+            Assert.True(GameStartDatas.isPetTutorialDisconnected);
+
+            Protocol_m_json_exchange_honey.Request(50, "pet", "2", "buy");
+            Host.Wait(0.5f);
+            Protocol_m_json_exchange_honey.Request(50, "pet", "2", "upg");
+            Host.Wait(0.5f);
+            Assert.Equal(100 - 40 - 20, Honey);
+            Assert.Equal(2, Me.Pets[2].level);
+        }
+
+        [Fact]
+        public void AWatchedAdIsRewardedAndAnUnknownRewardIsNot()
+        {
+            SignIn();
+            var results = new List<NET_ADResultInfo>();
+            Protocol_m_json_ad_reward.Request("6", "1", results.Add);
+            Host.Wait(0.5f);
+            Assert.Equal(2, results.Single().ticket);
+            Assert.Equal(12, Me.Ticket);
+
+            Protocol_m_json_ad_reward.Request("99", "1", results.Add);
+            Host.Wait(0.5f);
+            Assert.Single(results);
+        }
+
+        [Fact]
+        public void APurchaseIsAnsweredUnpaid()
+        {
+            SignIn();
+            JSON_Buy_Credit answer = null;
+            Protocol_m_json_buy_credit.Request("honey_50", reply => answer = reply, "2", "signature", "{\"orderId\":\"1\"}");
+            Host.Wait(0.5f);
+            Assert.Equal("0", answer.verified);
+            Assert.Equal("100", answer.myinfo.fb_credit);
+            Assert.Equal(100, Me.Honey);
+        }
+
+        [Fact]
+        public void TheTokenShopSellsWhileTokensLast()
+        {
+            SignIn();
+            var results = new List<(int token, int left, bool ok)>();
+            Protocol_m_json_token_shop.Request(2, "buy", (t, l, ok) => results.Add((t, l, ok)));
+            Host.Wait(0.5f);
+            Protocol_m_json_token_shop.Request(1, "buy", (t, l, ok) => results.Add((t, l, ok)));
+            Host.Wait(0.5f);
+            Assert.Equal((5, 0, true), results[0]);
+            Assert.Equal((5, 0, false), results[1]);
+            Assert.Equal(5, Me.Ticket);
+        }
+
+        [Fact]
+        public void TheFreeSpinWaitsForItsCoolTimeAndAHoneySpinCostsHoney()
+        {
+            SignIn();
+            Assert.True(GameDataManager.RetrySpinManager.IsAbleToUseFreeSpin());
+            var spins = new List<(int credit, int slot, long cool)>();
+            Protocol_m_json_spin.Request("1", "0", (c, s, t) => spins.Add((c, s, t)));
+            Host.Wait(0.5f);
+            Assert.InRange(spins[0].slot, 1, 8);
+            Assert.True(spins[0].cool > 3600);
+
+            Protocol_m_json_spin.Request("1", "0", (c, s, t) => spins.Add((c, s, t)));
+            Host.Wait(0.5f);
+            Assert.Single(spins);
+            Assert.Equal(PopupManager.PopupType.ConnectLost, Core.popupManager.currentPopupType);
+
+            Protocol_m_json_spin.Request("1", "1", (c, s, t) => spins.Add((c, s, t)));
+            Host.Wait(0.5f);
+            Assert.Equal(100 - GameDataManager.RetrySpinManager.GetRetrySpinPrice(), spins[1].credit);
         }
     }
 }
