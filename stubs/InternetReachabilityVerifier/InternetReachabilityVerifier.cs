@@ -17,12 +17,18 @@ public class InternetReachabilityVerifier : MonoBehaviour
     public Status status { get; private set; } = Status.PendingVerification;
     public static InternetReachabilityVerifier Instance { get; private set; }
 
+    /// <summary>Seconds of game time between checks.</summary>
+    public float checkInterval = 5f;
+    float nextCheck;
+
     void Awake() { Instance = this; }
     void Start() { Check(); }
+    void Update() { if (Time.time >= nextCheck) Check(); }
 
     /// <summary>Asks the server now and reports the status it finds.</summary>
     public Status Check()
     {
+        nextCheck = Time.time + checkInterval;
         Status s;
         try { s = http.GetAsync(CheckUrl).GetAwaiter().GetResult() != null ? Status.NetVerified : Status.Offline; }
         catch (Exception) { s = Status.Offline; }

@@ -1,5 +1,4 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): the store answers every purchase as not paid.
-// Only a test may set it to paid, through Store.TestPaid in its own code.
 namespace UnityEngine.Purchasing
 {
     public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
@@ -27,19 +26,11 @@ namespace UnityEngine.Purchasing
         public PurchaseEventArgs(Product purchasedProduct) { this.purchasedProduct = purchasedProduct; }
     }
 
-    /// <summary>The store itself: a purchase fails as PaymentDeclined unless a test set TestPaid.</summary>
+    /// <summary>The store itself: every purchase is declined; nothing is ever paid here.</summary>
     public static class Store
     {
-        public static bool TestPaid { get; set; }
-        static int transactions;
-        public static void Purchase(string productId, System.Action<PurchaseEventArgs> paid, System.Action<PurchaseFailureReason> failed)
-        {
-            if (!TestPaid) { failed?.Invoke(PurchaseFailureReason.PaymentDeclined); return; }
-            string tid = "test-" + (++transactions);
-            string payload = "{\\\"json\\\":\\\"{\\\\\\\"orderId\\\\\\\":\\\\\\\"" + tid + "\\\\\\\",\\\\\\\"productId\\\\\\\":\\\\\\\"" + productId + "\\\\\\\"}\\\",\\\"signature\\\":\\\"test\\\"}";
-            string receipt = "{\"Store\":\"GooglePlay\",\"TransactionID\":\"" + tid + "\",\"Payload\":\"" + payload + "\"}";
-            paid?.Invoke(new PurchaseEventArgs(new Product(new ProductDefinition(productId, ProductType.Consumable), receipt, tid)));
-        }
+        public static void Purchase(string productId, System.Action<PurchaseEventArgs> paid, System.Action<PurchaseFailureReason> failed) =>
+            failed?.Invoke(PurchaseFailureReason.PaymentDeclined);
     }
 }
 

@@ -70,5 +70,26 @@ namespace DorteRia.Tests
             StartGame();
             Assert.Equal(4, DorteRia.LocalData.LocalDataManager.Load_LOCAL_INFO().item_2);
         }
+
+        [Fact]
+        public void HeartsEarnedWhileAwayAreAddedWhenTheAppComesBack()
+        {
+            StartGame();
+            Host.Wait(1);
+            var info = DorteRia.LocalData.LocalDataManager.Load_LOCAL_INFO();
+            info.heart = 2;
+            DorteRia.LocalData.LocalDataManager.Save_LOCAL_INFO(info, false);
+            int now = (int)(System.DateTime.Now.ToLocalTime() - new System.DateTime(1970, 1, 1).ToLocalTime()).TotalSeconds;
+            ES2.Save(now - StaticSet.MAX_HEART_PROCESS_TIME * 3 / 2, "BeforeHeartAddedTime");
+
+            Host.Focus(true);
+            info = DorteRia.LocalData.LocalDataManager.Load_LOCAL_INFO();
+            Assert.Equal(3, info.heart);
+            Assert.InRange(info.heart_process_time, StaticSet.MAX_HEART_PROCESS_TIME / 2 - 5, StaticSet.MAX_HEART_PROCESS_TIME / 2);
+
+            Host.Focus(true);
+            Assert.Equal(3, DorteRia.LocalData.LocalDataManager.Load_LOCAL_INFO().heart);
+            Assert.InRange(DorteRia.LocalData.LocalDataManager.Load_LOCAL_INFO().heart_process_time, StaticSet.MAX_HEART_PROCESS_TIME / 2 - 5, StaticSet.MAX_HEART_PROCESS_TIME / 2);
+        }
     }
 }

@@ -330,7 +330,7 @@ namespace Buggle2.GameStart
 
             if (roundCount > 0)
             {
-                ES2.Save(nowTime, "BeforeHeartAddedTime");
+                ES2.Save(nowTime - remainderCount, "BeforeHeartAddedTime");
 
                 if (roundCount >= user.max_heart - heart)
                 {
