@@ -111,6 +111,20 @@ namespace DorteRia.Tests
         }
 
         [Fact]
+        public void TheFriendListCallsItsCallerBackWithoutAskingForGameInfo()
+        {
+            SignIn(withFacebook: true);
+            Server.Log.Clear();
+            bool calledBack = false;
+            var facebook = Buggle2.GameStart.GameStart.Instance().mFacebookManager;
+            facebook.get_friendList = () => calledBack = true;
+            facebook.CallAPI_friends_List();
+            Host.Wait(0.5f);
+            Assert.True(calledBack);
+            Assert.DoesNotContain(Server.Log, l => l.Contains("m_json_gameinfo.php"));
+        }
+
+        [Fact]
         public void GiftsFromFriendsArriveAsMessagesAndAreTaken()
         {
             StartServer();

@@ -65,9 +65,8 @@ namespace DorteRia.Tests
             DorteRia.LocalData.LocalDataManager.Save_LOCAL_INFO(info, false);
 
             Host.Focus(false);
-            NewProcess();
-            Host.Wait(0.1f);
             StartGame();
+            Host.Wait(1);
             Assert.Equal(4, DorteRia.LocalData.LocalDataManager.Load_LOCAL_INFO().item_2);
         }
 

@@ -33,6 +33,7 @@ namespace DorteRia.Tests
             GameStartDatas.JSONVersionData = null;
             NetworkManager.Signed_Key = null;
             Facebook.Unity.FB.LogOut();
+            new GameObject("LocalDataManager").AddComponent<DorteRia.LocalData.LocalDataManager>().SetLocalUserID();
         }
 
         /// <summary>Starts the stand-in game server on a free port and points the game at it.</summary>
