@@ -4,7 +4,7 @@ public class JSON_Exchange_Honey_Root
 {
 	public string result;
 
-	public JSON_USER_INFO myinfo;
+	public JSON_GameInfo_User_Info myinfo;
 
 	public JSON_Buy_Item[] item;
 
