@@ -24,6 +24,8 @@ namespace GameServerStandIn
         /// <summary>One line per request: its path and form fields.</summary>
         public event Action<string> RequestLogged;
         public readonly List<string> Log = new List<string>();
+        /// <summary>Each request's path and form fields, in order.</summary>
+        public readonly List<(string path, Dictionary<string, string> form)> Requests = new List<(string, Dictionary<string, string>)>();
 
         /// <summary>The versions the version check answers with, and its notice.</summary>
         public JObject Version { get; }
@@ -81,7 +83,7 @@ namespace GameServerStandIn
                 var form = ReadForm(context.Request);
                 string path = context.Request.Url.AbsolutePath.Trim('/');
                 string line = context.Request.HttpMethod + " /" + path + " " + string.Join("&", form.Keys);
-                lock (gate) Log.Add(line);
+                lock (gate) { Log.Add(line); Requests.Add((path, form)); }
                 RequestLogged?.Invoke(line);
                 if (path == "") body = "ok";
                 else if (endpoints.TryGetValue(path, out var handler))

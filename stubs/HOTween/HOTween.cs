@@ -273,7 +273,12 @@ namespace Holoville.HOTween
         static void Tick(float dt)
         {
             foreach (var t in running.ToArray())
-                if (t.Advance(dt) && (t.autoKill || t.killed)) running.Remove(t);
+            {
+                bool done;
+                try { done = t.Advance(dt); }
+                catch (Exception e) { Debug.LogException(e); done = true; t.killed = true; }
+                if (done && (t.autoKill || t.killed)) running.Remove(t);
+            }
         }
     }
 }

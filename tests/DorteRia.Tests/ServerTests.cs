@@ -59,7 +59,12 @@ namespace DorteRia.Tests
         {
             SignIn();
 
+            Assert.Equal("20", LocalDataManager.Load_SPEC_OPTION().SPEC_OPTION_Dic.Values.Single(o => o.key == "MAX_LEVEL").value);
             Assert.Equal(20, LocalDataManager.Load_SPEC_GAME_MAP_M().SPEC_GAME_MAP_M_Dic.Count);
+            Assert.Equal("honey", LocalDataManager.Load_SPEC_DAILY_REWARD().SPEC_DAILY_REWARD_ITEM_Dic[1].r_type);
+            Assert.Equal("2.99", LocalDataManager.Load_SPEC_PACKAGE_PRICE().SPEC_PACKAGE_PRICE_Dic[1].price);
+            Assert.Equal(3, LocalDataManager.Load_SPEC_PACKAGE_ITEM_M().SSPEC_PACKAGE_ITEM_M_Dic.Count);
+            Assert.Equal("7", LocalDataManager.Load_SPEC_ITEM_PRICE_M().SPEC_ITEM_PRICE_M_Dic[71].p_grp);
             Assert.Equal("3", LocalDataManager.Load_SPEC_GAME_ZONE().SPEC_GAME_ZONE_Dic[2].open_key_cnt);
             Assert.Equal("10", LocalDataManager.Load_SPEC_ITEM().SPEC_ITEM_Dic[1].normal_price);
             Assert.Equal(5, LocalDataManager.Load_SPEC_HONEY_PRICE().SPEC_HONEY_PRICE_Dic.Count);
@@ -76,10 +81,11 @@ namespace DorteRia.Tests
             Assert.True(GameDataManager.TokenShopInfo.IsOpened());
 
             Server.Spec("spec_item_m")["version"] = 2;
-            Server.Log.Clear();
+            Server.Requests.Clear();
             NewProcess();
             SignIn();
-            var schema = Server.Log.Single(l => l.StartsWith("POST /m_json_schema_data.php"));
+            var schema = Server.Requests.Single(r => r.path == "m_json_schema_data.php").form;
+            Assert.Equal("{\"spec_item_m\":1}", schema["version"]);
             Assert.Equal(2, LocalDataManager.Load_DATA_VERSION_INFO().spec_item);
             Assert.Equal(1, LocalDataManager.Load_DATA_VERSION_INFO().spec_game_map_m);
             Assert.Equal(user.uid, LocalDataManager.Load_USER_INFO().uid);
