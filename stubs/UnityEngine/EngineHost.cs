@@ -97,7 +97,8 @@ namespace UnityEngine
         {
             if (mb.awoken || mb.destroyed) return;
             mb.awoken = true;
-            if (mb.gameObject.isPlaceholder) Placeholders.FillFields(mb);
+            if (mb.gameObject.isPlaceholder)
+                try { Placeholders.FillFields(mb); } catch (Exception e) { Debug.LogException(e); }
             Call(mb, "Awake", null, false);
         }
         static void Enable(MonoBehaviour mb)

@@ -35,7 +35,7 @@ namespace UnityEngine
                     object value = f.GetValue(mb);
                     if (value != null && !(value is Object o && !o)) continue;
                     if (ft == typeof(string)) f.SetValue(mb, "");
-                    else if (ft.IsArray && !typeof(Object).IsAssignableFrom(ft)) f.SetValue(mb, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(mb, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(mb, Activator.CreateInstance(ft));
                     else if (typeof(Object).IsAssignableFrom(ft)) { var found = Find(owner, f.Name, ft); if (found != null) f.SetValue(mb, found); }
                 }
