@@ -30,7 +30,7 @@ public class InternetReachabilityVerifier : MonoBehaviour
     {
         nextCheck = Time.time + checkInterval;
         Status s;
-        try { s = http.GetAsync(CheckUrl).GetAwaiter().GetResult() != null ? Status.NetVerified : Status.Offline; }
+        try { s = http.Send(new HttpRequestMessage(HttpMethod.Get, CheckUrl)).IsSuccessStatusCode ? Status.NetVerified : Status.Error; }
         catch (Exception) { s = Status.Offline; }
         if (s != status) { status = s; statusChangedDelegate?.Invoke(s); }
         return s;

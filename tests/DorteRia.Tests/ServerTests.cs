@@ -17,13 +17,14 @@ namespace DorteRia.Tests
             if (Server == null) StartServer();
             StartGame();
             Host.Wait(1.5f);
+            Settle();
             if (withFacebook)
             {
                 Buggle2.GameStart.GameStart.Instance().mFacebookManager.CallFBLogin();
-                Host.Wait(0.2f);
+                Settle();
             }
             Protocol_m_json_mobile_auth.Request(false, Facebook.Unity.FB.IsLoggedIn);
-            Host.Wait(1);
+            Settle();
         }
 
         static int Honey => int.Parse(LocalDataManager.Load_USER_INFO().fb_credit);
@@ -102,7 +103,7 @@ namespace DorteRia.Tests
 
             SignIn();
             Protocol_m_json_game_rank.Request("1");
-            Host.Wait(0.5f);
+            Settle();
             Assert.Null(LocalDataManager.Load_GAME_RANK(1));
 
             Facebook.Unity.FB.LogOut();
@@ -110,7 +111,7 @@ namespace DorteRia.Tests
             SignIn(withFacebook: true);
             Assert.Equal(3, LocalDataManager.Load_FB_FRIENDS().FB_FRIENDS_Dic.Count);
             Protocol_m_json_game_rank.Request("1");
-            Host.Wait(0.5f);
+            Settle();
             var rank = LocalDataManager.Load_GAME_RANK(1).GAME_RANK_Dic.Values.ToList();
             Assert.Equal(new[] { "10000000000003", "10000000000002" }, rank.Select(r => r.uid));
             Assert.Equal("1500", rank[0].score);
@@ -125,7 +126,7 @@ namespace DorteRia.Tests
             var facebook = Buggle2.GameStart.GameStart.Instance().mFacebookManager;
             facebook.get_friendList = () => calledBack = true;
             facebook.CallAPI_friends_List();
-            Host.Wait(0.5f);
+            Settle();
             Assert.True(calledBack);
             Assert.DoesNotContain(Server.Log, l => l.Contains("m_json_gameinfo.php"));
         }
@@ -142,12 +143,12 @@ namespace DorteRia.Tests
             Core.popupManager.TurnOn(PopupManager.PopupType.MessageCenter_Scrollable);
             StaticSet.IS_MESSAGE_LOADING = true;
             Protocol_m_json_message.Request();
-            Host.Wait(0.5f);
+            Settle();
             Assert.False(StaticSet.IS_MESSAGE_LOADING);
 
             int tokens = Tokens;
             Protocol_m_json_gift_get.Request("10000000000002", "rev", "ticket");
-            Host.Wait(0.5f);
+            Settle();
             Assert.Equal(tokens + 5, Tokens);
             Assert.Equal(tokens + 5, Me.Ticket);
             Assert.Empty(Me.Inbox);
@@ -160,14 +161,14 @@ namespace DorteRia.Tests
             int port = Server.Port;
             Server.Dispose();
             Protocol_m_json_game_data.RequestWhenGameEnd("1", "1", "1", "1200", "3");
-            Host.Wait(0.5f);
+            Settle();
             Assert.Equal(PopupManager.PopupType.ConnectLost, Core.popupManager.currentPopupType);
 
             var restarted = new GameServerStandIn.StandInServer(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data"));
             restarted.Start(port);
             Server = restarted;
             Buggle2.GameStart.GameStart.Instance().mNetworkManager.FlushProtocols();
-            Host.Wait(0.5f);
+            Settle();
             Assert.Contains(Server.Log, l => l.StartsWith("POST /m_json_game_data.php"));
         }
 
@@ -176,20 +177,20 @@ namespace DorteRia.Tests
         {
             SignIn();
             Protocol_m_json_exchange_honey.Request(10, "item", "1");
-            Host.Wait(0.5f);
+            Settle();
             Assert.Equal(90, Honey);
 
             Protocol_m_json_exchange_ticket.Request("key", "2");
-            Host.Wait(0.5f);
+            Settle();
             Assert.Equal(7, Tokens);
             Protocol_m_json_game_data.RequestWhenGateKeyCheck("2");
-            Host.Wait(0.5f);
+            Settle();
             var zone = LocalDataManager.Load_USER_GAME_ZONE().USER_GAME_ZONE_Dic["2"];
             Assert.Equal("1", zone.stage_unlock);
             Assert.Equal("3", zone.key_cnt);
 
             Protocol_m_json_exchange_ticket.Request("pet", "3", "buy");
-            Host.Wait(0.5f);
+            Settle();
             Assert.Equal(7, Tokens);
             Assert.Equal(PopupManager.PopupType.AskForTokens_Scrollable, Core.popupManager.currentPopupType);
             Assert.False(LocalDataManager.Load_LOCAL_PET().LOCAL_PET_Dic.ContainsKey("3"));
@@ -200,12 +201,12 @@ namespace DorteRia.Tests
         {
             SignIn();
             Protocol_m_json_daily_reward.Request();
-            Host.Wait(0.5f);
+            Settle();
             Assert.Equal(105, Honey);
             Assert.Equal("1", LocalDataManager.Load_USER_DAILY_REWARD().r_get);
 
             Protocol_m_json_daily_reward.Request();
-            Host.Wait(0.5f);
+            Settle();
             Assert.Equal(105, Honey);
             Assert.Equal(105, Me.Honey);
         }
@@ -215,21 +216,21 @@ namespace DorteRia.Tests
         {
             SignIn();
             Protocol_m_json_pet_free.Request("1");
-            Host.Wait(0.5f);
+            Settle();
             var pet = LocalDataManager.Load_LOCAL_PET().LOCAL_PET_Dic["1"];
             Assert.Equal("1", pet.p_lv);
             Assert.True(int.Parse(pet.free_end_time) > 0);
             Assert.Contains("1", LocalDataManager.Load_USER_PET_FREE().USER_PET_FREE_List);
 
             Protocol_m_json_pet_free.Request("1");
-            Host.Wait(0.5f);
+            Settle();
             Assert.Equal(PopupManager.PopupType.ConnectLost, Core.popupManager.currentPopupType);
             Assert.True(GameStartDatas.isPetTutorialDisconnected);
 
             Protocol_m_json_exchange_honey.Request(50, "pet", "2", "buy");
-            Host.Wait(0.5f);
+            Settle();
             Protocol_m_json_exchange_honey.Request(50, "pet", "2", "upg");
-            Host.Wait(0.5f);
+            Settle();
             Assert.Equal(100 - 40 - 20, Honey);
             Assert.Equal(2, Me.Pets[2].level);
         }
@@ -240,12 +241,12 @@ namespace DorteRia.Tests
             SignIn();
             var results = new List<NET_ADResultInfo>();
             Protocol_m_json_ad_reward.Request("6", "1", results.Add);
-            Host.Wait(0.5f);
+            Settle();
             Assert.Equal(2, results.Single().ticket);
             Assert.Equal(12, Me.Ticket);
 
             Protocol_m_json_ad_reward.Request("99", "1", results.Add);
-            Host.Wait(0.5f);
+            Settle();
             Assert.Single(results);
         }
 
@@ -255,7 +256,7 @@ namespace DorteRia.Tests
             SignIn();
             JSON_Buy_Credit answer = null;
             Protocol_m_json_buy_credit.Request("honey_50", reply => answer = reply, "2", "signature", "{\"orderId\":\"1\"}");
-            Host.Wait(0.5f);
+            Settle();
             Assert.Equal("0", answer.verified);
             Assert.Equal("100", answer.myinfo.fb_credit);
             Assert.Equal(100, Me.Honey);
@@ -267,9 +268,9 @@ namespace DorteRia.Tests
             SignIn();
             var results = new List<(int token, int left, bool ok)>();
             Protocol_m_json_token_shop.Request(2, "buy", (t, l, ok) => results.Add((t, l, ok)));
-            Host.Wait(0.5f);
+            Settle();
             Protocol_m_json_token_shop.Request(1, "buy", (t, l, ok) => results.Add((t, l, ok)));
-            Host.Wait(0.5f);
+            Settle();
             Assert.Equal((5, 0, true), results[0]);
             Assert.Equal((5, 0, false), results[1]);
             Assert.Equal(5, Me.Ticket);
@@ -282,17 +283,17 @@ namespace DorteRia.Tests
             Assert.True(GameDataManager.RetrySpinManager.IsAbleToUseFreeSpin());
             var spins = new List<(int credit, int slot, long cool)>();
             Protocol_m_json_spin.Request("1", "0", (c, s, t) => spins.Add((c, s, t)));
-            Host.Wait(0.5f);
+            Settle();
             Assert.InRange(spins[0].slot, 1, 8);
             Assert.True(spins[0].cool > 3600);
 
             Protocol_m_json_spin.Request("1", "0", (c, s, t) => spins.Add((c, s, t)));
-            Host.Wait(0.5f);
+            Settle();
             Assert.Single(spins);
             Assert.Equal(PopupManager.PopupType.ConnectLost, Core.popupManager.currentPopupType);
 
             Protocol_m_json_spin.Request("1", "1", (c, s, t) => spins.Add((c, s, t)));
-            Host.Wait(0.5f);
+            Settle();
             Assert.Equal(100 - GameDataManager.RetrySpinManager.GetRetrySpinPrice(), spins[1].credit);
         }
     }

@@ -13,6 +13,7 @@ namespace DorteRia.Tests
             StartServer();
             StartGame();
             Host.Wait(3);
+            Settle();
 
             Assert.Equal(SceneManager.SceneType.Title, Core.sceneManager.currentSceneType);
             Assert.Equal(SceneState.STATE_TITLE, GameStartDatas.currentSceneState);
@@ -32,6 +33,7 @@ namespace DorteRia.Tests
             StartServer().Version["min_version"] = "9.0.0";
             StartGame();
             Host.Wait(3);
+            Settle();
 
             Assert.Equal(PopupManager.PopupType.Update, Core.popupManager.currentPopupType);
             var popup = Core.popupManager.updatePopup.GetComponent<Popup_Update>();

@@ -16,6 +16,13 @@ namespace DorteRia.Tests
         protected StandInServer Server;
         protected readonly HostCommands Host = new HostCommands();
 
+        static GameTest()
+        {
+            // The tests run the game loop on a pool thread and wait on it; the game's requests and the
+            // in-process server need pool threads of their own at once, as on a device.
+            System.Threading.ThreadPool.SetMinThreads(32, 32);
+        }
+
         protected GameTest()
         {
             DataFolder = Path.Combine(Path.GetTempPath(), "dorteria-tests", Guid.NewGuid().ToString("N"));
@@ -34,6 +41,20 @@ namespace DorteRia.Tests
             NetworkManager.Signed_Key = null;
             Facebook.Unity.FB.LogOut();
             new GameObject("LocalDataManager").AddComponent<DorteRia.LocalData.LocalDataManager>().SetLocalUserID();
+        }
+
+        /// <summary>Runs frames until the network has been quiet for a while: every request sent is
+        /// answered and its reply handled (at most 20 s of real time).</summary>
+        protected void Settle()
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            int quiet = 0;
+            while (quiet < 5 && clock.Elapsed < TimeSpan.FromSeconds(20))
+            {
+                Host.Wait(HostCommands.FrameTime);
+                System.Threading.Thread.Sleep(10);
+                quiet = NetworkClock.Busy ? 0 : quiet + 1;
+            }
         }
 
         /// <summary>Starts the stand-in game server on a free port and points the game at it.</summary>
