@@ -62,25 +62,25 @@ namespace GameServerStandIn
             game = Data("game.json");
             foreach (var name in TableNames) spec[name] = Data(Path.Combine("spec", name + ".json"));
             endpoints["m_json_auth.php"] = Auth;
-            endpoints["m_json_fb_login.php"] = FacebookLogin;
-            endpoints["m_json_schema_data.php"] = SchemaData;
-            endpoints["m_json_gameinfo.php"] = GameInfo;
-            endpoints["m_json_game_data.php"] = GameData;
-            endpoints["m_json_game_rank.php"] = GameRank;
-            endpoints["m_json_daily_reward.php"] = DailyReward;
-            endpoints["m_json_exchange_honey.php"] = f => Exchange(f, false);
-            endpoints["m_json_exchange_ticket.php"] = f => Exchange(f, true);
-            endpoints["m_json_pet_free.php"] = PetFree;
-            endpoints["m_json_gift_get.php"] = GiftGet;
-            endpoints["m_json_gift_send.php"] = GiftSend;
-            endpoints["m_json_invite.php"] = Invite;
-            endpoints["m_json_message.php"] = Message;
-            endpoints["m_json_buy_credit.php"] = BuyCredit;
-            endpoints["m_json_ad_reward.php"] = AdReward;
-            endpoints["m_json_welcome.php"] = WelcomeBack;
-            endpoints["m_json_token_shop.php"] = TokenShop;
-            endpoints["m_json_spin.php"] = Spin;
-            endpoints["m_json_opengraph.php"] = OpenGraph;
+            endpoints["m_json_fb_login.php"] = Signed(FacebookLogin);
+            endpoints["m_json_schema_data.php"] = Signed(SchemaData);
+            endpoints["m_json_gameinfo.php"] = Signed(GameInfo);
+            endpoints["m_json_game_data.php"] = Signed(GameData);
+            endpoints["m_json_game_rank.php"] = Signed(GameRank);
+            endpoints["m_json_daily_reward.php"] = Signed(DailyReward);
+            endpoints["m_json_exchange_honey.php"] = Signed((f, u) => Exchange(f, u, false));
+            endpoints["m_json_exchange_ticket.php"] = Signed((f, u) => Exchange(f, u, true));
+            endpoints["m_json_pet_free.php"] = Signed(PetFree);
+            endpoints["m_json_gift_get.php"] = Signed(GiftGet);
+            endpoints["m_json_gift_send.php"] = Signed(GiftSend);
+            endpoints["m_json_invite.php"] = Signed(Invite);
+            endpoints["m_json_message.php"] = Signed(Message);
+            endpoints["m_json_buy_credit.php"] = Signed(BuyCredit);
+            endpoints["m_json_ad_reward.php"] = Signed(AdReward);
+            endpoints["m_json_welcome.php"] = Signed(WelcomeBack);
+            endpoints["m_json_token_shop.php"] = Signed(TokenShop);
+            endpoints["m_json_spin.php"] = Signed(Spin);
+            endpoints["m_json_opengraph.php"] = Signed(OpenGraph);
             endpoints["notice/1.png"] = form => BlankPng;
         }
 
@@ -91,9 +91,10 @@ namespace GameServerStandIn
 
         static string Field(Dictionary<string, string> form, string key) => form.TryGetValue(key, out var v) ? v : "";
 
-        /// <summary>The user of a request's session, or null for an unknown session.</summary>
-        User Session(Dictionary<string, string> form) =>
-            sessions.TryGetValue(Field(form, "signed_key"), out var uid) && users.TryGetValue(uid, out var user) ? user : null;
+        /// <summary>An endpoint that answers for the player of the request's session; an unknown session is an error.</summary>
+        Func<Dictionary<string, string>, object> Signed(Func<Dictionary<string, string>, User, object> handler) => form =>
+            sessions.TryGetValue(Field(form, "signed_key"), out var uid) && users.TryGetValue(uid, out var user)
+                ? handler(form, user) : Error("unknown session");
 
         JObject Reply(User user, JObject body)
         {
@@ -135,10 +136,8 @@ namespace GameServerStandIn
 
         /// <summary>Links the session's player to a Facebook account: a known account becomes the session's
         /// player, and the device's from now on.</summary>
-        object FacebookLogin(Dictionary<string, string> form)
+        object FacebookLogin(Dictionary<string, string> form, User user)
         {
-            var user = Session(form);
-            if (user == null) return Error("unknown session");
             string fbId = Field(form, "fb_id");
             if (fbId == "") return Reply(user, new JObject { ["state"] = "fail" });
             var linked = users.Values.FirstOrDefault(u => u.FacebookId == fbId);
@@ -154,10 +153,8 @@ namespace GameServerStandIn
         }
 
         /// <summary>The spec tables the request names (those newer than the player's), and the spin wheel.</summary>
-        object SchemaData(Dictionary<string, string> form)
+        object SchemaData(Dictionary<string, string> form, User user)
         {
-            var user = Session(form);
-            if (user == null) return Error("unknown session");
             var wanted = JObject.Parse(Field(form, "version") is var v && v != "" ? v : "{}");
             var data = new JObject();
             var statics = new JObject { ["respin"] = new JObject { ["price"] = game["respin"]["price"], ["wheel"] = game["respin"]["wheel"] } };
@@ -224,12 +221,21 @@ namespace GameServerStandIn
             ["send_uid"] = new JArray(zone.SendUid)
         };
 
-        JObject Info(User user, bool withMessage) => new JObject
+        JObject Info(User user, bool withMessage)
         {
-            ["uid"] = user.Uid, ["gid"] = user.Gid.ToString(), ["star_point"] = user.StarPoint.ToString(), ["ticket"] = user.Ticket.ToString(),
-            ["max_heart"] = user.MaxHeart.ToString(), ["fb_credit"] = user.Honey.ToString(), ["like_app"] = user.LikeApp.ToString(),
-            ["start_unix_time"] = user.StartUnixTime.ToString()
-        }.Also(o => { if (withMessage) { o["message"] = user.Inbox.Count.ToString(); o["wdate"] = user.Registered.ToString("yyyy-MM-dd HH:mm:ss"); } });
+            var info = new JObject
+            {
+                ["uid"] = user.Uid, ["gid"] = user.Gid.ToString(), ["star_point"] = user.StarPoint.ToString(), ["ticket"] = user.Ticket.ToString(),
+                ["max_heart"] = user.MaxHeart.ToString(), ["fb_credit"] = user.Honey.ToString(), ["like_app"] = user.LikeApp.ToString(),
+                ["start_unix_time"] = user.StartUnixTime.ToString()
+            };
+            if (withMessage)
+            {
+                info["message"] = user.Inbox.Count.ToString();
+                info["wdate"] = user.Registered.ToString("yyyy-MM-dd HH:mm:ss");
+            }
+            return info;
+        }
 
         /// <summary>The typed USER_INFO some replies carry (numbers as numbers).</summary>
         static JObject TypedInfo(User user) => new JObject
@@ -248,10 +254,8 @@ namespace GameServerStandIn
             user.DailyDay = user.DailyDay % days + 1;
         }
 
-        object GameInfo(Dictionary<string, string> form)
+        object GameInfo(Dictionary<string, string> form, User user)
         {
-            var user = Session(form);
-            if (user == null) return Error("unknown session");
             RollDaily(user);
             var friendIds = Field(form, "app_users").Split(',', StringSplitOptions.RemoveEmptyEntries);
             var friends = users.Values.Where(u => u.FacebookId != null && friendIds.Contains(u.FacebookId));
@@ -262,6 +266,8 @@ namespace GameServerStandIn
             deal["purchase_left_time"] = Math.Max(0, (long)(user.DailyDealAt - DateTime.Now).TotalSeconds);
             deal["enable_ad"] = user.DailyDealAd;
             bool welcome = user.Welcome;
+            var interstitial = (JObject)game["interstitial"].DeepClone();
+            interstitial["start_date"] = user.Registered.ToString("yyyy-MM-dd HH:mm:ss");
             return Reply(user, new JObject
             {
                 ["user"] = new JObject
@@ -277,7 +283,7 @@ namespace GameServerStandIn
                     ["is_paying_user"] = user.Paying ? "1" : "0"
                 },
                 ["ad_reward"] = new JObject { ["watched"] = "0", ["user_reward"] = game["ad_reward"].DeepClone() },
-                ["interstitial"] = ((JObject)game["interstitial"].DeepClone()).Also(o => o["start_date"] = user.Registered.ToString("yyyy-MM-dd HH:mm:ss")),
+                ["interstitial"] = interstitial,
                 ["notice"] = new JObject
                 {
                     ["enabled"] = game["notices"].Any(),
@@ -301,10 +307,8 @@ namespace GameServerStandIn
         };
 
         /// <summary>Game events: start, end (a clear raises the player's level), item use, gate check, gate open.</summary>
-        object GameData(Dictionary<string, string> form)
+        object GameData(Dictionary<string, string> form, User user)
         {
-            var user = Session(form);
-            if (user == null) return Error("unknown session");
             var reply = new JObject { ["result"] = "1" };
             foreach (var e in JArray.Parse(Field(form, "game_data") is var d && d != "" ? d : "[]").OfType<JObject>())
             {
@@ -335,10 +339,8 @@ namespace GameServerStandIn
         }
 
         /// <summary>The scores of the player and the friends named, best first; each uid is a Facebook id.</summary>
-        object GameRank(Dictionary<string, string> form)
+        object GameRank(Dictionary<string, string> form, User user)
         {
-            var user = Session(form);
-            if (user == null) return Error("unknown session");
             int gid = int.Parse(Field(form, "gid"));
             var ids = Field(form, "app_users").Split(',', StringSplitOptions.RemoveEmptyEntries).Append(user.FacebookId).ToHashSet();
             var rank = users.Values.Where(u => u.FacebookId != null && ids.Contains(u.FacebookId) && u.Games.ContainsKey(gid))
@@ -347,10 +349,8 @@ namespace GameServerStandIn
             return Reply(user, new JObject { ["rank"] = new JArray(rank), ["gid"] = gid.ToString() });
         }
 
-        object DailyReward(Dictionary<string, string> form)
+        object DailyReward(Dictionary<string, string> form, User user)
         {
-            var user = Session(form);
-            if (user == null) return Error("unknown session");
             RollDaily(user);
             var reward = new JObject { ["days"] = user.DailyDay.ToString(), ["r_get"] = "1" };
             if (!user.DailyTaken)
@@ -367,11 +367,10 @@ namespace GameServerStandIn
         }
 
         /// <summary>Spends honey (or tokens) on an item, a gate's keys or a pet: "-1" when the balance is too small.</summary>
-        object Exchange(Dictionary<string, string> form, bool tokens)
+        object Exchange(Dictionary<string, string> form, User user, bool tokens)
         {
-            var user = Session(form);
-            if (user == null) return Error("unknown session");
             string type = Field(form, "target_type"), target = Field(form, "target_id"), action = Field(form, "action");
+            JObject Failed(string result) => Reply(user, new JObject { ["result"] = result, ["myinfo"] = Info(user, false) });
             int price, count = 0;
             JObject pet = null;
             switch (type)
@@ -379,7 +378,7 @@ namespace GameServerStandIn
                 case "item":
                     var item = SpecItem("spec_item_m", "iid", target);
                     var tier = Field(form, "p_idx") == "" ? null : SpecItem("spec_item_price_m", "p_idx", Field(form, "p_idx"));
-                    if (item == null || tokens) return Reply(user, new JObject { ["result"] = "0", ["myinfo"] = Info(user, false) });
+                    if (item == null || tokens) return Failed("0");
                     bool sale = (string)item["onsale"] != "0";
                     var row = tier ?? item;
                     price = int.Parse((string)(tier != null ? row["sale_price"] : row["normal_price"]));
@@ -387,7 +386,7 @@ namespace GameServerStandIn
                     break;
                 case "key":
                     var zoneSpec = SpecItem("spec_game_zone_m", "zid", target);
-                    if (zoneSpec == null) return Reply(user, new JObject { ["result"] = "0", ["myinfo"] = Info(user, false) });
+                    if (zoneSpec == null) return Failed("0");
                     price = int.Parse((string)zoneSpec[tokens ? "key_t_price" : "key_price"]);
                     break;
                 case "pet":
@@ -396,14 +395,14 @@ namespace GameServerStandIn
                     var petSpec = SpecItem("spec_pet_m", "p_idx", target);
                     var levelSpec = spec["spec_pet_level_m"]["items"].OfType<JObject>().FirstOrDefault(l => (string)l["p_idx"] == target && (string)l["p_lv"] == owned.level.ToString());
                     if (petSpec == null || action == "upg" && (levelSpec == null || owned.level >= 3))
-                        return Reply(user, new JObject { ["result"] = "0", ["myinfo"] = Info(user, false) });
+                        return Failed("0");
                     price = action == "upg" ? int.Parse((string)levelSpec[tokens ? "pl_upg_ticket" : "pl_upg_honey"]) : int.Parse((string)petSpec[tokens ? "buy_ticket" : "buy_honey"]);
                     break;
                 default:
-                    return Reply(user, new JObject { ["result"] = "0", ["myinfo"] = Info(user, false) });
+                    return Failed("0");
             }
             if ((tokens ? user.Ticket : user.Honey) < price)
-                return Reply(user, new JObject { ["result"] = "-1", ["myinfo"] = Info(user, false) });
+                return Failed("-1");
             if (tokens) user.Ticket -= price; else user.Honey -= price;
 
             var reply = new JObject { ["result"] = "1" };
@@ -426,10 +425,8 @@ namespace GameServerStandIn
         }
 
         /// <summary>A pet that is free to try, once: it plays at level 1 for a while.</summary>
-        object PetFree(Dictionary<string, string> form)
+        object PetFree(Dictionary<string, string> form, User user)
         {
-            var user = Session(form);
-            if (user == null) return Error("unknown session");
             string idx = Field(form, "p_idx");
             var petSpec = SpecItem("spec_pet_m", "p_idx", idx);
             if (petSpec == null || (string)petSpec["is_free"] != "1" || user.FreePets.Contains(idx))
@@ -442,10 +439,8 @@ namespace GameServerStandIn
         User ByFacebook(string fbId) => users.Values.FirstOrDefault(u => u.FacebookId == fbId);
 
         /// <summary>Takes the gifts the named friends sent: lives, a gate key each, or tokens.</summary>
-        object GiftGet(Dictionary<string, string> form)
+        object GiftGet(Dictionary<string, string> form, User user)
         {
-            var user = Session(form);
-            if (user == null) return Error("unknown session");
             string type = Field(form, "send_type");
             var from = Field(form, "s_uid").Split(',', StringSplitOptions.RemoveEmptyEntries);
             int taken = user.Inbox.RemoveAll(m => m.action == "send" && m.type == type && from.Contains(m.from));
@@ -465,10 +460,8 @@ namespace GameServerStandIn
         }
 
         /// <summary>Sends gifts, or asks for them, to friends by Facebook id; they find it in their messages.</summary>
-        object GiftSend(Dictionary<string, string> form)
+        object GiftSend(Dictionary<string, string> form, User user)
         {
-            var user = Session(form);
-            if (user == null) return Error("unknown session");
             if (user.FacebookId == null) return Error("not signed in to Facebook");
             string action = Field(form, "action_type"), type = Field(form, "send_type");
             var sent = new JArray();
@@ -483,36 +476,28 @@ namespace GameServerStandIn
             return Reply(user, new JObject { ["send_uid"] = sent });
         }
 
-        object Invite(Dictionary<string, string> form)
+        object Invite(Dictionary<string, string> form, User user)
         {
-            var user = Session(form);
-            if (user == null) return Error("unknown session");
             user.Invited.AddRange(Field(form, "ids").Split(',', StringSplitOptions.RemoveEmptyEntries));
             return Reply(user, new JObject());
         }
 
-        object Message(Dictionary<string, string> form)
+        object Message(Dictionary<string, string> form, User user)
         {
-            var user = Session(form);
-            if (user == null) return Error("unknown session");
             var msg = user.Inbox.GroupBy(m => (m.action, m.type))
                 .Select(g => new JObject { ["action"] = g.Key.action, ["type"] = g.Key.type, ["send_uid"] = new JArray(g.Select(m => m.from)) });
             return Reply(user, new JObject { ["msg"] = new JArray(msg) });
         }
 
         /// <summary>Purchases are never verified here: the answer is always "not verified", the balance unchanged.</summary>
-        object BuyCredit(Dictionary<string, string> form)
+        object BuyCredit(Dictionary<string, string> form, User user)
         {
-            var user = Session(form);
-            if (user == null) return Error("unknown session");
             return Reply(user, new JObject { ["verified"] = "0", ["myinfo"] = TypedInfo(user) });
         }
 
         /// <summary>A watched ad's reward: tokens go to the balance, the retry wheel gets a slot.</summary>
-        object AdReward(Dictionary<string, string> form)
+        object AdReward(Dictionary<string, string> form, User user)
         {
-            var user = Session(form);
-            if (user == null) return Error("unknown session");
             var reward = game["ad_reward"][Field(form, "reward_id")] as JObject;
             if (reward == null) return Error("unknown reward");
             var reply = new JObject { ["ticket"] = 0, ["reward_spin_idx"] = 0 };
@@ -527,10 +512,8 @@ namespace GameServerStandIn
         }
 
         /// <summary>The gift for a player who was away: more honey after watching an ad; once per return.</summary>
-        object WelcomeBack(Dictionary<string, string> form)
+        object WelcomeBack(Dictionary<string, string> form, User user)
         {
-            var user = Session(form);
-            if (user == null) return Error("unknown session");
             if (!user.Welcome) return Reply(user, new JObject { ["result"] = 0, ["fb_credit"] = user.Honey });
             user.Welcome = false;
             user.Honey += (int)game["welcome"][Field(form, "ad_show") == "1" ? "honey_with_ad" : "honey"];
@@ -538,10 +521,8 @@ namespace GameServerStandIn
         }
 
         /// <summary>Token shop: "buy" spends tokens (the daily deal then waits a day), "reset" (after an ad) makes the deal ready again.</summary>
-        object TokenShop(Dictionary<string, string> form)
+        object TokenShop(Dictionary<string, string> form, User user)
         {
-            var user = Session(form);
-            if (user == null) return Error("unknown session");
             int productId = int.Parse(Field(form, "product_id"));
             var product = game["token_shop"].OfType<JObject>().FirstOrDefault(p => (int)p["product_id"] == productId);
             long left() => Math.Max(0, (long)(user.DailyDealAt - DateTime.Now).TotalSeconds);
@@ -564,10 +545,8 @@ namespace GameServerStandIn
         }
 
         /// <summary>The retry wheel: spin type "0" is the free spin (once per cool time), "1" costs honey.</summary>
-        object Spin(Dictionary<string, string> form)
+        object Spin(Dictionary<string, string> form, User user)
         {
-            var user = Session(form);
-            if (user == null) return Error("unknown session");
             bool free = Field(form, "spin_type") == "0";
             int price = (int)game["respin"]["price"];
             if (free ? DateTime.Now < user.FreeSpinAt : user.Honey < price)
@@ -582,17 +561,10 @@ namespace GameServerStandIn
         }
 
         /// <summary>A story the player shares (a level cleared, a gate opened), kept with the player.</summary>
-        object OpenGraph(Dictionary<string, string> form)
+        object OpenGraph(Dictionary<string, string> form, User user)
         {
-            var user = Session(form);
-            if (user == null) return Error("unknown session");
             user.Posts.Add(Field(form, "type") + ":" + Field(form, "level") + ":" + Field(form, "star"));
             return Reply(user, new JObject { ["result"] = "1" });
         }
-    }
-
-    static class JObjectExtensions
-    {
-        public static JObject Also(this JObject o, Action<JObject> change) { change(o); return o; }
     }
 }
