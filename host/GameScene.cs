@@ -3,6 +3,7 @@
 // is a blank placeholder for what the scene and prefabs held (see stubs/UnityEngine/Placeholders.cs).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Buggle2.GameStart;
 using DorteRia.LocalData;
 using UnityEngine;
@@ -22,33 +23,18 @@ namespace DorteRia.Host
             EngineHost.StartScene();
         }
 
+        /// <summary>The object at path, made with its missing parents; components it lacks are added.</summary>
         static GameObject Make(string path, params Type[] components)
         {
-            Transform parent = null;
-            string[] parts = path.Split('/');
-            for (int i = 0; i < parts.Length; i++)
-            {
-                Transform existing = null;
-                if (parent == null)
-                {
-                    foreach (var go in EngineHost.AllObjects())
-                        if (go.transform.parent == null && go.name == parts[i]) { existing = go.transform; break; }
-                }
-                else
-                {
-                    foreach (Transform child in parent)
-                        if (child.name == parts[i]) { existing = child; break; }
-                }
-                if (existing == null)
-                {
-                    existing = new GameObject(parts[i]).transform;
-                    existing.SetParent(parent, false);
-                }
-                parent = existing;
-            }
+            string[] parts = path.Split('/', 2);
+            GameObject root = null;
+            foreach (var go in EngineHost.AllObjects())
+                if (go.transform.parent == null && go.name == parts[0]) { root = go; break; }
+            if (root == null) root = new GameObject(parts[0]);
+            var target = parts.Length > 1 ? root.transform.Find(parts[1]).gameObject : root;
             foreach (var type in components)
-                if (parent.GetComponent(type) == null) parent.gameObject.AddComponent(type);
-            return parent.gameObject;
+                if (target.GetComponents<Component>().All(c => !type.IsInstanceOfType(c))) target.AddComponent(type);
+            return target;
         }
 
         static GameObject Inactive(GameObject go)
