@@ -157,7 +157,8 @@ public class NetworkManager : MonoBehaviour
         }
     }
 
-    static void ShowConnectLost()
+    /// <summary>Closes the popups and the loading overlay and opens the connection-lost popup.</summary>
+    public static void ShowConnectLost()
     {
         if (Core.sceneManager != null)
             Core.sceneManager.HideLoadingScene();

@@ -39,10 +39,7 @@ public class Protocol_m_json_spin
         JSON_Spin_Result cData = JsonFx.Json.JsonReader.Deserialize<JSON_Spin_Result>(resData);
         if (cData.result != "1")
         {
-            Core.sceneManager.HideLoadingScene();
-            Core.popupManager.TurnOffAll();
-            Core.popupManager.TurnOn(PopupManager.PopupType.ConnectLost);
-            Core.popupManager.connectlostPopup.GetComponent<Popup_Connectlost>().SetPopup();
+            NetworkManager.ShowConnectLost();
             return;
         }
         if (OnCallBack != null)
