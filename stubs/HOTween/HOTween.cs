@@ -12,14 +12,10 @@ namespace Holoville.HOTween
 {
     public enum EaseType
     {
-        Linear, EaseInSine, EaseOutSine, EaseInOutSine, EaseInQuad, EaseOutQuad, EaseInOutQuad,
-        EaseInCubic, EaseOutCubic, EaseInOutCubic, EaseInQuart, EaseOutQuart, EaseInOutQuart,
-        EaseInQuint, EaseOutQuint, EaseInOutQuint, EaseInExpo, EaseOutExpo, EaseInOutExpo,
-        EaseInCirc, EaseOutCirc, EaseInOutCirc, EaseInElastic, EaseOutElastic, EaseInOutElastic,
-        EaseInBack, EaseOutBack, EaseInOutBack, EaseInBounce, EaseOutBounce, EaseInOutBounce
+        Linear, EaseOutQuad, EaseInOutQuad, EaseInCubic, EaseOutCubic, EaseInCirc, EaseOutCirc,
+        EaseOutElastic, EaseInBack, EaseOutBack, EaseInOutBack
     }
-    public enum LoopType { Restart, Yoyo, YoyoInverse, Incremental }
-    public enum UpdateType { Update, LateUpdate, FixedUpdate, TimeScaleIndependentUpdate }
+    public enum LoopType { Restart }
 
     public class TweenEvent
     {
@@ -31,29 +27,19 @@ namespace Holoville.HOTween
     public interface IHOTweenComponent
     {
         void Play();
-        void Pause();
         void Kill();
-        bool isComplete { get; }
     }
 
     public abstract class ABSTweenComponentParms<T> where T : ABSTweenComponentParms<T>
     {
         internal float delay;
         internal int loops = 1;
-        internal LoopType loopType;
         internal Action<IHOTweenComponent> onComplete, onStepComplete;
-        internal bool autoKill = true;
-        internal string id;
         public T Delay(float d) { delay = d; return (T)this; }
         public T Loops(int n) { loops = n; return (T)this; }
-        public T Loops(int n, LoopType type) { loops = n; loopType = type; return (T)this; }
-        public T AutoKill(bool v) { autoKill = v; return (T)this; }
-        public T Id(string v) { id = v; return (T)this; }
-        public T UpdateType(UpdateType t) => (T)this;
-        public T TimeScale(float s) => (T)this;
+        public T Loops(int n, LoopType type) { loops = n; return (T)this; }
         public T OnComplete(TweenDelegate.TweenCallback f) { onComplete = _ => f(); return (T)this; }
         public T OnComplete(TweenDelegate.TweenCallbackWParms f, params object[] p) { onComplete = t => f(new TweenEvent(t, p)); return (T)this; }
-        public T OnStepComplete(TweenDelegate.TweenCallback f) { onStepComplete = _ => f(); return (T)this; }
         public T OnStepComplete(TweenDelegate.TweenCallbackWParms f, params object[] p) { onStepComplete = t => f(new TweenEvent(t, p)); return (T)this; }
     }
 
@@ -64,8 +50,6 @@ namespace Holoville.HOTween
         public TweenParms Prop(string name, object endValue) => Prop(name, endValue, false);
         public TweenParms Prop(string name, object endValue, bool relative) { props.Add((name, endValue, relative)); return this; }
         public TweenParms Ease(EaseType e) { ease = e; return this; }
-        public TweenParms Ease(EaseType e, float amplitude) { ease = e; return this; }
-        public TweenParms Ease(EaseType e, float amplitude, float period) { ease = e; return this; }
     }
 
     public class SequenceParms : ABSTweenComponentParms<SequenceParms> { }
@@ -74,23 +58,13 @@ namespace Holoville.HOTween
     {
         internal float delay, elapsed, duration, seqTime;
         internal int loops = 1, completedLoops;
-        internal LoopType loopType;
         internal Action<IHOTweenComponent> onComplete, onStepComplete;
-        internal bool autoKill = true, playing = true, killed, inSequence, complete;
-        public string id { get; internal set; }
-        public bool isComplete => complete;
-        public bool isPaused => !playing;
-        public float duration_ => duration;
+        internal bool playing = true, killed, inSequence, complete;
         public void Play() { playing = true; if (!inSequence) HOTween.Add(this); }
-        public void Pause() { playing = false; }
         public void Kill() { killed = true; HOTween.Remove(this); }
-        public void Complete() { Goto(float.MaxValue); }
-        public void Restart() { elapsed = 0; completedLoops = 0; complete = false; Play(); }
-        public void GoTo(float t) { elapsed = t; Apply(Math.Min(t, duration)); }
         internal void CopyParms<T>(ABSTweenComponentParms<T> p) where T : ABSTweenComponentParms<T>
         {
-            delay = p.delay; loops = p.loops; loopType = p.loopType; onComplete = p.onComplete;
-            onStepComplete = p.onStepComplete; autoKill = p.autoKill; id = p.id;
+            delay = p.delay; loops = p.loops; onComplete = p.onComplete; onStepComplete = p.onStepComplete;
         }
 
         internal abstract void Begin();
@@ -110,17 +84,15 @@ namespace Holoville.HOTween
             elapsed = t;
             while (true)
             {
-                if (elapsed < duration || duration <= 0 && elapsed < 0) { Apply(ForLoop(elapsed)); return false; }
-                Apply(ForLoop(duration));
+                if (elapsed < duration) { Apply(elapsed); return false; }
+                Apply(duration);
                 completedLoops++;
                 onStepComplete?.Invoke(this);
                 if (loops >= 0 && completedLoops >= loops) { complete = true; onComplete?.Invoke(this); return true; }
                 elapsed -= duration;
                 if (duration <= 0) return false;
-                if (loopType == LoopType.Incremental) Begin();
             }
         }
-        float ForLoop(float t) => (loopType == LoopType.Yoyo || loopType == LoopType.YoyoInverse) && completedLoops % 2 == 1 ? duration - t : t;
     }
 
     public class Tweener : ABSTweenComponent
@@ -128,7 +100,6 @@ namespace Holoville.HOTween
         readonly object target;
         readonly TweenParms parms;
         readonly List<(MemberInfo member, object from, object to)> tracks = new List<(MemberInfo, object, object)>();
-        public object target_ => target;
 
         internal Tweener(object target, float duration, TweenParms parms)
         {
@@ -192,15 +163,11 @@ namespace Holoville.HOTween
 
     public class Sequence : ABSTweenComponent
     {
-        readonly List<(float at, object item)> items = new List<(float, object)>();
+        readonly List<(float at, ABSTweenComponent tween)> items = new List<(float, ABSTweenComponent)>();
         public Sequence() : this(new SequenceParms()) { }
         public Sequence(SequenceParms p) { CopyParms(p); playing = false; }
 
         public float Append(IHOTweenComponent c) => Insert(duration, c);
-        public float Prepend(IHOTweenComponent c) => Insert(0, c);
-        public float AppendInterval(float d) { duration += d; return duration; }
-        public float AppendCallback(TweenDelegate.TweenCallback f) { items.Add((duration, f)); return duration; }
-        public float InsertCallback(float at, TweenDelegate.TweenCallback f) { items.Add((at, f)); return duration; }
         public float Insert(float at, IHOTweenComponent c)
         {
             var t = (ABSTweenComponent)c;
@@ -212,21 +179,15 @@ namespace Holoville.HOTween
         }
 
         internal override void Begin() { }
-        float last = -1;
         internal override void Apply(float time)
         {
-            foreach (var (at, item) in items.ToArray())
+            foreach (var (at, t) in items.ToArray())
             {
-                if (item is ABSTweenComponent t)
-                {
-                    float local = time - at;
-                    if (local < 0 || t.killed || t.complete) continue;
-                    t.Advance(local - t.seqTime);
-                    t.seqTime = local;
-                }
-                else if (item is TweenDelegate.TweenCallback f && last < at && time >= at) f();
+                float local = time - at;
+                if (local < 0 || t.killed || t.complete) continue;
+                t.Advance(local - t.seqTime);
+                t.seqTime = local;
             }
-            last = time;
         }
     }
 
@@ -234,16 +195,6 @@ namespace Holoville.HOTween
     {
         static readonly List<ABSTweenComponent> running = new List<ABSTweenComponent>();
         static bool hooked;
-        public static EaseType defEaseType { get; set; } = EaseType.EaseOutQuad;
-
-        public static void Init() { Hook(); }
-        public static void Init(bool permanentInstance, bool renameInstance, bool allowOverwriteManager) { Hook(); }
-        static void Hook()
-        {
-            if (hooked) return;
-            hooked = true;
-            EngineHost.Tickers.Add(Tick);
-        }
 
         public static Tweener To(object target, float duration, TweenParms parms)
         {
@@ -251,24 +202,13 @@ namespace Holoville.HOTween
             Add(t);
             return t;
         }
-        public static Tweener To(object target, float duration, string prop, object endValue) => To(target, duration, new TweenParms().Prop(prop, endValue));
-        public static Tweener To(object target, float duration, string prop, object endValue, bool relative) => To(target, duration, new TweenParms().Prop(prop, endValue, relative));
-        public static Tweener From(object target, float duration, TweenParms parms) => To(target, duration, parms);
 
-        internal static void Add(ABSTweenComponent t) { Hook(); if (!running.Contains(t)) running.Add(t); }
-        internal static void Remove(ABSTweenComponent t) { running.Remove(t); }
-
-        public static int Kill() { int n = running.Count; foreach (var t in running.ToArray()) t.Kill(); return n; }
-        public static int Kill(object target)
+        internal static void Add(ABSTweenComponent t)
         {
-            int n = 0;
-            foreach (var t in running.ToArray()) if (t is Tweener tw && tw.target_ == target) { t.Kill(); n++; }
-            return n;
+            if (!hooked) { hooked = true; EngineHost.Tickers.Add(Tick); }
+            if (!running.Contains(t)) running.Add(t);
         }
-        public static int Complete(object target) { int n = 0; foreach (var t in running.ToArray()) if (t is Tweener tw && tw.target_ == target) { t.Complete(); n++; } return n; }
-        public static bool IsTweening(object target) => running.Exists(t => t is Tweener tw && tw.target_ == target && !t.complete);
-        public static void Pause(object target) { foreach (var t in running) if (t is Tweener tw && tw.target_ == target) t.Pause(); }
-        public static void Play(object target) { foreach (var t in running) if (t is Tweener tw && tw.target_ == target) t.Play(); }
+        internal static void Remove(ABSTweenComponent t) { running.Remove(t); }
 
         static void Tick(float dt)
         {
@@ -276,8 +216,8 @@ namespace Holoville.HOTween
             {
                 bool done;
                 try { done = t.Advance(dt); }
-                catch (Exception e) { Debug.LogException(e); done = true; t.killed = true; }
-                if (done && (t.autoKill || t.killed)) running.Remove(t);
+                catch (Exception e) { Debug.LogException(e); done = true; }
+                if (done) running.Remove(t);
             }
         }
     }
@@ -289,7 +229,6 @@ namespace Holoville.HOTween.Core
     {
         public delegate void TweenCallback();
         public delegate void TweenCallbackWParms(TweenEvent p_callbackData);
-        public delegate float EaseFunc(float elapsed, float startValue, float changeValue, float duration, float overshootOrAmplitude, float period);
     }
 }
 
@@ -301,51 +240,21 @@ namespace Holoville.HOTween.Core.Easing
         public static float Evaluate(EaseType e, float t)
         {
             const float s = 1.70158f, s2 = s * 1.525f;
-            double p = Math.PI;
             switch (e)
             {
                 case EaseType.Linear: return t;
-                case EaseType.EaseInSine: return 1 - (float)Math.Cos(t * p / 2);
-                case EaseType.EaseOutSine: return (float)Math.Sin(t * p / 2);
-                case EaseType.EaseInOutSine: return -(float)(Math.Cos(p * t) - 1) / 2;
-                case EaseType.EaseInQuad: return t * t;
                 case EaseType.EaseOutQuad: return 1 - (1 - t) * (1 - t);
                 case EaseType.EaseInOutQuad: return t < 0.5f ? 2 * t * t : 1 - (float)Math.Pow(-2 * t + 2, 2) / 2;
                 case EaseType.EaseInCubic: return t * t * t;
                 case EaseType.EaseOutCubic: return 1 - (float)Math.Pow(1 - t, 3);
-                case EaseType.EaseInOutCubic: return t < 0.5f ? 4 * t * t * t : 1 - (float)Math.Pow(-2 * t + 2, 3) / 2;
-                case EaseType.EaseInQuart: return t * t * t * t;
-                case EaseType.EaseOutQuart: return 1 - (float)Math.Pow(1 - t, 4);
-                case EaseType.EaseInOutQuart: return t < 0.5f ? 8 * t * t * t * t : 1 - (float)Math.Pow(-2 * t + 2, 4) / 2;
-                case EaseType.EaseInQuint: return t * t * t * t * t;
-                case EaseType.EaseOutQuint: return 1 - (float)Math.Pow(1 - t, 5);
-                case EaseType.EaseInOutQuint: return t < 0.5f ? 16 * t * t * t * t * t : 1 - (float)Math.Pow(-2 * t + 2, 5) / 2;
-                case EaseType.EaseInExpo: return t == 0 ? 0 : (float)Math.Pow(2, 10 * t - 10);
-                case EaseType.EaseOutExpo: return t == 1 ? 1 : 1 - (float)Math.Pow(2, -10 * t);
-                case EaseType.EaseInOutExpo: return t == 0 || t == 1 ? t : t < 0.5f ? (float)Math.Pow(2, 20 * t - 10) / 2 : (2 - (float)Math.Pow(2, -20 * t + 10)) / 2;
                 case EaseType.EaseInCirc: return 1 - (float)Math.Sqrt(1 - t * t);
                 case EaseType.EaseOutCirc: return (float)Math.Sqrt(1 - (t - 1) * (t - 1));
-                case EaseType.EaseInOutCirc: return t < 0.5f ? (1 - (float)Math.Sqrt(1 - 4 * t * t)) / 2 : ((float)Math.Sqrt(1 - Math.Pow(-2 * t + 2, 2)) + 1) / 2;
-                case EaseType.EaseInElastic: return t == 0 || t == 1 ? t : -(float)(Math.Pow(2, 10 * t - 10) * Math.Sin((t * 10 - 10.75) * 2 * p / 3));
-                case EaseType.EaseOutElastic: return t == 0 || t == 1 ? t : (float)(Math.Pow(2, -10 * t) * Math.Sin((t * 10 - 0.75) * 2 * p / 3)) + 1;
-                case EaseType.EaseInOutElastic: return t < 0.5f ? Evaluate(EaseType.EaseInElastic, t * 2) / 2 : 0.5f + Evaluate(EaseType.EaseOutElastic, t * 2 - 1) / 2;
+                case EaseType.EaseOutElastic: return t == 0 || t == 1 ? t : (float)(Math.Pow(2, -10 * t) * Math.Sin((t * 10 - 0.75) * 2 * Math.PI / 3)) + 1;
                 case EaseType.EaseInBack: return (s + 1) * t * t * t - s * t * t;
                 case EaseType.EaseOutBack: return 1 + (s + 1) * (float)Math.Pow(t - 1, 3) + s * (float)Math.Pow(t - 1, 2);
-                case EaseType.EaseInOutBack:
+                default:
                     return t < 0.5f ? (float)(Math.Pow(2 * t, 2) * ((s2 + 1) * 2 * t - s2)) / 2 : (float)(Math.Pow(2 * t - 2, 2) * ((s2 + 1) * (t * 2 - 2) + s2) + 2) / 2;
-                case EaseType.EaseOutBounce: return Bounce(t);
-                case EaseType.EaseInBounce: return 1 - Bounce(1 - t);
-                case EaseType.EaseInOutBounce: return t < 0.5f ? (1 - Bounce(1 - 2 * t)) / 2 : (1 + Bounce(2 * t - 1)) / 2;
-                default: return t;
             }
-        }
-        static float Bounce(float t)
-        {
-            const float n = 7.5625f, d = 2.75f;
-            if (t < 1 / d) return n * t * t;
-            if (t < 2 / d) { t -= 1.5f / d; return n * t * t + 0.75f; }
-            if (t < 2.5 / d) { t -= 2.25f / d; return n * t * t + 0.9375f; }
-            t -= 2.625f / d; return n * t * t + 0.984375f;
         }
     }
 }

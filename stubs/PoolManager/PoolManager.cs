@@ -42,16 +42,8 @@ namespace PathologicalGames
             prefab.SetParent(group, false);
             prefabs[prefab.name] = prefab;
         }
-        public IEnumerable<Transform> Prefabs => prefabs.Values;
-        public List<Transform> spawnedList => new List<Transform>(spawned);
 
         public Transform Spawn(string prefabName) => Spawn(prefabName, null);
-        public Transform Spawn(Transform prefab) => Spawn(prefab.name, null);
-        public Transform Spawn(Transform prefab, Transform parent) => Spawn(prefab.name, parent);
-        public Transform Spawn(GameObject prefab) => Spawn(prefab.name, null);
-        public Transform Spawn(GameObject prefab, Transform parent) => Spawn(prefab.name, parent);
-        public Transform Spawn(string prefabName, Vector3 pos, Quaternion rot) { var t = Spawn(prefabName, null); t.position = pos; t.rotation = rot; return t; }
-        public Transform Spawn(Transform prefab, Vector3 pos, Quaternion rot) => Spawn(prefab.name, pos, rot);
         public Transform Spawn(string prefabName, Transform parent)
         {
             if (!prefabs.TryGetValue(prefabName, out var prefab))
@@ -88,8 +80,6 @@ namespace PathologicalGames
             instance.gameObject.SetActive(false);
             instance.SetParent(group, false);
         }
-        public void Despawn(Transform instance, float seconds) => Despawn(instance);
-        public void DespawnAll() { foreach (var t in new List<Transform>(spawned)) Despawn(t); }
         public bool IsSpawned(Transform instance) => instance != null && spawned.Contains(instance);
     }
 }

@@ -32,8 +32,6 @@ namespace UnityEngine
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {
@@ -90,12 +88,9 @@ namespace UnityEngine
         Material mat;
         public bool enabled { get; set; } = true;
         public Material material { get => mat ??= new Material(); set => mat = value; }
-        public Material sharedMaterial { get => material; set => material = value; }
-        public Material[] materials { get => new[] { material }; set => material = value.Length > 0 ? value[0] : null; }
         public string sortingLayerName { get; set; } = "Default";
         public int sortingOrder { get; set; }
         public int sortingLayerID { get; set; }
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
     }
     public class MeshRenderer : Renderer
     {

@@ -309,10 +309,10 @@ namespace UnityEngine
             {
                 if (c is Transform || c.destroyed) continue;
                 var copy = (Component)memberwise.Invoke(c, null);
-                typeof(Object).GetField("destroyed", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(copy, false);
+                copy.destroyed = false;
+                copy.id = Object.NewId();
                 copy.Attach(go);
                 if (copy is MonoBehaviour mb) { mb.awoken = mb.started = mb.onEnableCalled = false; }
-                SetId(copy);
                 go.components.Add(copy);
                 map[c] = copy;
             }
@@ -320,9 +320,6 @@ namespace UnityEngine
                 CloneTree(ch.gameObject, map).transform.SetParent(go.transform, false);
             return go;
         }
-        static readonly FieldInfo idField = typeof(Object).GetField("id", BindingFlags.Instance | BindingFlags.NonPublic);
-        static int cloneIds = 1 << 24;
-        static void SetId(Object o) => idField.SetValue(o, cloneIds++);
         static void Remap(Component c, Dictionary<Object, Object> map)
         {
             for (var t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)

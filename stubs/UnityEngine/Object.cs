@@ -11,7 +11,8 @@ namespace UnityEngine
     public class Object
     {
         static int nextId = 1;
-        readonly int id = nextId++;
+        internal int id = nextId++;
+        internal static int NewId() => nextId++;
         internal bool destroyed;
         string objName = "";
 

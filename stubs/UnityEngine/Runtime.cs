@@ -11,10 +11,6 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime => deltaTime;
-        public static float unscaledTime => time;
-        public static float realtimeSinceStartup => time;
-        public static float timeSinceLevelLoad => time;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
@@ -26,7 +22,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild => true;
         /// <summary>Every message logged, for the host and tests to read.</summary>
         public static readonly List<string> Messages = new List<string>();
         static void Write(string kind, object message)
@@ -60,7 +55,6 @@ namespace UnityEngine
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
         public static float value => (float)rng.NextDouble();
-        public static Vector2 insideUnitCircle { get { var a = Range(0f, 2 * Mathf.PI); var r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); } }
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
@@ -72,14 +66,10 @@ namespace UnityEngine
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "DorteRiaData");
         public static string dataPath => AppContext.BaseDirectory;
-        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-        public static string temporaryCachePath => Path.Combine(persistentDataPath, "cache");
         public static string version { get; set; } = "1.0.0";
         public static string bundleIdentifier { get; set; } = "com.dorteria.game";
         public static string identifier => bundleIdentifier;
         public static int targetFrameRate { get; set; } = 60;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => true;
         public static bool isPlaying => true;
         public static bool runInBackground { get; set; }
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
@@ -112,16 +102,12 @@ namespace UnityEngine
     }
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
-    public enum DeviceType { Unknown, Handheld, Console, Desktop }
 
     public static class SystemInfo
     {
         public static string deviceUniqueIdentifier { get; set; } = "local-device-0001";
         public static string deviceModel { get; set; } = "Stand-in Device";
-        public static string deviceName => deviceModel;
         public static string operatingSystem { get; set; } = "Android OS 10";
-        public static DeviceType deviceType => DeviceType.Handheld;
-        public static int systemMemorySize => 4096;
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Escape = 27, Space = 32, Return = 13, A = 97, Menu = 319, Mouse0 = 323 }
@@ -144,9 +130,7 @@ namespace UnityEngine
         static readonly List<Touch> touches = new List<Touch>();
         public static Vector3 mousePosition { get; set; }
         public static bool multiTouchEnabled { get; set; } = true;
-        public static bool touchSupported => true;
         public static int touchCount => touches.Count;
-        public static Touch[] touchesArray => touches.ToArray();
         public static Touch GetTouch(int i) => touches[i];
         public static bool GetMouseButtonDown(int b) => buttonsDown.Contains(b);
         public static bool GetMouseButton(int b) => buttonsHeld.Contains(b);
@@ -154,7 +138,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode k) => keysDown.Contains(k);
         public static bool GetKeyUp(KeyCode k) => false;
         public static bool GetKey(KeyCode k) => keysDown.Contains(k);
-        public static bool anyKeyDown => keysDown.Count > 0 || buttonsDown.Count > 0;
         public static float GetAxis(string axis) => 0;
 
         /// <summary>Host: the pointer at screen pixel (x, y) in the given phase this frame.</summary>
@@ -182,13 +165,15 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>PlayerPrefs keep their keys in a file in the data folder.</summary>
-    public static class PlayerPrefs
+    /// <summary>Keys and values kept as JSON in one file of the data folder; read again when the folder changes.</summary>
+    internal sealed class KeyFile<T>
     {
-        static Dictionary<string, string> values;
-        static string loadedFrom;
-        static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
-        static Dictionary<string, string> Values
+        readonly string fileName;
+        Dictionary<string, T> values;
+        string loadedFrom;
+        public KeyFile(string fileName) { this.fileName = fileName; }
+        string FilePath => Path.Combine(Application.persistentDataPath, fileName);
+        public Dictionary<string, T> Values
         {
             get
             {
@@ -196,25 +181,28 @@ namespace UnityEngine
                 {
                     loadedFrom = FilePath;
                     values = File.Exists(FilePath)
-                        ? Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(FilePath)) ?? new Dictionary<string, string>()
-                        : new Dictionary<string, string>();
+                        ? Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, T>>(File.ReadAllText(FilePath)) ?? new Dictionary<string, T>()
+                        : new Dictionary<string, T>();
                 }
                 return values;
             }
         }
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static int GetInt(string key, int def = 0) => Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : def;
-        public static float GetFloat(string key, float def = 0) => Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : def;
-        public static string GetString(string key, string def = "") => Values.TryGetValue(key, out var v) ? v : def;
-        public static void SetInt(string key, int v) { Values[key] = v.ToString(); Save(); }
-        public static void SetFloat(string key, float v) { Values[key] = v.ToString(System.Globalization.CultureInfo.InvariantCulture); Save(); }
-        public static void SetString(string key, string v) { Values[key] = v ?? ""; Save(); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
-        public static void Save()
+        public void Set(string key, T value)
         {
+            Values[key] = value;
             Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllText(FilePath, Newtonsoft.Json.JsonConvert.SerializeObject(Values));
         }
+    }
+
+    /// <summary>PlayerPrefs keep their keys in a file in the data folder.</summary>
+    public static class PlayerPrefs
+    {
+        static readonly KeyFile<string> file = new KeyFile<string>("PlayerPrefs.json");
+        public static bool HasKey(string key) => file.Values.ContainsKey(key);
+        public static int GetInt(string key, int def = 0) => file.Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : def;
+        public static string GetString(string key, string def = "") => file.Values.TryGetValue(key, out var v) ? v : def;
+        public static void SetInt(string key, int v) => file.Set(key, v.ToString());
+        public static void SetString(string key, string v) => file.Set(key, v ?? "");
     }
 }

@@ -63,13 +63,10 @@ public class tk2dCamera : MonoBehaviour
     public tk2dCameraSettings CameraSettings { get; } = new tk2dCameraSettings();
     public Vector2 NativeResolution => new Vector2(nativeResolutionWidth, nativeResolutionHeight);
     public Vector2 TargetResolution => new Vector2(Screen.width, Screen.height);
-    public Camera ScreenCamera => GetComponent<Camera>();
-    public Rect NativeScreenExtents => new Rect(0, 0, Screen.width, Screen.height);
     public float ZoomFactor { get; set; } = 1;
 }
 public class tk2dUICamera : MonoBehaviour
 {
-    public Camera HostCamera => GetComponent<Camera>();
 }
 
 public class tk2dCameraAnchor : MonoBehaviour
