@@ -20,11 +20,19 @@ namespace DorteRia.Host
                 EngineHost.Frame(FrameTime);
         }
 
+        /// <summary>A touch at screen pixel (x, y): the UI item under it, if any, gets down, click and release.</summary>
         public void Tap(float x, float y)
         {
+            var item = tk2dUICamera.Pick(new Vector3(x, y, 0));
             Input.SetPointer(x, y, TouchPhase.Began);
+            if (item != null) item.SimulateDown();
             EngineHost.Frame(FrameTime);
             Input.SetPointer(x, y, TouchPhase.Ended);
+            if (item != null && item == tk2dUICamera.Pick(new Vector3(x, y, 0)))
+            {
+                item.SimulateClick();
+                item.SimulateRelease();
+            }
             EngineHost.Frame(FrameTime);
         }
 

@@ -65,23 +65,78 @@ namespace DorteRia.Host
             { "Popup_Partition_Vertical", new Type[0] },
         };
 
+        /// <summary>The buttons inside popups that carry a game component (every popup also has its close button).</summary>
+        static readonly (string popup, string child, Type component)[] popupButtons =
+        {
+            ("Popup_Levelstart", "Btn_Play", typeof(Btn_Play)),
+            ("Popup_Life_Store", "Btn_5Lives", typeof(Btn_5Lives)),
+            ("Popup_Life_Store", "Btn_10Lives", typeof(Btn_10Lives)),
+            ("Popup_Life_Store", "Btn_15Lives", typeof(Btn_15Lives)),
+            ("Popup_Life_Store", "Btn_Ask", typeof(Btn_Ask)),
+            ("Popup_Life_Store", "Btn_ShowAds", typeof(Btn_ShowAds)),
+            ("Popup_Askforlives_Scrollable", "Btn_Send", typeof(Btn_AskForLives_Send)),
+            ("Popup_Askforlives_Scrollable", "Check_Box_All", typeof(Check_Box_All_Life)),
+            ("Popup_Askfortokens_Scrollable", "Btn_Send", typeof(Btn_AskForTokens_Send)),
+            ("Popup_Askfortokens_Scrollable", "Check_Box_All", typeof(Check_Box_All_Token)),
+            ("Popup_Invite_Scrollable", "Btn_Invite", typeof(Btn_Invite_Invite)),
+            ("Popup_Invite_Scrollable", "Check_Box_All", typeof(Check_Box_All)),
+        };
+
+        /// <summary>The world map's rows and map pieces: "Child/Path" names a child that carries a game component.</summary>
+        static readonly Dictionary<string, (string child, Type[] components)[]> worldMap = new Dictionary<string, (string, Type[])[]>
+        {
+            { "Object_X", new[] { ("", new[] { typeof(Object_X) }) } },
+            { "Img_Cloud_01", new[] { ("", new[] { typeof(tk2dSprite) }) } },
+            { "Img_Cloud_02", new[] { ("", new[] { typeof(tk2dSprite) }) } },
+            { "Img_Cloud_03", new[] { ("", new[] { typeof(tk2dSprite) }) } },
+            { "CommingSoon_Cloud", new[] { ("", new[] { typeof(tk2dSprite) }) } },
+            { "PictureSlot", new[] { ("", new Type[0]) } },
+            { "Box_Rankbox", new[] { ("", new Type[0]) } },
+            { "Box_Rankbox_Vertical", new[] { ("", new Type[0]) } },
+            { "Box_Friendbox", new[] { ("", new[] { typeof(Check_Box), typeof(BoxCollider) }) } },
+            { "Box_Friendbox_Life", new[] { ("", new[] { typeof(Check_Box), typeof(BoxCollider) }) } },
+            { "Box_Friendbox_Token", new[] { ("", new[] { typeof(Check_Box), typeof(BoxCollider) }) } },
+            { "Box_Messagebox", new[] { ("Btn_Send", new[] { typeof(Btn_SendInMessageCenter) }), ("Btn_Accept", new[] { typeof(Btn_AcceptInMessageCenter) }) } },
+        };
+
         /// <summary>Creates the pools and registers every prefab the game spawns.</summary>
         public static void Register()
         {
             PoolManager.Pools.Clear();
             var pool = PoolManager.Pools.Create("PoolManager");
-            PoolManager.Pools.Create("PoolManagerForEvent");
+            var eventPool = PoolManager.Pools.Create("PoolManagerForEvent");
             foreach (var popup in popups)
-                Add(pool, popup.Key, popup.Value);
+                Add(pool, popup.Key, popup.Value).transform.Find("Btn_Close").gameObject.AddComponent<Btn_Popups_Common_Close>();
+            foreach (var (popup, child, component) in popupButtons)
+                pool.prefabs[popup].Find(child).gameObject.AddComponent(component);
+            foreach (var prefab in worldMap)
+            {
+                var root = Add(pool, prefab.Key);
+                foreach (var (child, components) in prefab.Value)
+                    foreach (var type in components)
+                        (child == "" ? root : root.transform.Find(child).gameObject).AddComponent(type);
+            }
+            Add(eventPool, "Eff_World_Particle");
+            var pets = pool.prefabs["Popup_Buggle_Friends"].GetComponent<PopupBuggleFriends>();
+            pets.box_BuggleFriend_Prefab = Prefab("box_BuggleFriend_Prefab", typeof(PetBuyButton));
+            pets.buggleFriends_Prefabs = new[] { Prefab("Kathy"), Prefab("Oscar"), Prefab("Sophia") };
+            pool.prefabs["Popup_Notice"].GetComponent<Popup_Notice>().NoticeItemObject = Prefab("NoticeItem", typeof(WS_NoticeItem));
         }
 
-        static void Add(SpawnPool pool, string name, params Type[] components)
+        static GameObject Prefab(string name, params Type[] components)
         {
             var prefab = new GameObject(name);
             prefab.SetActive(false);
             foreach (var type in components)
                 prefab.AddComponent(type);
+            return prefab;
+        }
+
+        static GameObject Add(SpawnPool pool, string name, params Type[] components)
+        {
+            var prefab = Prefab(name, components);
             pool.AddPrefab(prefab.transform);
+            return prefab;
         }
     }
 }

@@ -310,6 +310,14 @@ public class Title : MonoBehaviour
 
     }
     /// <summary>
+    /// Btn_Play: the player leaves the title for the world map.
+    /// </summary>
+    private void OnClickPlay()
+    {
+        Core.sceneManager.LoadScene(SceneManager.SceneType.WorldMap);
+    }
+
+    /// <summary>
     /// Opens the help page in the external browser.
     /// </summary>
     public void OnClickHelp()

@@ -180,8 +180,7 @@ namespace GameServerStandIn
             {
                 var spec = SpecItem("spec_game_zone_m", "zid", zid.ToString());
                 int open = spec == null ? 3 : int.Parse((string)spec["open_key_cnt"]);
-                zone = new Zone { Zid = zid, OpenKeys = open, Unlocked = zid == 1, SendUid = Enumerable.Repeat("0", open).ToArray(), NextFreeKey = DateTime.Now.AddSeconds(KeyWait(zid)) };
-                if (zone.Unlocked) FillKeys(zone);
+                zone = new Zone { Zid = zid, OpenKeys = open, Unlocked = false, SendUid = Enumerable.Repeat("0", open).ToArray(), NextFreeKey = DateTime.Now.AddSeconds(KeyWait(zid)) };
                 user.Zones[zid] = zone;
             }
             return zone;

@@ -290,6 +290,7 @@ namespace UnityEngine
             copy.name = src.name + "(Clone)";
             foreach (var pair in map.ToArray()) if (pair.Key is Component && !(pair.Key is Transform)) Remap((Component)pair.Value, map);
             if (parent != null) copy.transform.SetParent(parent, false);
+            foreach (var mb in copy.GetComponentsInChildren<MonoBehaviour>(true)) Placeholders.FillFields(mb);
             if (pos.HasValue) copy.transform.position = pos.Value;
             if (rot.HasValue) copy.transform.rotation = rot.Value;
             SceneStarted = started;

@@ -81,10 +81,39 @@ namespace UnityEngine
     public static class Physics
     {
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) => Raycast(origin, direction, out hit, float.PositiveInfinity);
+        /// <summary>The nearest enabled box collider of an active object along the ray (boxes are axis-aligned).</summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance)
         {
             hit = default;
-            return false;
+            var dir = direction.normalized;
+            float best = maxDistance;
+            foreach (var go in EngineHost.AllObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (var box in go.GetComponents<BoxCollider>())
+                {
+                    if (!box.enabled) continue;
+                    var scale = box.transform.lossyScale;
+                    var size = Vector3.Scale(box.size, new Vector3(Mathf.Abs(scale.x), Mathf.Abs(scale.y), Mathf.Abs(scale.z)));
+                    var min = box.transform.TransformPoint(box.center) - size * 0.5f;
+                    var max = min + size;
+                    float near = 0, far = best;
+                    bool inside = true;
+                    for (int a = 0; a < 3 && inside; a++)
+                    {
+                        float o = origin[a], d = dir[a], lo = min[a], hi = max[a];
+                        if (Mathf.Abs(d) < 1e-6f) { inside = o >= lo && o <= hi; continue; }
+                        float t0 = (lo - o) / d, t1 = (hi - o) / d;
+                        near = Mathf.Max(near, Mathf.Min(t0, t1));
+                        far = Mathf.Min(far, Mathf.Max(t0, t1));
+                        inside = near <= far;
+                    }
+                    if (!inside || near >= best) continue;
+                    best = near;
+                    hit = new RaycastHit { collider = box, point = origin + dir * near, distance = near };
+                }
+            }
+            return hit.collider != null;
         }
         public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray.origin, ray.direction, out hit);
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) => Raycast(ray.origin, ray.direction, out hit, maxDistance);

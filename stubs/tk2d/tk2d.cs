@@ -67,6 +67,20 @@ public class tk2dCamera : MonoBehaviour
 }
 public class tk2dUICamera : MonoBehaviour
 {
+    /// <summary>The UI item under a screen point: each enabled UI camera casts a ray, the 2D camera first.</summary>
+    public static tk2dUIItem Pick(Vector3 screenPoint)
+    {
+        var cameras = new System.Collections.Generic.List<tk2dUICamera>(FindObjectsOfType<tk2dUICamera>());
+        cameras.Sort((a, b) => (b.GetComponent<tk2dCamera>() != null).CompareTo(a.GetComponent<tk2dCamera>() != null));
+        foreach (var uiCamera in cameras)
+        {
+            if (!uiCamera.isActiveAndEnabled) continue;
+            RaycastHit hit;
+            if (Physics.Raycast(uiCamera.GetComponent<Camera>().ScreenPointToRay(screenPoint), out hit))
+                return hit.collider.GetComponent<tk2dUIItem>();
+        }
+        return null;
+    }
 }
 
 public class tk2dCameraAnchor : MonoBehaviour
@@ -111,7 +125,18 @@ public class tk2dUIScrollableArea : MonoBehaviour
 public class tk2dUIItem : MonoBehaviour
 {
     public GameObject sendMessageTarget;
+    public string SendMessageOnDownMethodName = "";
     public string SendMessageOnClickMethodName = "";
+    public string SendMessageOnReleaseMethodName = "";
+    /// <summary>The finger comes down on the item.</summary>
+    public void SimulateDown() => Send(SendMessageOnDownMethodName);
+    /// <summary>The finger leaves the item.</summary>
+    public void SimulateRelease() => Send(SendMessageOnReleaseMethodName);
+    void Send(string method)
+    {
+        if (sendMessageTarget != null && !string.IsNullOrEmpty(method))
+            sendMessageTarget.SendMessage(method, this, SendMessageOptions.DontRequireReceiver);
+    }
     public event Action OnClick;
     public event Action<tk2dUIItem> OnClickUIItem;
     /// <summary>A click: the events, then the message to the target, as tk2d sends it.</summary>
@@ -119,8 +144,7 @@ public class tk2dUIItem : MonoBehaviour
     {
         OnClick?.Invoke();
         OnClickUIItem?.Invoke(this);
-        if (sendMessageTarget != null && !string.IsNullOrEmpty(SendMessageOnClickMethodName))
-            sendMessageTarget.SendMessage(SendMessageOnClickMethodName, this, SendMessageOptions.DontRequireReceiver);
+        Send(SendMessageOnClickMethodName);
     }
 }
 public class tk2dUITweenItem : MonoBehaviour

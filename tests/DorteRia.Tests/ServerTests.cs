@@ -76,8 +76,8 @@ namespace DorteRia.Tests
             Assert.Equal(Server.Users.Keys.Single(), user.uid);
             Assert.Equal(100, Honey);
             var zone = LocalDataManager.Load_USER_GAME_ZONE().USER_GAME_ZONE_Dic["1"];
-            Assert.Equal("1", zone.stage_unlock);
-            Assert.Equal("3", zone.key_cnt);
+            Assert.Equal("0", zone.stage_unlock);
+            Assert.Equal("0", zone.key_cnt);
             Assert.Equal("1", LocalDataManager.Load_USER_DAILY_REWARD().days);
             Assert.True(GameDataManager.TokenShopInfo.IsOpened());
 

@@ -38,6 +38,9 @@ namespace DorteRia.Tests
             StaticSet.isFirstStart = true;
             GameStartDatas.isStartingCompleted = false;
             GameStartDatas.JSONVersionData = null;
+            GameStartDatas.isFirstLoading = GameStartDatas.isReservedFirstLoadingEnd = GameStartDatas.needEventPopup = false;
+            GameStartDatas.currentWorldMapState = WorldMapState.IDLE;
+            GamePlayDatas.currentPlayLevel = 0;
             NetworkManager.Signed_Key = null;
             Facebook.Unity.FB.LogOut();
             new GameObject("LocalDataManager").AddComponent<DorteRia.LocalData.LocalDataManager>().SetLocalUserID();

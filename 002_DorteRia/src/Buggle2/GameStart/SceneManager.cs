@@ -30,16 +30,17 @@ namespace Buggle2.GameStart
 
         public void LoadScene(SceneType type)
         {
+            // The popups of the scene being left are closed while it is still the current one.
+            if (Core.popupManager != null && Core.popupManager.popups_Transform != null)
+            {
+                Core.popupManager.TurnOffAll();
+            }
+
             currentSceneType = type;
 
             title.gameObject.SetActive(type == SceneType.Title);
             worldMap.gameObject.SetActive(type == SceneType.WorldMap);
             gamePlay.gameObject.SetActive(type == SceneType.GamePlay);
-
-            if (Core.popupManager != null && Core.popupManager.popups_Transform != null)
-            {
-                Core.popupManager.TurnOffAll();
-            }
 
             switch (type)
             {

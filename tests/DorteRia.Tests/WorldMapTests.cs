@@ -1,0 +1,135 @@
+using System.Linq;
+using Buggle2.GameStart;
+using DorteRia.LocalData;
+using UnityEngine;
+using Xunit;
+
+namespace DorteRia.Tests
+{
+    /// <summary>The world map through the host's scene: from the title's Play button on.</summary>
+    public class WorldMapTests : GameTest
+    {
+        static int Honey => int.Parse(LocalDataManager.Load_USER_INFO().fb_credit);
+        GameServerStandIn.StandInServer.User Me => Server.Users[LocalDataManager.Load_USER_INFO().uid];
+
+        /// <summary>Starts the game, plays from the title and closes the start-up popups.</summary>
+        void EnterWorldMap()
+        {
+            if (Server == null) StartServer();
+            StartGame();
+            Host.Wait(2);
+            Settle();
+            Host.Send("Title", "OnClickPlay");
+            Settle();
+            while (Core.popupManager.currentPopupType != PopupManager.PopupType.None)
+                Host.Escape();
+        }
+
+        [Fact]
+        public void PlayOnTheTitleSignsInOnTheMapAndQueuesTheStartUpPopups()
+        {
+            StartServer();
+            StartGame();
+            Host.Wait(2);
+            Settle();
+            Host.Send("Title", "OnClickPlay");
+            Settle();
+
+            Assert.Equal(SceneManager.SceneType.WorldMap, Core.sceneManager.currentSceneType);
+            var posts = Server.Log.Where(l => l.StartsWith("POST")).Select(l => l.Split(' ')[1]).ToList();
+            Assert.True(posts.IndexOf("/m_json_auth.php") < posts.IndexOf("/m_json_schema_data.php"));
+            Assert.True(posts.IndexOf("/m_json_schema_data.php") < posts.IndexOf("/m_json_gameinfo.php"));
+            Assert.False(Core.sceneManager.IsLoadingSceneActive());
+            Assert.Contains("honeyCount_TextMesh \"100\"", Host.Show("WorldMap/TopBar_Root"));
+            Assert.Contains("Text_Level \"1\"", Host.Show("WorldMap/WorldMapSetter/Stage_1/LevelBall_1"));
+
+            // The queue: the daily bonus, then the notices, then nothing.
+            Assert.Equal(PopupManager.PopupType.DailyBonus, Core.popupManager.currentPopupType);
+            Host.Escape();
+            Assert.Equal(PopupManager.PopupType.NoticeWindow, Core.popupManager.currentPopupType);
+            Host.Escape();
+            Assert.Equal(PopupManager.PopupType.None, Core.popupManager.currentPopupType);
+
+            // The back key asks before going back to the title.
+            Host.Escape();
+            Assert.Equal(PopupManager.PopupType.Quit, Core.popupManager.currentPopupType);
+            Host.Send("Popups/Popup_quit(Clone)001", "OnClickExit");
+            Host.Wait(1);
+            Assert.Equal(SceneManager.SceneType.Title, Core.sceneManager.currentSceneType);
+        }
+
+        [Fact]
+        public void ATappedLevelBallOpensItsStartPopupAndPlaySpendsAHeartOrOpensTheLifeStore()
+        {
+            EnterWorldMap();
+            Host.Tap(160, 488);
+            Settle();
+
+            Assert.Equal(1, GameStartDatas.readyToPlayLevel);
+            Assert.Contains("Popup_Title \"Level 1\"", Host.Show("Popups"));
+
+            var local = LocalDataManager.Load_LOCAL_INFO();
+            local.SetHeart(0);
+            LocalDataManager.Save_LOCAL_INFO(local, false);
+            Host.Send("Popups/Popup_Levelstart(Clone)001/Btn_Play", "OnClick");
+            Assert.Equal(PopupManager.PopupType.LifeStore, Core.popupManager.currentPopupType);
+
+            // Five lives for honey: the hearts come back and the honey is spent on both sides.
+            int honey = Honey;
+            Host.Send("Popups/Popup_Life_Store(Clone)001/Btn_5Lives", "OnClick");
+            Settle();
+            Assert.Equal(5, LocalDataManager.Load_LOCAL_INFO().heart);
+            Assert.True(Honey < honey);
+            Assert.Equal(Honey, Me.Honey);
+            Assert.Contains("heartCount_TextMesh \"5\"", Host.Show("WorldMap/TopBar_Root"));
+
+            Host.Tap(160, 488);
+            Settle();
+            Host.Send("Popups/Popup_Levelstart(Clone)001/Btn_Play", "OnClick");
+            Assert.Equal(4, LocalDataManager.Load_LOCAL_INFO().heart);
+            Assert.Equal(SceneManager.SceneType.GamePlay, Core.sceneManager.currentSceneType);
+        }
+
+        [Fact]
+        public void TheGateAsksForAKeyAndOpensTheNextStageWhenOneIsBoughtWithHoney()
+        {
+            EnterWorldMap();
+            for (int i = 0; i < 10; i++)
+            {
+                Host.Send("WorldMap/Cheat_Root", "LevelUp");
+                Settle();
+            }
+            Host.Wait(1.5f);
+            Assert.Equal(11, LocalDataManager.Load_USER_INFO().gid);
+            Assert.True(GameUtilsForWorldMap.CheckIsOnGate());
+            Core.sceneManager.worldMap.UnlockStage();
+            Assert.Equal("0", GameStartDatas.stage_unlock);
+
+            Host.Send("WorldMap/WorldMapSetter/Stage_1/Gate", "OnDown");
+            Host.Send("WorldMap/WorldMapSetter/Stage_1/Gate", "OnClick");
+            Assert.Equal(PopupManager.PopupType.Unlock, Core.popupManager.currentPopupType);
+
+            // Too little honey opens the honey store.
+            int honey = Me.Honey;
+            Me.Honey = 0;
+            Host.Send("Popups/Popup_Unlock(Clone)001", "OnClickBuy");
+            Settle();
+            Assert.Equal(PopupManager.PopupType.HoneyStore, Core.popupManager.currentPopupType);
+
+            Me.Honey = honey;
+            Host.Send("WorldMap/WorldMapSetter/Stage_1/Gate", "OnDown");
+            Host.Send("WorldMap/WorldMapSetter/Stage_1/Gate", "OnClick");
+            Host.Send("Popups/Popup_Unlock(Clone)001", "OnClickBuy");
+            Settle();
+            Assert.Equal(PopupManager.PopupType.Congratulations, Core.popupManager.currentPopupType);
+            Assert.Equal("1", LocalDataManager.Load_USER_GAME_ZONE().USER_GAME_ZONE_Dic["1"].stage_unlock);
+            Assert.True(Me.Zones[1].Unlocked);
+            Assert.False(GameUtilsForWorldMap.CheckIsOnGate());
+
+            Host.Send("Popups/Popup_Congratulations(Clone)001", "OnClickOK");
+            Host.Wait(2);
+            Assert.Contains("Img_Gate_Open", Host.Show("WorldMap/WorldMapSetter/Stage_1/Gate"));
+            Assert.Contains("Popup_Title \"Level 11\"", Host.Show("Popups"));
+        }
+    }
+}
