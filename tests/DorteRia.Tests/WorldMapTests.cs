@@ -91,6 +91,26 @@ namespace DorteRia.Tests
         }
 
         [Fact]
+        public void DraggingTheMapScrollsAcrossTheStagesAndTheOptionsToggleTheMusic()
+        {
+            EnterWorldMap();
+            var setter = Core.sceneManager.worldMap.worldMapSetter;
+            float bottom = GameObject.Find("3DCamera_Root").transform.localPosition.y;
+            for (int i = 0; i < 4; i++)
+                Host.Drag(320, 1000, 320, 100, 0.3f);
+            Host.Wait(1);
+            Assert.True(GameObject.Find("3DCamera_Root").transform.localPosition.y > bottom + 5.1f);
+            Assert.True(setter.currentViewStage >= 2);
+            Assert.Contains(setter.currentViewStage + 1, setter.stageList.Keys);
+            Assert.Contains("Text_Level \"" + ((setter.currentViewStage - 1) * 10 + 1) + "\"", Host.Show("WorldMap/WorldMapSetter/" + setter.stageList[setter.currentViewStage].name + "/LevelBall_1"));
+
+            bool music = StaticSet.IS_MUSIC_SOUND;
+            Host.Send("WorldMap/Option_Root/Btn_Option", "OnClick");
+            Host.Send("WorldMap/Option_Root/Option_On/Btn_Option_Sound", "OnClick");
+            Assert.Equal(!music, StaticSet.IS_MUSIC_SOUND);
+        }
+
+        [Fact]
         public void TheGateAsksForAKeyAndOpensTheNextStageWhenOneIsBoughtWithHoney()
         {
             EnterWorldMap();
