@@ -3,6 +3,7 @@
 // MonoBehaviour of a popup as the popup).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using PathologicalGames;
 using UnityEngine;
 
@@ -120,6 +121,14 @@ namespace DorteRia.Host
             var pets = pool.prefabs["Popup_Buggle_Friends"].GetComponent<PopupBuggleFriends>();
             pets.box_BuggleFriend_Prefab = Prefab("box_BuggleFriend_Prefab", typeof(PetBuyButton));
             pets.buggleFriends_Prefabs = new[] { Prefab("Kathy"), Prefab("Oscar"), Prefab("Sophia") };
+            var daily = pool.prefabs["Popup_Daily_Bonus"].GetComponent<Popup_DailyBonus>();
+            GameObject[] Slots(string part) => Enumerable.Range(1, 6).Select(i => daily.transform.Find("Slot_" + i + part).gameObject).ToArray();
+            daily.slot = Slots("");
+            daily.check = Slots("/Check");
+            daily.bottle = Slots("/Bottle");
+            daily.ready = Slots("/Ready");
+            daily.textDay = Slots("/Text_Day");
+            daily.rewardImgRoot = Slots("/RewardImgRoot");
             pool.prefabs["Popup_Notice"].GetComponent<Popup_Notice>().NoticeItemObject = Prefab("NoticeItem", typeof(WS_NoticeItem));
         }
 

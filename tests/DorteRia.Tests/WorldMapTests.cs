@@ -59,6 +59,38 @@ namespace DorteRia.Tests
         }
 
         [Fact]
+        public void TheDailyBonusIsOpenedOnceADayAndItsRewardFliesToTheTopBar()
+        {
+            StartServer();
+            StartGame();
+            Host.Wait(2);
+            Settle();
+            Host.Send("Title", "OnClickPlay");
+            Settle();
+            Assert.Equal(PopupManager.PopupType.DailyBonus, Core.popupManager.currentPopupType);
+            Host.Send("Popups/Popup_Daily_Bonus(Clone)001", "OnClickOpen");
+            Settle();
+            Host.Wait(3);
+            Host.Send("Popups/Popup_Daily_Bonus(Clone)001", "OnClickEnd");
+            Host.Wait(3);
+            Assert.Contains("Check", Host.Show("Popups/Popup_Daily_Bonus(Clone)001/Slot_1"));
+            Assert.Equal(105, Honey);
+            Assert.Contains("honeyCount_TextMesh \"105\"", Host.Show("WorldMap/TopBar_Root"));
+            Assert.True(Me.DailyTaken);
+
+            // The next start the same day queues no daily bonus.
+            Host.Quit();
+            EngineHost.Reset();
+            NewProcess();
+            StartGame();
+            Host.Wait(2);
+            Settle();
+            Host.Send("Title", "OnClickPlay");
+            Settle();
+            Assert.Equal(PopupManager.PopupType.NoticeWindow, Core.popupManager.currentPopupType);
+        }
+
+        [Fact]
         public void ATappedLevelBallOpensItsStartPopupAndPlaySpendsAHeartOrOpensTheLifeStore()
         {
             EnterWorldMap();
