@@ -53,7 +53,7 @@ public class Popup_Honey_Store : MonoBehaviour
 		
 		DorteRia.LocalData.SPEC_HONEY_PRICE mDBData_SHP = DorteRia.LocalData.LocalDataManager.Load_SPEC_HONEY_PRICE();
 		
-		for (int i = 1; i < mDBData_SHP.SPEC_HONEY_PRICE_Dic.Count; i++) {
+		for (int i = 1; i <= mDBData_SHP.SPEC_HONEY_PRICE_Dic.Count; i++) {
 			if (i == 1){
 				if (StaticSet.IS_LOG) {
 					Debug.Log("Honey ID = " + mDBData_SHP.SPEC_HONEY_PRICE_Dic[i].hid);

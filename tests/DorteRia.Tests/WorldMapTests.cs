@@ -167,6 +167,7 @@ namespace DorteRia.Tests
             Host.Send("Popups/Popup_Unlock(Clone)001", "OnClickBuy");
             Settle();
             Assert.Equal(PopupManager.PopupType.HoneyStore, Core.popupManager.currentPopupType);
+            Assert.Contains("get_honey_5 \"235\"", Host.Show("Popups/Popup_Honey_Store(Clone)001"));
 
             Me.Honey = honey;
             Host.Send("WorldMap/WorldMapSetter/Stage_1/Gate", "OnDown");
