@@ -37,13 +37,13 @@ public class WorldMapManager : MonoBehaviour
         gameUtilsForWorldMap.Force_Start();
         GameUtilsForWorldMap.SetMaxLevelAndStage();
         GameUtilsForWorldMap.AuthenticatePetUseIndex();
+        worldMapSetter.stageList.Clear();
         CheckStageGateKeyCheck();
 
         USER_INFO user = LocalDataManager.Load_USER_INFO();
         int level = Mathf.Clamp(GamePlayDatas.currentPlayLevel > 0 ? GamePlayDatas.currentPlayLevel : user.gid, 1, StaticSet.MAX_LEVEL);
         camera3DScroller.Force_Start();
         worldMapSetter.currentViewStage = GameUtilsForWorldMap.GetHeadmostStage(level);
-        worldMapSetter.stageList.Clear();
         worldMapSetter.LoadStage();
         camera3DScroller.TeleportCamera3DOverLevelBallNum(level - 1);
         PlaceHeroPicture(level);
@@ -215,9 +215,8 @@ public class WorldMapManager : MonoBehaviour
     /// </summary>
     public bool CheckStageGateKeyCheck()
     {
-        USER_GAME_ZONE zones = LocalDataManager.Load_USER_GAME_ZONE();
-        USER_GAME_ZONE_ITEM zone;
-        if (!GameUtilsForWorldMap.CheckIsOnGate() || !zones.USER_GAME_ZONE_Dic.TryGetValue(GameUtilsForWorldMap.GetHeadmostStageForKey().ToString(), out zone))
+        USER_GAME_ZONE_ITEM zone = HeadmostGateZone(LocalDataManager.Load_USER_GAME_ZONE());
+        if (!GameUtilsForWorldMap.CheckIsOnGate() || zone == null)
         {
             GameStartDatas.stage_unlock = "1";
             return true;
@@ -237,19 +236,26 @@ public class WorldMapManager : MonoBehaviour
         return zone.stage_unlock == "1";
     }
 
+    /// <summary>The saved zone of the gate the player is headed for, or null.</summary>
+    private static USER_GAME_ZONE_ITEM HeadmostGateZone(USER_GAME_ZONE zones)
+    {
+        USER_GAME_ZONE_ITEM zone;
+        zones.USER_GAME_ZONE_Dic.TryGetValue(GameUtilsForWorldMap.GetHeadmostStageForKey().ToString(), out zone);
+        return zone;
+    }
+
     /// <summary>Opens the headmost gate when its zone holds all its keys, and tells the server.</summary>
     public void UnlockStage()
     {
-        string stageKey = GameUtilsForWorldMap.GetHeadmostStageForKey().ToString();
         USER_GAME_ZONE zones = LocalDataManager.Load_USER_GAME_ZONE();
-        USER_GAME_ZONE_ITEM zone;
-        if (!zones.USER_GAME_ZONE_Dic.TryGetValue(stageKey, out zone) || int.Parse(zone.key_cnt) < int.Parse(zone.open_key_cnt))
+        USER_GAME_ZONE_ITEM zone = HeadmostGateZone(zones);
+        if (zone == null || int.Parse(zone.key_cnt) < int.Parse(zone.open_key_cnt))
         {
             return;
         }
         zone.stage_unlock = "1";
         LocalDataManager.Save_USER_GAME_ZONE(zones);
-        Protocol_m_json_game_data.RequestWhenStageUnlock(stageKey);
+        Protocol_m_json_game_data.RequestWhenStageUnlock(GameUtilsForWorldMap.GetHeadmostStageForKey().ToString());
         GameStartDatas.stage_unlock = "1";
         LOCAL_INFO linfo = LocalDataManager.Load_LOCAL_INFO();
         linfo.isOnGate = false;
@@ -260,10 +266,9 @@ public class WorldMapManager : MonoBehaviour
     /// <summary>The gate's popup: congratulations once the headmost gate is open, else the key popup.</summary>
     public void TurnOnDoorPopup()
     {
-        USER_GAME_ZONE zones = LocalDataManager.Load_USER_GAME_ZONE();
-        USER_GAME_ZONE_ITEM zone;
+        USER_GAME_ZONE_ITEM zone = HeadmostGateZone(LocalDataManager.Load_USER_GAME_ZONE());
         Core.popupManager.TurnOffAll();
-        if (zones.USER_GAME_ZONE_Dic.TryGetValue(GameUtilsForWorldMap.GetHeadmostStageForKey().ToString(), out zone) && zone.stage_unlock == "1")
+        if (zone != null && zone.stage_unlock == "1")
         {
             Core.popupManager.TurnOn(PopupManager.PopupType.Congratulations);
         }
