@@ -12,8 +12,8 @@ namespace DorteRia.Tests
         static int Honey => int.Parse(LocalDataManager.Load_USER_INFO().fb_credit);
         GameServerStandIn.StandInServer.User Me => Server.Users[LocalDataManager.Load_USER_INFO().uid];
 
-        /// <summary>Starts the game, plays from the title and closes the start-up popups.</summary>
-        void EnterWorldMap()
+        /// <summary>Starts the game (and the server, the first time) and plays from the title.</summary>
+        void PlayFromTitle()
         {
             if (Server == null) StartServer();
             StartGame();
@@ -21,6 +21,12 @@ namespace DorteRia.Tests
             Settle();
             Host.Send("Title", "OnClickPlay");
             Settle();
+        }
+
+        /// <summary>Plays from the title and closes the start-up popups.</summary>
+        void EnterWorldMap()
+        {
+            PlayFromTitle();
             while (Core.popupManager.currentPopupType != PopupManager.PopupType.None)
                 Host.Escape();
         }
@@ -28,12 +34,7 @@ namespace DorteRia.Tests
         [Fact]
         public void PlayOnTheTitleSignsInOnTheMapAndQueuesTheStartUpPopups()
         {
-            StartServer();
-            StartGame();
-            Host.Wait(2);
-            Settle();
-            Host.Send("Title", "OnClickPlay");
-            Settle();
+            PlayFromTitle();
 
             Assert.Equal(SceneManager.SceneType.WorldMap, Core.sceneManager.currentSceneType);
             var posts = Server.Log.Where(l => l.StartsWith("POST")).Select(l => l.Split(' ')[1]).ToList();
@@ -61,12 +62,7 @@ namespace DorteRia.Tests
         [Fact]
         public void TheDailyBonusIsOpenedOnceADayAndItsRewardFliesToTheTopBar()
         {
-            StartServer();
-            StartGame();
-            Host.Wait(2);
-            Settle();
-            Host.Send("Title", "OnClickPlay");
-            Settle();
+            PlayFromTitle();
             Assert.Equal(PopupManager.PopupType.DailyBonus, Core.popupManager.currentPopupType);
             Host.Send("Popups/Popup_Daily_Bonus(Clone)001", "OnClickOpen");
             Settle();
@@ -82,11 +78,7 @@ namespace DorteRia.Tests
             Host.Quit();
             EngineHost.Reset();
             NewProcess();
-            StartGame();
-            Host.Wait(2);
-            Settle();
-            Host.Send("Title", "OnClickPlay");
-            Settle();
+            PlayFromTitle();
             Assert.Equal(PopupManager.PopupType.NoticeWindow, Core.popupManager.currentPopupType);
         }
 
