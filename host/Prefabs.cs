@@ -104,6 +104,8 @@ namespace DorteRia.Host
         public static void Register()
         {
             PoolManager.Pools.Clear();
+            holder = new GameObject("Prefabs");
+            holder.SetActive(false);
             var pool = PoolManager.Pools.Create("PoolManager");
             var eventPool = PoolManager.Pools.Create("PoolManagerForEvent");
             foreach (var popup in popups)
@@ -119,6 +121,7 @@ namespace DorteRia.Host
             }
             Add(eventPool, "Eff_World_Particle");
             var pets = pool.prefabs["Popup_Buggle_Friends"].GetComponent<PopupBuggleFriends>();
+            pets.content = pets.transform.Find("content").gameObject;
             pets.box_BuggleFriend_Prefab = Prefab("box_BuggleFriend_Prefab", typeof(PetBuyButton));
             pets.buggleFriends_Prefabs = new[] { Prefab("Kathy"), Prefab("Oscar"), Prefab("Sophia") };
             var daily = pool.prefabs["Popup_Daily_Bonus"].GetComponent<Popup_DailyBonus>();
@@ -132,10 +135,13 @@ namespace DorteRia.Host
             pool.prefabs["Popup_Notice"].GetComponent<Popup_Notice>().NoticeItemObject = Prefab("NoticeItem", typeof(WS_NoticeItem));
         }
 
+        /// <summary>Keeps the prefabs out of the scene: they stay active themselves, as assets are, so their copies start active.</summary>
+        static GameObject holder;
+
         static GameObject Prefab(string name, params Type[] components)
         {
             var prefab = new GameObject(name);
-            prefab.SetActive(false);
+            prefab.transform.SetParent(holder.transform, false);
             foreach (var type in components)
                 prefab.AddComponent(type);
             return prefab;

@@ -1718,7 +1718,7 @@ public class PopupManager : MonoBehaviour {
 
 		SPEC_GAME_MAP_M sgame = LocalDataManager.Load_SPEC_GAME_MAP_M();
 		
-		if(sgame != null)
+		if(sgame != null && sgame.SPEC_GAME_MAP_M_Dic.ContainsKey(level))
 		{
 			if(StaticSet.IS_LOG_GAMESTART)
 			{

@@ -276,7 +276,7 @@ namespace GameServerStandIn
                     ["game_zone"] = new JArray(user.Zones.Values.OrderBy(z => z.Zid).Select(ZoneJson)),
                     ["app_friends"] = new JArray(friends.Select(f => new JObject { ["uid"] = f.FacebookId, ["gid"] = f.Gid.ToString(), ["star_point"] = f.StarPoint.ToString(), ["fb_name"] = f.Name, ["fb_imgsrc"] = "" })),
                     ["daily_reward"] = new JObject { ["days"] = user.DailyDay.ToString(), ["r_get"] = user.DailyTaken ? "1" : "0" },
-                    ["pet"] = new JArray(user.Pets.Select(p => PetJson(p.Key, p.Value))),
+                    ["pet"] = new JArray(user.Pets.Select(p => PetJson(p.Key, p.Value)).Concat(OfferedTrials(user))),
                     ["pet_free"] = new JArray(user.FreePets),
                     ["pack_chk"] = "0",
                     ["is_paying_user"] = user.Paying ? "1" : "0"
@@ -299,9 +299,15 @@ namespace GameServerStandIn
             });
         }
 
+        /// <summary>A free pet not tried yet is offered as a level-0 pet with its trial time still whole.</summary>
+        IEnumerable<JObject> OfferedTrials(User user) => spec["spec_pet_m"]["items"].OfType<JObject>()
+            .Where(p => (string)p["is_free"] == "1" && !user.FreePets.Contains((string)p["p_idx"]) && !user.Pets.ContainsKey(int.Parse((string)p["p_idx"])))
+            .Select(p => new JObject { ["p_idx"] = p["p_idx"], ["p_lv"] = "0", ["free_end_time"] = ((int)game["free_pet_seconds"]).ToString() });
+
+        /// <summary>A pet's record; a pet tried for free and not bought is back at level 0 when its time is up.</summary>
         static JObject PetJson(int idx, (int level, DateTime freeUntil) pet) => new JObject
         {
-            ["p_idx"] = idx.ToString(), ["p_lv"] = pet.level.ToString(),
+            ["p_idx"] = idx.ToString(), ["p_lv"] = (pet.freeUntil != DateTime.MinValue && pet.freeUntil < DateTime.Now ? 0 : pet.level).ToString(),
             ["free_end_time"] = Math.Max(0, (int)(pet.freeUntil - DateTime.Now).TotalSeconds).ToString()
         };
 

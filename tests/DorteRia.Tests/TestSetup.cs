@@ -38,7 +38,7 @@ namespace DorteRia.Tests
             StaticSet.isFirstStart = true;
             GameStartDatas.isStartingCompleted = false;
             GameStartDatas.JSONVersionData = null;
-            GameStartDatas.isFirstLoading = GameStartDatas.isReservedFirstLoadingEnd = GameStartDatas.needEventPopup = false;
+            GameStartDatas.isFirstLoading = GameStartDatas.isReservedFirstLoadingEnd = GameStartDatas.needEventPopup = GameStartDatas.isPetTutorialDisconnected = false;
             GameStartDatas.currentWorldMapState = WorldMapState.IDLE;
             GamePlayDatas.currentPlayLevel = 0;
             NetworkManager.Signed_Key = null;

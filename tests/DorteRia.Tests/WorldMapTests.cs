@@ -23,6 +23,15 @@ namespace DorteRia.Tests
             Settle();
         }
 
+        /// <summary>The player quits, starts the game again on the same data and plays from the title.</summary>
+        void Restart()
+        {
+            Host.Quit();
+            EngineHost.Reset();
+            NewProcess();
+            PlayFromTitle();
+        }
+
         /// <summary>Plays from the title and closes the start-up popups.</summary>
         void EnterWorldMap()
         {
@@ -75,10 +84,7 @@ namespace DorteRia.Tests
             Assert.True(Me.DailyTaken);
 
             // The next start the same day queues no daily bonus.
-            Host.Quit();
-            EngineHost.Reset();
-            NewProcess();
-            PlayFromTitle();
+            Restart();
             Assert.Equal(PopupManager.PopupType.NoticeWindow, Core.popupManager.currentPopupType);
         }
 
@@ -175,6 +181,50 @@ namespace DorteRia.Tests
             Host.Wait(2);
             Assert.Contains("Img_Gate_Open", Host.Show("WorldMap/WorldMapSetter/Stage_1/Gate"));
             Assert.Contains("Popup_Title \"Level 11\"", Host.Show("Popups"));
+        }
+
+        [Fact]
+        public void AtLevel15TheTutorialOffersAFreePetAndPetsAreBoughtUpgradedAndSelected()
+        {
+            PlayFromTitle();
+            Me.Gid = 15;
+            Restart();
+            Host.Escape();
+            Host.Send("Popups/Popup_Notice(Clone)001/Btn_Close", "OnClick");
+            Assert.Contains("TutorialPet_1", Host.Show("WorldMap/TutorialManagerForWorldMap"));
+
+            Host.Send("WorldMap/Btn_Friends", "OnClick");
+            Assert.Contains("TutorialPet_2", Host.Show("WorldMap/TutorialManagerForWorldMap"));
+            var pets = Core.popupManager.buggleFriendsPopup.GetComponent<PopupBuggleFriends>();
+            void Click(EnumPetType pet, string method)
+            {
+                pets.friendsItemDic[pet].gameObject.SendMessage(method);
+                Settle();
+                Host.Wait(2);
+            }
+            Click(EnumPetType.Kathy, "OnClickFree");
+            Assert.DoesNotContain("TutorialPet", Host.Show("WorldMap/TutorialManagerForWorldMap"));
+            Assert.Contains("Text_Free \"3 Days Left\"", Host.Show("Popups/Popup_Buggle_Friends(Clone)001/content"));
+            Assert.Equal("1", LocalDataManager.Load_LOCAL_PET().LOCAL_PET_Dic["1"].p_lv);
+            Assert.Contains("1", Me.FreePets);
+
+            // Oscar costs 12 tokens of the 10 the player has: the popup to ask friends for tokens opens.
+            Click(EnumPetType.Oscar, "OnClickUseToken");
+            Assert.Equal(PopupManager.PopupType.AskForTokens_Scrollable, Core.popupManager.currentPopupType);
+            Host.Send("WorldMap/Btn_Friends", "OnClick");
+            Click(EnumPetType.Oscar, "OnClickUseHoney");
+            Click(EnumPetType.Oscar, "OnClickUseToken");
+            Assert.Equal("2", LocalDataManager.Load_LOCAL_PET().LOCAL_PET_Dic["2"].p_lv);
+            Assert.Equal((2, 60, 5), (Me.Pets[2].level, Me.Honey, Me.Ticket));
+            Assert.Equal(2, LocalDataManager.Load_LOCAL_PET_USE_INDEX());
+            Click(EnumPetType.Kathy, "OnClickCheckBox");
+            Assert.Equal(1, LocalDataManager.Load_LOCAL_PET_USE_INDEX());
+
+            // Three days later the free Kathy is back at level 0.
+            ES2.Save(GameUtilsForWorldMap.GetNowTime() - 259201, "REFRESH_TIME_FOR_PET_FREE");
+            Host.Focus(true);
+            Assert.Equal("0", LocalDataManager.Load_LOCAL_PET().LOCAL_PET_Dic["1"].p_lv);
+            Assert.True(GameUtilsForWorldMap.IsFreeOver(1));
         }
     }
 }
