@@ -81,6 +81,7 @@ namespace DorteRia.Host
             ("Popup_Askfortokens_Scrollable", "Check_Box_All", typeof(Check_Box_All_Token)),
             ("Popup_Invite_Scrollable", "Btn_Invite", typeof(Btn_Invite_Invite)),
             ("Popup_Invite_Scrollable", "Check_Box_All", typeof(Check_Box_All)),
+            ("Popup_Messagecenter_Scrollable", "ScrollableArea", typeof(tk2dUIScrollableArea)),
         };
 
         /// <summary>The world map's rows and map pieces: "Child/Path" names a child that carries a game component.</summary>
@@ -119,9 +120,10 @@ namespace DorteRia.Host
                     foreach (var type in components)
                         (child == "" ? root : root.transform.Find(child).gameObject).AddComponent(type);
             }
+            // A message row's buttons reach their popup four parents up: row, content, scrollable area, popup.
+            pool.prefabs["Popup_Messagecenter_Scrollable"].Find("ScrollableArea/content");
             Add(eventPool, "Eff_World_Particle");
             var pets = pool.prefabs["Popup_Buggle_Friends"].GetComponent<PopupBuggleFriends>();
-            pets.content = pets.transform.Find("content").gameObject;
             pets.box_BuggleFriend_Prefab = Prefab("box_BuggleFriend_Prefab", typeof(PetBuyButton));
             pets.buggleFriends_Prefabs = new[] { Prefab("Kathy"), Prefab("Oscar"), Prefab("Sophia") };
             var daily = pool.prefabs["Popup_Daily_Bonus"].GetComponent<Popup_DailyBonus>();

@@ -817,6 +817,12 @@ public class Popup_MessageCenter_Scrollable : MonoBehaviour
                 case DictionaryType.Type_sendKeyDic:
                     goDic = sendKeyDic;
                     break;
+                case DictionaryType.Type_ticketReceiveDic:
+                    goDic = ticketReceiveDic;
+                    break;
+                case DictionaryType.Type_sendTicketDic:
+                    goDic = sendTicketDic;
+                    break;
 				case DictionaryType.Type_allSendLivesDic:
 						goDic = allSendLivesDic;
 						break;						
@@ -1037,8 +1043,6 @@ public class Popup_MessageCenter_Scrollable : MonoBehaviour
                         // The row's id map feeds OnClickAccept and OnClickSend, which send every
                         // id stored for the clicked row index.
                         totalDataDic[index].Add(count, msg.send_uid[i]);
-                    // Ticket types have no case here, so their avatar slots are not kept in any
-                    // per-type dictionary.
                     switch (type)
                     {
                         case DictionaryType.Type_keyReceiveDic:
@@ -1052,6 +1056,12 @@ public class Popup_MessageCenter_Scrollable : MonoBehaviour
                             break;
                         case DictionaryType.Type_sendLivesDic:
                             sendLivesDic.Add(count, imgSlot);
+                            break;
+                        case DictionaryType.Type_ticketReceiveDic:
+                            ticketReceiveDic.Add(count, imgSlot);
+                            break;
+                        case DictionaryType.Type_sendTicketDic:
+                            sendTicketDic.Add(count, imgSlot);
                             break;
                     }
 					

@@ -84,7 +84,7 @@ namespace UnityEngine
         {
             bool Match(GameObject g) => string.Equals(g.name, name, StringComparison.OrdinalIgnoreCase);
             var below = owner.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).FirstOrDefault(g => g != owner && Match(g));
-            return below ?? EngineHost.AllObjects().FirstOrDefault(Match);
+            return below ?? EngineHost.AllObjects().FirstOrDefault(g => Match(g) && !g.isPlaceholder);
         }
 
         /// <summary>A new blank child: one object per path part.</summary>

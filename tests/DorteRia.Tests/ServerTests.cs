@@ -31,30 +31,6 @@ namespace DorteRia.Tests
         static int Tokens => LocalDataManager.Load_USER_INFO().ticket;
         GameServerStandIn.StandInServer.User Me => Server.Users[LocalDataManager.Load_USER_INFO().uid];
 
-        /// <summary>Another player, on another device, talking to the same server.</summary>
-        class Friend
-        {
-            readonly HttpClient http = new HttpClient();
-            readonly string url, key;
-            public readonly string FacebookId;
-
-            public Friend(string serverUrl, string facebookId)
-            {
-                url = serverUrl;
-                FacebookId = facebookId;
-                key = (string)Post("m_json_auth.php", ("device_id", "device-" + facebookId))["ca_mobile_auth"]["signed_key"];
-                Post("m_json_fb_login.php", ("fb_id", facebookId));
-            }
-
-            public JObject Post(string endpoint, params (string key, string value)[] fields)
-            {
-                var form = fields.ToDictionary(f => f.key, f => f.value);
-                if (key != null) form["signed_key"] = key;
-                var reply = http.PostAsync(url + endpoint, new FormUrlEncodedContent(form)).Result;
-                return JObject.Parse(reply.Content.ReadAsStringAsync().Result);
-            }
-        }
-
         [Fact]
         public void SigningInFillsTheLocalTablesAndASecondStartAsksOnlyForWhatChanged()
         {

@@ -1,7 +1,10 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Net.Http;
 using DorteRia.Host;
 using GameServerStandIn;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -75,6 +78,30 @@ namespace DorteRia.Tests
             if (Server == null)
                 BuildSet.ServerURL = "http://127.0.0.1:9/";
             DorteRia.Host.Program.Start(DataFolder);
+        }
+
+        /// <summary>Another player, on another device, talking to the same server.</summary>
+        protected class Friend
+        {
+            readonly HttpClient http = new HttpClient();
+            readonly string url, key;
+            public readonly string FacebookId;
+
+            public Friend(string serverUrl, string facebookId)
+            {
+                url = serverUrl;
+                FacebookId = facebookId;
+                key = (string)Post("m_json_auth.php", ("device_id", "device-" + facebookId))["ca_mobile_auth"]["signed_key"];
+                Post("m_json_fb_login.php", ("fb_id", facebookId));
+            }
+
+            public JObject Post(string endpoint, params (string key, string value)[] fields)
+            {
+                var form = fields.ToDictionary(f => f.key, f => f.value);
+                if (key != null) form["signed_key"] = key;
+                var reply = http.PostAsync(url + endpoint, new FormUrlEncodedContent(form)).Result;
+                return JObject.Parse(reply.Content.ReadAsStringAsync().Result);
+            }
         }
 
         public virtual void Dispose()

@@ -226,5 +226,53 @@ namespace DorteRia.Tests
             Assert.Equal("0", LocalDataManager.Load_LOCAL_PET().LOCAL_PET_Dic["1"].p_lv);
             Assert.True(GameUtilsForWorldMap.IsFreeOver(1));
         }
+    
+        [Fact]
+        public void TheMessageCenterSignsInThenAcceptsGiftsAndSendsLivesToWhoAskedForThem()
+        {
+            EnterWorldMap();
+            Host.Send("WorldMap/Btn_Message", "OnClick");
+            Assert.Contains("Invite_Img", Host.Show("Popups"));
+            Host.Send("Popups/Popup_Messagecenter_Scrollable(Clone)001", "OnClickFacebookLoginForWorldMap");
+            Settle();
+            Assert.True(Facebook.Unity.FB.IsLoggedIn);
+            Assert.Equal("10000000000001", Me.FacebookId);
+
+            var anna = new Friend(Server.Url, "10000000000002");
+            var bo = new Friend(Server.Url, "10000000000003");
+            foreach (var friend in new[] { anna, bo })
+                friend.Post("m_json_gift_send.php", ("action_type", "send"), ("send_type", "heart"), ("s_uid", Me.FacebookId));
+            anna.Post("m_json_gift_send.php", ("action_type", "req"), ("send_type", "heart"), ("s_uid", Me.FacebookId));
+            anna.Post("m_json_gift_send.php", ("action_type", "send"), ("send_type", "ticket"), ("s_uid", Me.FacebookId));
+            var local = LocalDataManager.Load_LOCAL_INFO();
+            local.SetHeart(2);
+            LocalDataManager.Save_LOCAL_INFO(local, false);
+
+            var rows = Core.popupManager.messageCenterPopup_Scrollable.transform.Find("ScrollableArea/content");
+            void Open()
+            {
+                Host.Send("WorldMap/Btn_Message", "OnClick");
+                Settle();
+            }
+            void Click(int row, string button, string method)
+            {
+                rows.GetChild(row).Find(button).gameObject.SendMessage(method);
+                Settle();
+                Host.Wait(2);
+            }
+            Open();
+            Assert.Contains("\"Thank your friends \\nfor the help!\"", Host.Show("Popups"));
+            Click(0, "Btn_Accept", "OnClickAccept");
+            Assert.Equal(4, LocalDataManager.Load_LOCAL_INFO().heart);
+            Open();
+            Click(0, "Btn_Send", "OnClickSend");
+            Assert.Contains((Me.FacebookId, "send", "heart"), Server.Users.Values.Single(u => u.FacebookId == anna.FacebookId).Inbox);
+            Assert.Equal(new[] { (anna.FacebookId, "send", "ticket") }, Me.Inbox);
+
+            // The token row and the invite row are left, with one avatar in the first and five in the second.
+            Open();
+            Assert.Contains("Badge \"2\"", Host.Show("WorldMap/Btn_Message"));
+            Assert.Equal(6, Host.Show("Popups").Split("PictureSlot").Length - 1);
+        }
     }
 }
