@@ -397,11 +397,13 @@ public class Popup_TokenExchangeStore : MonoBehaviour
 	{
 		if (duringEffect)
 		{
+			Core.sceneManager.HideLoadingScene();
 			return;
 		}
 
 		if (!Core.IsNetVerified())
 		{
+			Core.sceneManager.HideLoadingScene();
 			return;
 		}
 

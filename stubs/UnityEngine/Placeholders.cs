@@ -1,6 +1,7 @@
 // Stand-in for what the game's scenes and prefabs held, which do not exist here. Blank placeholders
 // fill in: (1) serialized reference fields a component's own code never sets and the scene left
-// null, when the object wakes; (2) children that Transform.Find looks for and that are missing;
+// null, when the object wakes (the owner's or its parents' component comes first, as a prefab's
+// references point inside it); (2) children that Transform.Find looks for and that are missing;
 // (3) engine and asset components (renderers, sprites, text meshes, colliders...) that the game
 // asks of a placeholder object. A game component is never added to an object by these rules
 // unless a field of that type has nothing else to point at.
@@ -51,8 +52,11 @@ namespace UnityEngine
         {
             if (typeof(Component).IsAssignableFrom(ft) && ft != typeof(Transform))
             {
-                var own = owner.components.FirstOrDefault(c => ft.IsInstanceOfType(c) && !c.destroyed);
-                if (own != null) return own;
+                for (var t = owner.transform; t != null; t = t.parent)
+                {
+                    var own = t.gameObject.components.FirstOrDefault(c => ft.IsInstanceOfType(c) && !c.destroyed);
+                    if (own != null) return own;
+                }
                 if (!IsEngineType(ft))
                 {
                     var all = EngineHost.AllObjects().SelectMany(g => g.components).Where(c => ft.IsInstanceOfType(c) && !c.destroyed).Take(2).ToList();

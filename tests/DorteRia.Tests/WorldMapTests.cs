@@ -274,5 +274,44 @@ namespace DorteRia.Tests
             Assert.Contains("Badge \"2\"", Host.Show("WorldMap/Btn_Message"));
             Assert.Equal(6, Host.Show("Popups").Split("PictureSlot").Length - 1);
         }
+    
+        [Fact]
+        public void TheTokenShopSellsItemsForTokensAndItsDailyDealAgainAfterAnAd()
+        {
+            EnterWorldMap();
+            Host.Send("WorldMap/Btn_TokenExchange", "OnClick");
+            const string shop = "Popups/Popup_TokenExchangeStore(Clone)001";
+            Host.Send(shop, "OnClickRainbow");
+            Settle();
+            Assert.Equal(1, LocalDataManager.Load_LOCAL_INFO().item_1);
+            Assert.Equal((5, 5), (LocalDataManager.Load_USER_INFO().ticket, Me.Ticket));
+            Assert.Contains("tokenCount_TextMesh \"5\"", Host.Show("WorldMap/TopBar_Root"));
+
+            // The daily deal costs 10 tokens: the player is asked to get tokens from friends, then sees the shop again.
+            Host.Send(shop, "OnClickPackage");
+            Assert.Equal(PopupManager.PopupType.AskForTokens_Scrollable, Core.popupManager.currentPopupType);
+            Host.Send("Popups/Popup_Askfortokens_Scrollable(Clone)001/Btn_Close", "OnClick");
+            Assert.Equal(PopupManager.PopupType.TokenExchangePopup, Core.popupManager.currentPopupType);
+
+            var user = LocalDataManager.Load_USER_INFO();
+            user.ticket = Me.Ticket = 10;
+            LocalDataManager.Save_USER_INFO(user);
+            Host.Send(shop, "OnClickPackage");
+            Settle();
+            Assert.Equal(1, LocalDataManager.Load_LOCAL_INFO().item_5);
+            Assert.Equal(0, Me.Ticket);
+            Assert.Contains("buttondailyDealAD", Host.Show(shop));
+
+            // The ad, while the purchase still shows its effect, is not taken, nor does the loading screen stay.
+            Host.Send(shop, "OnClickAD");
+            Settle();
+            Assert.False(Core.sceneManager.IsLoadingSceneActive());
+            Host.Wait(2);
+            Host.Send(shop, "OnClickAD");
+            Settle();
+            Assert.DoesNotContain("buttondailyDealAD", Host.Show(shop));
+            Assert.Contains("buttonDailyDealPurchase", Host.Show(shop));
+            Assert.False(Me.DailyDealAd);
+        }
     }
 }
