@@ -313,5 +313,89 @@ namespace DorteRia.Tests
             Assert.Contains("buttonDailyDealPurchase", Host.Show(shop));
             Assert.False(Me.DailyDealAd);
         }
+    
+        [Fact]
+        public void AtTheGateKeysComeWithTimeAndFromFriendsAndTheLastIsBoughtWithTokens()
+        {
+            PlayFromTitle();
+            var anna = new Friend(Server.Url, "10000000000002");
+            Me.Gid = 11;
+            Restart();
+            Host.Escape();
+            Host.Escape();
+            Host.Send("WorldMap/Btn_Message", "OnClick");
+            Host.Send("Popups/Popup_Messagecenter_Scrollable(Clone)001", "OnClickFacebookLoginForWorldMap");
+            Settle();
+            Assert.True(GameUtilsForWorldMap.CheckIsOnGate());
+            string Keys() => LocalDataManager.Load_USER_GAME_ZONE().USER_GAME_ZONE_Dic["1"].key_cnt;
+            const string gate = "WorldMap/WorldMapSetter/Stage_1/Gate", unlock = "Popups/Popup_Unlock(Clone)001";
+
+            // The key timer runs out: the server gives a free key and the timer starts again.
+            Me.Zones[1].NextFreeKey = System.DateTime.Now;
+            GameStartDatas.key_process_time = 2;
+            Host.Send(gate, "OnDown");
+            Host.Send(gate, "OnClick");
+            Host.Wait(2.5f);
+            Settle();
+            Assert.Equal("1", Keys());
+            Assert.Contains("keyProcessTime_TextMesh \"00 : 59 : 5", Host.Show(unlock));
+
+            // Asking friends for a key: Anna gets the request and sends one, which the message center takes.
+            Host.Send(unlock, "OnClickAskFriends");
+            Settle();
+            Assert.Contains((Me.FacebookId, "req", "key"), Server.Users.Values.Single(u => u.FacebookId == anna.FacebookId).Inbox);
+            anna.Post("m_json_gift_send.php", ("action_type", "send"), ("send_type", "key"), ("s_uid", Me.FacebookId));
+            Host.Send("WorldMap/Btn_Message", "OnClick");
+            Settle();
+            Core.popupManager.messageCenterPopup_Scrollable.transform.Find("ScrollableArea/content").GetChild(0).Find("Btn_Accept").gameObject.SendMessage("OnClickAccept");
+            Settle();
+            Assert.Equal("2", Keys());
+
+            // The last key for 3 tokens opens the gate.
+            Host.Send(gate, "OnDown");
+            Host.Send(gate, "OnClick");
+            Host.Send(unlock, "OnClickBuyByToken");
+            Settle();
+            Assert.Equal(PopupManager.PopupType.Congratulations, Core.popupManager.currentPopupType);
+            Assert.Equal((7, 7), (LocalDataManager.Load_USER_INFO().ticket, Me.Ticket));
+            Assert.True(Me.Zones[1].Unlocked);
+        }
+    
+        [Fact]
+        public void HeartsRefillAsTheirTimerRunsOutAlsoInTheBackgroundAndTheLifeStoreSellsTenAndFifteen()
+        {
+            EnterWorldMap();
+            var local = LocalDataManager.Load_LOCAL_INFO();
+            local.SetHeart(2);
+            LocalDataManager.Save_LOCAL_INFO(local, false);
+            Host.Wait(3);
+            Assert.Matches("heartProcessTime_TextMesh \"29 : 5[6-7]\"", Host.Show("WorldMap/TopBar_Root"));
+
+            // Half an hour has passed when the timer runs out: one heart more.
+            int clock = GameUtilsForWorldMap.GetNowTime();
+            ES2.Save(clock - StaticSet.MAX_HEART_PROCESS_TIME, "BeforeHeartAddedTime");
+            local = LocalDataManager.Load_LOCAL_INFO();
+            local.heart_process_time = 1;
+            LocalDataManager.Save_LOCAL_INFO(local, false);
+            Host.Wait(1.5f);
+            Assert.Equal(3, LocalDataManager.Load_LOCAL_INFO().heart);
+
+            // An hour in the background: two more, and the timer shows full.
+            Host.Focus(false);
+            ES2.Save(clock - 2 * StaticSet.MAX_HEART_PROCESS_TIME, "BeforeHeartAddedTime");
+            Host.Focus(true);
+            Host.Wait(1.5f);
+            Assert.Equal(5, LocalDataManager.Load_LOCAL_INFO().heart);
+            Assert.Contains("heartProcessTime_TextMesh \"FULL\"", Host.Show("WorldMap/TopBar_Root"));
+
+            Host.Send("WorldMap/TopBar_Root/Btn_Heart_Add", "OnClick");
+            Host.Send("Popups/Popup_Life_Store(Clone)001/Btn_10Lives", "OnClick");
+            Settle();
+            Host.Send("WorldMap/TopBar_Root/Btn_Heart_Add", "OnClick");
+            Host.Send("Popups/Popup_Life_Store(Clone)001/Btn_15Lives", "OnClick");
+            Settle();
+            Assert.Equal(30, LocalDataManager.Load_LOCAL_INFO().heart);
+            Assert.Equal((57, 57), (Honey, Me.Honey));
+        }
     }
 }
