@@ -134,7 +134,14 @@ namespace DorteRia.Host
             daily.ready = Slots("/Ready");
             daily.textDay = Slots("/Text_Day");
             daily.rewardImgRoot = Slots("/RewardImgRoot");
-            pool.prefabs["Popup_Notice"].GetComponent<Popup_Notice>().NoticeItemObject = Prefab("NoticeItem", typeof(WS_NoticeItem));
+            var notice = Prefab("NoticeItem", typeof(WS_NoticeItem));
+            notice.transform.Find("DescriptionContainer/DescriptionText");
+            var description = notice.transform.Find("DescriptionContainer/DescriptionScrollableArea").gameObject.AddComponent<tk2dUIScrollableArea>();
+            description.transform.Find("DescriptionContents/OutLinkButton").gameObject.SetActive(false);
+            description.scrollBar = description.transform.Find("ScrollBar").gameObject.AddComponent<tk2dUIScrollbar>();
+            description.scrollBar.thumbTransform = description.scrollBar.transform.Find("Thumb");
+            notice.transform.Find("DescriptionContainer").gameObject.SetActive(false);
+            pool.prefabs["Popup_Notice"].GetComponent<Popup_Notice>().NoticeItemObject = notice;
         }
 
         /// <summary>Keeps the prefabs out of the scene: they stay active themselves, as assets are, so their copies start active.</summary>

@@ -81,7 +81,8 @@ namespace GameServerStandIn
             endpoints["m_json_token_shop.php"] = Signed(TokenShop);
             endpoints["m_json_spin.php"] = Signed(Spin);
             endpoints["m_json_opengraph.php"] = Signed(OpenGraph);
-            endpoints["notice/1.png"] = form => BlankPng;
+            foreach (var notice in game["notices"])
+                endpoints[(string)notice["image"]] = form => BlankPng;
         }
 
         // ---- sessions ----

@@ -397,5 +397,39 @@ namespace DorteRia.Tests
             Assert.Equal(30, LocalDataManager.Load_LOCAL_INFO().heart);
             Assert.Equal((57, 57), (Honey, Me.Honey));
         }
+    
+        [Fact]
+        public void NoticesOpenOneAtATimeFollowTheirLinkAndStayAwayForTheDay()
+        {
+            PlayFromTitle();
+            Host.Escape();
+            Assert.Equal(PopupManager.PopupType.NoticeWindow, Core.popupManager.currentPopupType);
+            var rows = Core.popupManager.noticePopup.transform.Find("ItemContents");
+            void Tap(int row)
+            {
+                rows.GetChild(row).gameObject.SendMessage("OnDown");
+                rows.GetChild(row).gameObject.SendMessage("OnRelease");
+                Host.Wait(0.5f);
+            }
+            Tap(1);
+            string shown = Host.Show("Popups/Popup_Notice(Clone)001");
+            Assert.Contains("DescriptionText \"The bee festival", shown);
+            Assert.DoesNotContain("Welcome to the honey meadow", shown);
+            Assert.Contains("OutLinkButton", shown);
+            rows.GetChild(1).gameObject.SendMessage("OutLinkButtonClicked");
+            Assert.Contains("https://example.org/festival", Application.OpenedUrls);
+            Tap(0);
+            shown = Host.Show("Popups/Popup_Notice(Clone)001");
+            Assert.Contains("Welcome to the honey meadow", shown);
+            Assert.DoesNotContain("The bee festival", shown);
+
+            // Not again today.
+            Host.Send("Popups/Popup_Notice(Clone)001", "OnCheckBoxClicked");
+            Host.Wait(0.5f);
+            Assert.Equal(PopupManager.PopupType.None, Core.popupManager.currentPopupType);
+            Restart();
+            Host.Escape();
+            Assert.Equal(PopupManager.PopupType.None, Core.popupManager.currentPopupType);
+        }
     }
 }
