@@ -12,13 +12,18 @@ namespace DorteRia.Tests
         static int Honey => int.Parse(LocalDataManager.Load_USER_INFO().fb_credit);
         GameServerStandIn.StandInServer.User Me => Server.Users[LocalDataManager.Load_USER_INFO().uid];
 
-        /// <summary>Starts the game (and the server, the first time) and plays from the title.</summary>
-        void PlayFromTitle()
+        /// <summary>Starts the game (and the server, the first time) and plays from the title, signed in to Facebook there if asked.</summary>
+        void PlayFromTitle(bool facebook = false)
         {
             if (Server == null) StartServer();
             StartGame();
             Host.Wait(2);
             Settle();
+            if (facebook)
+            {
+                Host.Send("Title/Title_Portrait/Object_03/Btn_Connect", "OnClick");
+                Settle();
+            }
             Host.Send("Title", "OnClickPlay");
             Settle();
         }
@@ -33,9 +38,9 @@ namespace DorteRia.Tests
         }
 
         /// <summary>Plays from the title and closes the start-up popups.</summary>
-        void EnterWorldMap()
+        void EnterWorldMap(bool facebook = false)
         {
-            PlayFromTitle();
+            PlayFromTitle(facebook);
             while (Core.popupManager.currentPopupType != PopupManager.PopupType.None)
                 Host.Escape();
         }
@@ -91,12 +96,17 @@ namespace DorteRia.Tests
         [Fact]
         public void ATappedLevelBallOpensItsStartPopupAndPlaySpendsAHeartOrOpensTheLifeStore()
         {
-            EnterWorldMap();
+            StartServer();
+            new Friend(Server.Url, "10000000000002").Post("m_json_game_data.php", ("game_data", "[{\"pt\":\"ge\",\"gid\":\"1\",\"result\":\"1\",\"score\":\"4200\"}]"));
+            EnterWorldMap(facebook: true);
             Host.Tap(160, 488);
             Settle();
 
             Assert.Equal(1, GameStartDatas.readyToPlayLevel);
-            Assert.Contains("Popup_Title \"Level 1\"", Host.Show("Popups"));
+            string popups = Host.Show("Popups");
+            Assert.Contains("Popup_Title \"Level 1\"", popups);
+            Assert.Contains("Text_ \"Drop Bubbles into the pot\"", popups);
+            Assert.Contains("Text_Name \"Anna\"\n        Text_Rank \"1\"\n        Text_Score \"4,200\"", popups);
 
             var local = LocalDataManager.Load_LOCAL_INFO();
             local.SetHeart(0);
@@ -138,6 +148,8 @@ namespace DorteRia.Tests
             Host.Send("WorldMap/Option_Root/Btn_Option", "OnClick");
             Host.Send("WorldMap/Option_Root/Option_On/Btn_Option_Sound", "OnClick");
             Assert.Equal(!music, StaticSet.IS_MUSIC_SOUND);
+            Host.Send("WorldMap/Option_Root/Option_On/Btn_Option_Power", "OnClick");
+            Assert.Contains("contentsText \"Do you want to \\ngo to title?\"", Host.Show("Popups/Popup_quit(Clone)001"));
         }
 
         [Fact]
