@@ -10,7 +10,7 @@ using UnityEngine;
 
 namespace DorteRia.Host
 {
-    public static class GameScene
+    public static partial class GameScene
     {
         /// <summary>Forgets any earlier scene, builds the start scene and its prefabs, and starts it.</summary>
         public static void Load()
@@ -185,7 +185,7 @@ namespace DorteRia.Host
             Make("Title/BottomRight", typeof(tk2dCameraAnchor));
 
             BuildWorldMap();
-            Inactive(Make("GamePlay", typeof(GamePlay_Main)));
+            BuildGamePlay();
         }
     }
 }

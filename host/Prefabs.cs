@@ -70,6 +70,7 @@ namespace DorteRia.Host
         static readonly (string popup, string child, Type component)[] popupButtons =
         {
             ("Popup_Levelstart", "Btn_Play", typeof(Btn_Play)),
+            ("Popup_Completed", "Btn_Ok", typeof(Btn_Completed_Ok)),
             ("Popup_Life_Store", "Btn_5Lives", typeof(Btn_5Lives)),
             ("Popup_Life_Store", "Btn_10Lives", typeof(Btn_10Lives)),
             ("Popup_Life_Store", "Btn_15Lives", typeof(Btn_15Lives)),
@@ -107,6 +108,7 @@ namespace DorteRia.Host
             PoolManager.Pools.Clear();
             holder = new GameObject("Prefabs");
             holder.SetActive(false);
+            EngineHost.MarkAsAsset(holder);
             var pool = PoolManager.Pools.Create("PoolManager");
             var eventPool = PoolManager.Pools.Create("PoolManagerForEvent");
             foreach (var popup in popups)
@@ -123,6 +125,7 @@ namespace DorteRia.Host
             // A message row's buttons reach their popup four parents up: row, content, scrollable area, popup.
             pool.prefabs["Popup_Messagecenter_Scrollable"].Find("ScrollableArea/content");
             Add(eventPool, "Eff_World_Particle");
+            RegisterGamePlay(pool, eventPool);
             var pets = pool.prefabs["Popup_Buggle_Friends"].GetComponent<PopupBuggleFriends>();
             pets.box_BuggleFriend_Prefab = Prefab("box_BuggleFriend_Prefab", typeof(PetBuyButton));
             pets.buggleFriends_Prefabs = new[] { Prefab("Kathy"), Prefab("Oscar"), Prefab("Sophia") };
@@ -142,6 +145,40 @@ namespace DorteRia.Host
             description.scrollBar.thumbTransform = description.scrollBar.transform.Find("Thumb");
             notice.transform.Find("DescriptionContainer").gameObject.SetActive(false);
             pool.prefabs["Popup_Notice"].GetComponent<Popup_Notice>().NoticeItemObject = notice;
+        }
+
+        /// <summary>What a level spawns: bubbles, aim dots, effects, obstacles (each with the class of its
+        /// name, if the game has one), the bees that fly to the goal, the queen and the tutorial.</summary>
+        static void RegisterGamePlay(SpawnPool pool, SpawnPool eventPool)
+        {
+            const string effects = "Aim_B Aim_FireBall Aim_G Aim_None Aim_P Aim_R Aim_RainBow Aim_Y Bomb_Boom Eff_Boss_Gauge Eff_Bubble_G Eff_Bubble_P "
+                + "Eff_Bubble_R Eff_Bubble_Y Eff_Cannon_P Eff_Collect_B Eff_Combo Eff_Congratulations Eff_Drop Eff_Fireball_gl Eff_Larva Eff_Larva_disappear "
+                + "Eff_Lguideline_G Eff_Lguideline_P Eff_Lguideline_R Eff_Lguideline_Y Eff_Obstacle_Eliminato Eff_Owl_gl Eff_Plus15bubble Eff_Plus5bubble "
+                + "Eff_Queen_Attack Eff_Rainbow_big Eff_Rainbow_gl Eff_Rainbow_one Eff_Rainbow_turn Eff_Spider_ball Eff_Stone_bomb Eff_Woodenball_bomb "
+                + "Eff_itemuse_G Eff_itemuse_P Eff_itemuse_R Eff_itemuse_Y Eff_scorestar Eff_scorestar_get Eff_turtle_gl Fireball FireballPop HardStone "
+                + "NewHoneyDipper Star_Obj Obstacle_General_bubble Obstacle_Honeybee_bubble Obstacle_Workbee_bubble Obstacle_Generalbee Obstacle_Honeybee Obstacle_Workbee";
+            foreach (var name in effects.Split(' '))
+                Add(pool, name);
+            foreach (var name in "Eff_Honeywave Eff_acorn_disappear".Split(' '))
+                Add(eventPool, name);
+            foreach (var colour in new[] { "Green", "Purple", "Red", "Yellow" })
+            {
+                var bubble = Add(pool, colour + "_Bubble", typeof(Bubble), typeof(CircleCollider2D), typeof(Rigidbody2D));
+                bubble.GetComponent<CircleCollider2D>().radius = 0.4f;
+                bubble.GetComponent<CircleCollider2D>().isTrigger = true;
+                bubble.GetComponent<Rigidbody2D>().isKinematic = true;
+                Add(pool, "Attack_Bubble_" + colour);
+                Add(pool, "HoneyChip_" + colour);
+                Add(pool, "Obstacle_Crystal_" + colour[0], typeof(Obstacle_Crystal));
+            }
+            foreach (var obstacle in "Ant Beetle Butterfly Cicada DragonFly DungBeetle FireFly Fly Flybug Ice InsectBug Ladybug Mite Mosquito Moth Scorpion Smoke Spider StinkBug".Split(' '))
+                Add(pool, "Obstacle_" + obstacle, typeof(Bubble).Assembly.GetType("Obstacle_" + obstacle));
+            Add(pool, "Obstacle_Spike");
+            Add(pool, "Obstacle_Tornado");
+            foreach (var bee in new[] { "Honeybee", "Workbee", "Generalbee" })
+                Add(pool, "Obstacle_" + bee + "_re", typeof(Bee_Bubble));
+            Add(pool, "Queen_Effect_Set", typeof(QueenAnimation_Manager));
+            Add(pool, "Tutorial_Set", typeof(Tutorial_Manager));
         }
 
         /// <summary>Keeps the prefabs out of the scene: they stay active themselves, as assets are, so their copies start active.</summary>

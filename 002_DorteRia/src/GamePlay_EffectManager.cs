@@ -731,6 +731,7 @@ public class GamePlay_EffectManager : MonoBehaviour
 		
 		if(gamePlay_ShootManager.mChangeBubble != null && PoolManager.Pools["PoolManager"].IsSpawned(gamePlay_ShootManager.mChangeBubble.transform))
 			PoolManager.Pools["PoolManager"].Despawn(gamePlay_ShootManager.mChangeBubble.transform);
+		gamePlay_ShootManager.mChangeBubble = null;
 		
 		if(_count > 0)
 		{
@@ -802,6 +803,7 @@ public class GamePlay_EffectManager : MonoBehaviour
 				bubbleList.Add(bubbleTrans.GetComponent<Bubble>());
 			}
 			
+			gamePlay_ShootManager.mReadyBubble = null;
 			AudioPlay_Manager.LastFire_Before();
 			
 			StartCoroutine(Fire_FireCracker(bubbleList));

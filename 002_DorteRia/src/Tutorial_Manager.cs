@@ -1,3 +1,10 @@
+/*
+ * A level's tutorial, the pooled "Tutorial_Set". Each tutorial level (3, 5, 6, 8, 12, 22, 26)
+ * shows its child "Tutorial_<level>" with the dark background once, until Preference_Manager
+ * remembers it as seen; play goes on under it, and the action it teaches closes it through the
+ * shoot, item, effect or destroy manager that holds it in its tutorial_Manager field. A level with
+ * no tutorial left to see starts play at once.
+ */
 using UnityEngine;
 
 public class Tutorial_Manager : MonoBehaviour
@@ -12,21 +19,84 @@ public class Tutorial_Manager : MonoBehaviour
     public Transform Tutorial_Touch_22_2st;
     public Transform Tutorial_Touch_26;
 
-    public void Force_Start() { throw new System.NotImplementedException("[5 gameplay]"); }
+    static readonly int[] TutorialLevels = { 3, 5, 6, 8, 12, 22, 26 };
 
-    public void SetTutorialTouchPoint(int level) { throw new System.NotImplementedException("[5 gameplay]"); }
+    public void Force_Start()
+    {
+        gameLevel = GamePlayDatas.currentPlayLevel;
+        HideAll();
+        GamePlay_ShootManager shootManager = GameObject.Find("GamePlay_ShootManager").GetComponent<GamePlay_ShootManager>();
+        GamePlayDatas.CURRENT_STATE = GamePlayDatas.STATE_READY;
+        if (System.Array.IndexOf(TutorialLevels, gameLevel) < 0 || Preference_Manager.GetTutorialView(gameLevel))
+        {
+            isTutorialViewing = false;
+            shootManager.SetFirstBuggleFriendsAnimation();
+            return;
+        }
 
-    public void SetTutorialTouchPointOff() { throw new System.NotImplementedException("[5 gameplay]"); }
+        isTutorialViewing = true;
+        shootManager.tutorial_Manager = this;
+        GameObject.Find("GamePlay_ItemManager").GetComponent<GamePlay_ItemManager>().tutorial_Manager = this;
+        GamePlay_DestroyBubble destroyBubble = GameObject.Find("GamePlay_DestroyBubble").GetComponent<GamePlay_DestroyBubble>();
+        destroyBubble.tutorial_Manager = this;
+        destroyBubble.isFirstFlyTutorial = gameLevel == 8;
+        Black_BG.SetActive(true);
+        transform.Find("Tutorial_" + gameLevel).gameObject.SetActive(true);
+        if (gameLevel == 26)
+        {
+            tutorial_26.SetActive(true);
+            tutorial_26_step1.SetActive(true);
+        }
+        SetTutorialTouchPoint(gameLevel);
+    }
 
-    public void Click_OK_BT() { throw new System.NotImplementedException("[5 gameplay]"); }
+    void HideAll()
+    {
+        Black_BG.SetActive(false);
+        foreach (int level in TutorialLevels)
+            transform.Find("Tutorial_" + level).gameObject.SetActive(false);
+        tutorial_26.SetActive(false);
+        tutorial_26_step1.SetActive(false);
+        tutorial_26_step2.SetActive(false);
+        SetTutorialTouchPointOff();
+    }
 
-    public void Popup_Close_Tutorial6() { throw new System.NotImplementedException("[5 gameplay]"); }
+    /// <summary>The pointing hand of the items' tutorials (22: the honey dipper, 26: the fireball).</summary>
+    public void SetTutorialTouchPoint(int level)
+    {
+        Tutorial_Touch_22_1st.gameObject.SetActive(level == 22);
+        Tutorial_Touch_26.gameObject.SetActive(level == 26);
+    }
 
-    public void Popup_Close_Tutorial8() { throw new System.NotImplementedException("[5 gameplay]"); }
+    public void SetTutorialTouchPointOff()
+    {
+        Tutorial_Touch_22_1st.gameObject.SetActive(false);
+        Tutorial_Touch_22_2st.gameObject.SetActive(false);
+        Tutorial_Touch_26.gameObject.SetActive(false);
+    }
 
-    public void Popup_Close_Tutorial22() { throw new System.NotImplementedException("[5 gameplay]"); }
+    /// <summary>The taught action is done: the tutorial closes and is not shown again.</summary>
+    public void Click_OK_BT()
+    {
+        Preference_Manager.SetTutorialView(gameLevel, 1);
+        isTutorialViewing = false;
+        HideAll();
+        if (GamePlayDatas.CURRENT_STATE == GamePlayDatas.STATE_TUTORIAL)
+            GamePlayDatas.CURRENT_STATE = GamePlayDatas.STATE_READY;
+    }
 
-    public void Popup_Close_Tutorial26() { throw new System.NotImplementedException("[5 gameplay]"); }
+    public void Popup_Close_Tutorial6() { Click_OK_BT(); }
 
-    public void Tutorial_After8_View() { throw new System.NotImplementedException("[5 gameplay]"); }
+    public void Popup_Close_Tutorial8() { Click_OK_BT(); }
+
+    public void Popup_Close_Tutorial22() { Click_OK_BT(); }
+
+    public void Popup_Close_Tutorial26() { Click_OK_BT(); }
+
+    /// <summary>Level 8's second step, after the first fly is let out: the hint to shoot it.</summary>
+    public void Tutorial_After8_View()
+    {
+        Black_BG.SetActive(true);
+        transform.Find("Tutorial_8").gameObject.SetActive(true);
+    }
 }

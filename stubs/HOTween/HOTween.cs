@@ -84,7 +84,7 @@ namespace Holoville.HOTween
             elapsed = t;
             while (true)
             {
-                if (elapsed < duration) { Apply(elapsed); return false; }
+                if (elapsed < duration - 1e-5f) { Apply(elapsed); return false; }
                 Apply(duration);
                 completedLoops++;
                 onStepComplete?.Invoke(this);

@@ -39,6 +39,7 @@ namespace PathologicalGames
         public void AddPrefab(Transform prefab)
         {
             prefab.gameObject.SetActive(false);
+            EngineHost.MarkAsAsset(prefab.gameObject);
             prefab.SetParent(group, false);
             prefabs[prefab.name] = prefab;
         }

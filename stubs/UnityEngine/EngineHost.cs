@@ -54,6 +54,8 @@ namespace UnityEngine
         }
 
         internal static void Register(GameObject go) => objects.Add(go);
+        /// <summary>Host: the object and what lies below it are assets (prefabs), not objects of the scene.</summary>
+        public static void MarkAsAsset(GameObject go) => go.isAsset = true;
         public static IEnumerable<GameObject> AllObjects() => objects.Where(o => !o.destroyed).ToArray();
 
         internal static Component MissingComponent(GameObject go, Type type) => Placeholders.MissingComponent(go, type);
@@ -288,6 +290,7 @@ namespace UnityEngine
             SceneStarted = false;
             var copy = CloneTree(src, map);
             copy.name = src.name + "(Clone)";
+            copy.isInstance = true;
             foreach (var pair in map.ToArray()) if (pair.Key is Component && !(pair.Key is Transform)) Remap((Component)pair.Value, map);
             if (parent != null) copy.transform.SetParent(parent, false);
             foreach (var mb in copy.GetComponentsInChildren<MonoBehaviour>(true)) Placeholders.FillFields(mb);
@@ -310,6 +313,7 @@ namespace UnityEngine
             {
                 if (c is Transform || c.destroyed) continue;
                 var copy = (Component)memberwise.Invoke(c, null);
+                if (copy is Collider2D collider) Physics2D.Register(collider);
                 copy.destroyed = false;
                 copy.id = Object.NewId();
                 copy.Attach(go);

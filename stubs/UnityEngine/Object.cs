@@ -68,6 +68,12 @@ namespace UnityEngine
         internal bool activeSelfFlag = true;
         /// <summary>A blank object standing in for one a scene or prefab held.</summary>
         internal bool isPlaceholder = EngineHost.BuildingScene;
+        /// <summary>Made at run time for a field or a Find that had nothing to point at.</summary>
+        internal bool isMadeForField;
+        /// <summary>A prefab or other asset, kept out of the scene (EngineHost.MarkAsAsset).</summary>
+        internal bool isAsset;
+        /// <summary>The root of a copy made by Instantiate (a prefab's instance).</summary>
+        internal bool isInstance;
         public Transform transform { get; }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }

@@ -1,5 +1,5 @@
-// Stand-in for Unity's physics: 2D bodies and colliders (their simulation hands on to
-// Aether.Physics2D) and the 3D Raycast the game uses to pick colliders under the pointer.
+// Stand-in for Unity's physics: 2D bodies and colliders (their simulation, Physics2D.cs, hands on
+// to Aether.Physics2D) and the 3D Raycast the game uses to pick colliders under the pointer.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,6 +13,7 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
+        public Collider2D() { Physics2D.Register(this); }
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
         public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
@@ -117,13 +118,5 @@ namespace UnityEngine
         }
         public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray.origin, ray.direction, out hit);
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) => Raycast(ray.origin, ray.direction, out hit, maxDistance);
-    }
-
-    public static class Physics2D
-    {
-        public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity);
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => default;
-        internal static void Step(float dt) { }
     }
 }

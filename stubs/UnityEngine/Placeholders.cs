@@ -84,11 +84,25 @@ namespace UnityEngine
             return null;
         }
 
+        /// <summary>The asset or instance (an Instantiate copy) the object belongs to, if any.</summary>
+        static Transform Holder(Transform t)
+        {
+            Transform found = null;
+            for (; t != null; t = t.parent)
+                if (t.gameObject.isAsset || t.gameObject.isInstance) found = t;
+            return found;
+        }
+
+        /// <summary>An object of that name below the owner; else, as a prefab refers only to itself, in
+        /// the rest of the owner's instance; else, for an object of the scene, a scene object (not one
+        /// of a prefab or its instances, nor one made for another field).</summary>
         static GameObject Named(GameObject owner, string name)
         {
             bool Match(GameObject g) => string.Equals(g.name, name, StringComparison.OrdinalIgnoreCase);
-            var below = owner.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).FirstOrDefault(g => g != owner && Match(g));
-            return below ?? EngineHost.AllObjects().FirstOrDefault(g => Match(g) && !g.isPlaceholder);
+            GameObject Below(Transform root) => root.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).FirstOrDefault(g => g != owner && Match(g));
+            var holder = Holder(owner.transform);
+            return Below(owner.transform) ?? (holder != null ? Below(holder)
+                : EngineHost.AllObjects().FirstOrDefault(g => Match(g) && !g.isMadeForField && Holder(g.transform) == null));
         }
 
         /// <summary>A new blank child: one object per path part.</summary>
@@ -100,7 +114,7 @@ namespace UnityEngine
                 var next = t.FindExisting(part);
                 if (next == null)
                 {
-                    var go = new GameObject(part) { isPlaceholder = true };
+                    var go = new GameObject(part) { isPlaceholder = true, isMadeForField = !EngineHost.BuildingScene };
                     go.transform.SetParent(t, false);
                     next = go.transform;
                 }

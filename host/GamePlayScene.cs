@@ -1,0 +1,94 @@
+// The gameplay part of the start scene: the managers the level's code finds by name, the board,
+// the cannon, and the walls and pots the falling bubbles meet (2D colliders), laid out in world
+// units for the 2D camera (640x1136 pixels, 5.68 units from the middle to the top).
+using UnityEngine;
+
+namespace DorteRia.Host
+{
+    public static partial class GameScene
+    {
+        static GameObject Solid(string path, float x, float y, float width, float height)
+        {
+            var go = Make(path, typeof(BoxCollider2D));
+            go.transform.localPosition = new Vector3(x, y, 0);
+            go.GetComponent<BoxCollider2D>().size = new Vector2(width, height);
+            return go;
+        }
+
+        static void BuildGamePlay()
+        {
+            var main = Make("GamePlay", typeof(GamePlay_Main)).GetComponent<GamePlay_Main>();
+            foreach (var manager in new[] { typeof(GamePlay_BubbleSetter), typeof(GamePlay_ShootManager), typeof(GamePlay_GameClearManager),
+                typeof(GamePlay_DestroyBubble), typeof(GamePlay_UIManager), typeof(GamePlay_ItemManager), typeof(GamePlay_ScoreManager),
+                typeof(GamePlay_ComboManager), typeof(GamePlay_EffectManager), typeof(GamePlay_SameBubbleFinder), typeof(SpringPhysicsManager) })
+                Make("GamePlay/" + manager.Name, manager);
+            Make("GamePlay/GameScale", typeof(GameScale));
+            Make("GamePlay/Popup_GameMode", typeof(InGame_PopupManager));
+            Make("GamePlay/GamePlay_UIEffectManager", typeof(WorldMapEffectManager));
+            foreach (var anim in System.Enum.GetNames(typeof(Andrew.Andrew_AnimType)))
+                Make("GamePlay/Andrew_Set/" + anim, typeof(tk2dSprite));
+            Make("GamePlay/Andrew_Set", typeof(AndrewAnimation_Manager)).transform.localPosition = new Vector3(-1.55f, -4.6f, 0);
+
+            var board = Make("GamePlay/Bubble_Set/Bubble_Board");
+            board.transform.parent.localPosition = new Vector3(0, 4.8f, 0);
+            var setter = GameObject.Find("GamePlay_BubbleSetter").GetComponent<GamePlay_BubbleSetter>();
+            setter.Bubble_Set_Transform = board.transform.parent;
+            setter.DropingBubble_Set_Transform = Make("GamePlay/DropingBubble_Set").transform;
+            main.DropingBubbles_Transform = setter.DropingBubble_Set_Transform;
+
+            var canon = Make("GamePlay/Canon_Top", typeof(GamePlay_AimLine), typeof(GamePlay_Canon_Top));
+            canon.transform.localPosition = new Vector3(0, -3.6f, 0);
+            var start = Make("GamePlay/Shoot_StartPos");
+            start.transform.localPosition = new Vector3(0, -3.6f, -2);
+            Make("GamePlay/Shoot_Pos").transform.localPosition = new Vector3(0, -3.6f, 0);
+            var ready = Make("GamePlay/Shoot_ReadyPos");
+            ready.transform.localPosition = new Vector3(-1.0f, -4.5f, -2);
+            var shoot = GameObject.Find("GamePlay_ShootManager").GetComponent<GamePlay_ShootManager>();
+            shoot.ShootStartPos_Transform = start.transform;
+            shoot.ShootReadyPos_Transform = ready.transform;
+            shoot.Rotation_Pos = Make("GamePlay/Rotation_Pos").transform;
+            shoot.Ball_Count_Text = Make("GamePlay/Canon_Top/Ball_Count_Text", typeof(tk2dTextMesh)).GetComponent<tk2dTextMesh>();
+            var canonTop = canon.GetComponent<GamePlay_Canon_Top>();
+            canonTop.mTransform = canon.transform;
+            canonTop.ShootStartPos_Transform = start.transform;
+            canonTop.tk2d_Camera = GameObject.Find("MainCamera2d").GetComponent<Camera>();
+            canon.GetComponent<GamePlay_AimLine>().mTransform = canon.transform;
+
+            Make("GamePlay/Canon_Top/Canon_Gun");
+            var option = Button("GamePlay/Top_UI/Btn_Option", typeof(Btn_Option)).GetComponent<Btn_Option>();
+            main.Option_Port = option;
+            // In play the option fan keeps the references its prefab held (the world map's finds its own).
+            foreach (var field in typeof(Btn_Option).GetFields())
+                if (field.FieldType == typeof(GameObject))
+                    field.SetValue(option, Make("GamePlay/Top_UI/Option_On/" + field.Name));
+            Wire(Make("GamePlay/Top_UI/Option_On/btn_Option_Bgm", typeof(Btn_Option_Bgm), typeof(BoxCollider)), null).GetComponent<Btn_Option_Bgm>().btn_Option_Bgm_Off = option.btn_Option_Bgm_Off;
+            Wire(Make("GamePlay/Top_UI/Option_On/btn_Option_Sound", typeof(Btn_Option_Sound), typeof(BoxCollider)), null).GetComponent<Btn_Option_Sound>().btn_Option_Sound_Off = option.btn_Option_Sound_Off;
+            Wire(Make("GamePlay/Top_UI/Option_On/btn_Option_Power", typeof(Btn_Option_Power), typeof(BoxCollider)), null);
+            GameObject.Find("GamePlay_GameClearManager").GetComponent<GamePlay_GameClearManager>().btn_Option_Port = option;
+            Make("GamePlay/Popup_Ingame_item", typeof(InGame_PopupItem));
+            var items = GameObject.Find("GamePlay_ItemManager").GetComponent<GamePlay_ItemManager>();
+            items.Item_Port_Set = Make("GamePlay/Bottom_UI/Item_Port_Set").transform;
+            items.Item_Port_Set.localPosition = new Vector3(0, -5.45f, -5);
+            var itemNames = new[] { "Rainbow", "LongGuide", "Hammer", "Swatter", "Fireball" };
+            for (int i = 0; i < itemNames.Length; i++)
+            {
+                var button = Wire(Make("GamePlay/Bottom_UI/Item_Port_Set/Item_" + itemNames[i], typeof(Item_Setting), typeof(BoxCollider)), null);
+                button.transform.localPosition = new Vector3(-2.4f + 1.2f * i, 0, 0);
+                button.GetComponent<BoxCollider>().size = new Vector3(0.8f, 0.4f, 1);
+            }
+
+            // The walls the flying bubble bounces between and the pots that catch the falling ones.
+            Solid("GamePlay/Left_Wall", -3.3f, 0, 0.5f, 12);
+            Solid("GamePlay/Right_Wall", 3.3f, 0, 0.5f, 12);
+            for (int pot = 1; pot <= 5; pot++)
+            {
+                float x = -2.6f + 1.3f * (pot - 1);
+                Solid("GamePlay/Pot_" + pot + "/Hole_" + pot, 0, 0, 1.3f, 0.4f);
+                Make("GamePlay/Pot_" + pot, typeof(tk2dSprite)).transform.localPosition = new Vector3(x, -5.3f, 0);
+            }
+            Solid("GamePlay/Bottom_Wall", 0, -6.8f, 8, 2f);
+            Make("GamePlay/Endless_Wall");
+            Inactive(main.gameObject);
+        }
+    }
+}
