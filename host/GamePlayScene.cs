@@ -65,7 +65,14 @@ namespace DorteRia.Host
             Wire(Make("GamePlay/Top_UI/Option_On/btn_Option_Sound", typeof(Btn_Option_Sound), typeof(BoxCollider)), null).GetComponent<Btn_Option_Sound>().btn_Option_Sound_Off = option.btn_Option_Sound_Off;
             Wire(Make("GamePlay/Top_UI/Option_On/btn_Option_Power", typeof(Btn_Option_Power), typeof(BoxCollider)), null);
             GameObject.Find("GamePlay_GameClearManager").GetComponent<GamePlay_GameClearManager>().btn_Option_Port = option;
-            Make("GamePlay/Popup_Ingame_item", typeof(InGame_PopupItem));
+            var itemPopup = Make("GamePlay/Popup_Ingame_item", typeof(InGame_PopupItem)).GetComponent<InGame_PopupItem>();
+            foreach (var (field, name) in new[] { ("item_Rainbow", "Popup_Ingame_item_01"), ("item_LongGuide", "Popup_Ingame_item_02"), ("item_Hammer", "Popup_Ingame_item_03"),
+                ("item_Swatter", "Popup_Ingame_item_04"), ("item_Fireball", "Popup_Ingame_item_05"), ("item_5Bubbles", "Popup_fail") })
+            {
+                var panel = Inactive(Make("GamePlay/Popup_Ingame_item/" + name));
+                typeof(InGame_PopupItem).GetField(field).SetValue(itemPopup, panel);
+                Wire(Make("GamePlay/Popup_Ingame_item/" + name + "/Btn_Close", typeof(InGame_PopupClose), typeof(BoxCollider)), null, click: "ClosePopup");
+            }
             var items = GameObject.Find("GamePlay_ItemManager").GetComponent<GamePlay_ItemManager>();
             items.Item_Port_Set = Make("GamePlay/Bottom_UI/Item_Port_Set").transform;
             items.Item_Port_Set.localPosition = new Vector3(0, -5.45f, -5);

@@ -41,10 +41,10 @@ namespace UnityEngine
             return (center, 0, new Vector2(Mathf.Abs(size.x * scale.x), Mathf.Abs(size.y * scale.y)) * 0.5f);
         }
 
-        static bool Overlap(Collider2D a, Collider2D b)
+        static bool Overlap((Vector2 center, float radius, Vector2 half) a, (Vector2 center, float radius, Vector2 half) b)
         {
-            var (ca, ra, ha) = Shape(a);
-            var (cb, rb, hb) = Shape(b);
+            var (ca, ra, ha) = a;
+            var (cb, rb, hb) = b;
             if (ra > 0 && rb > 0) return (ca - cb).sqrMagnitude < (ra + rb) * (ra + rb) - 1e-6f;
             if (ra > 0 || rb > 0)
             {
@@ -86,14 +86,18 @@ namespace UnityEngine
             Report(touching, nowTouching, "OnCollisionEnter2D", "OnCollisionExit2D", true);
             touching = nowTouching;
 
+            // Pairs with a trigger and a body among them, swept along x.
             var nowTriggering = new HashSet<(Collider2D, Collider2D)>();
-            var withBody = live.Where(c => RigidbodyOf(c.gameObject) != null).ToList();
-            foreach (var a in withBody)
-                foreach (var b in live)
-                    if (a != b && a.gameObject != b.gameObject && (a.isTrigger || b.isTrigger)
-                        && !(RigidbodyOf(b.gameObject) != null && b.GetInstanceID() < a.GetInstanceID())
-                        && Overlap(a, b))
-                        nowTriggering.Add((a, b));
+            var items = live.Select(c => { var sh = Shape(c); float r = sh.radius > 0 ? sh.radius : sh.half.x;
+                    return (c, sh, body: RigidbodyOf(c.gameObject) != null, min: sh.center.x - r, max: sh.center.x + r); })
+                .OrderBy(i => i.min).ToList();
+            for (int i = 0; i < items.Count; i++)
+                for (int j = i + 1; j < items.Count && items[j].min < items[i].max; j++)
+                {
+                    var (a, b) = (items[i], items[j]);
+                    if ((a.body || b.body) && (a.c.isTrigger || b.c.isTrigger) && a.c.gameObject != b.c.gameObject && Overlap(a.sh, b.sh))
+                        nowTriggering.Add((a.c, b.c));
+                }
             Report(triggering, nowTriggering, "OnTriggerEnter2D", "OnTriggerExit2D", false);
             triggering = nowTriggering;
         }

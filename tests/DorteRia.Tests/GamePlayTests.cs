@@ -1,0 +1,174 @@
+using System.Collections.Generic;
+using Buggle2.GameStart;
+using DorteRia.LocalData;
+using UnityEngine;
+using Xunit;
+
+namespace DorteRia.Tests
+{
+    /// <summary>Levels played through the host's scene: from the world map's level ball to the end popups.</summary>
+    public class GamePlayTests : GameTest
+    {
+        GameServerStandIn.StandInServer.User Me => Server.Users[LocalDataManager.Load_USER_INFO().uid];
+        static GamePlay_ShootManager Shooter => GameObject.Find("GamePlay_ShootManager").GetComponent<GamePlay_ShootManager>();
+
+        /// <summary>A player who has reached the level plays it from its ball on the map.</summary>
+        void StartLevel(int level)
+        {
+            Random.InitState(level);
+            StartServer();
+            for (int start = 0; start < 2; start++)
+            {
+                if (start == 1)
+                {
+                    Me.Gid = level;
+                    Host.Quit();
+                    EngineHost.Reset();
+                    NewProcess();
+                }
+                StartGame();
+                Host.Wait(2);
+                Settle();
+                Host.Send("Title", "OnClickPlay");
+                Settle();
+            }
+            while (Core.popupManager.currentPopupType != PopupManager.PopupType.None)
+                Host.Escape();
+            string ball = "WorldMap/WorldMapSetter/Stage_" + ((level - 1) / 10 + 1) + "/LevelBall_" + ((level - 1) % 10 + 1);
+            Host.Send(ball, "OnDown");
+            Host.Send(ball, "OnClick");
+            Settle();
+            Host.Send("Popups/Popup_Levelstart(Clone)001/Btn_Play", "OnClick");
+            Host.Wait(4);
+            Settle();
+        }
+
+        /// <summary>Shoots until the level ends: each shot at the bubble of the ready colour with the
+        /// largest group that a straight shot reaches.</summary>
+        void PlayOut()
+        {
+            for (int shot = 0; shot < 60 && GamePlayDatas.CURRENT_STATE == GamePlayDatas.STATE_READY && Shooter.Ball_Count > 0; shot++)
+            {
+                Vector2 target = Aim();
+                Host.Tap(target.x * 100 + 320, target.y * 100 + 568);
+                // The turn ends when the next bubble is ready and nothing is falling.
+                for (int wait = 0; wait < 20; wait++)
+                {
+                    Host.Wait(0.5f);
+                    int state = GamePlayDatas.CURRENT_STATE;
+                    if (state == GamePlayDatas.STATE_SUCCESS || state == GamePlayDatas.STATE_FAILED
+                        || state == GamePlayDatas.STATE_READY && Shooter.mReadyBubble != null && GameObject.Find("DropingBubble_Set").transform.childCount == 0)
+                        break;
+                }
+            }
+            Host.Wait(8);
+            Settle();
+        }
+
+        static Vector2 Aim()
+        {
+            Vector2 from = GameObject.Find("Canon_Top").transform.position;
+            var colour = Shooter.mReadyBubble.CurrentBubbleType;
+            var board = new List<Bubble>();
+            foreach (var b in GamePlayDatas.Bubble_Tile)
+                if (b != null) board.Add(b);
+            Vector2 best = new Vector2(0, 4);
+            int bestSize = 0;
+            foreach (var b in board)
+            {
+                Vector2 to = b.transform.position;
+                if (b.CurrentBubbleType != colour || to.y < -3 || !board.TrueForAll(o => o == b || Clearance(o.transform.position, from, to) > 0.45f))
+                    continue;
+                int size = Group(b);
+                if (size > bestSize)
+                {
+                    best = to;
+                    bestSize = size;
+                }
+            }
+            return best;
+        }
+
+        static float Clearance(Vector2 p, Vector2 a, Vector2 b)
+        {
+            var ab = b - a;
+            float t = Mathf.Clamp01(Vector2.Dot(p - a, ab) / ab.sqrMagnitude);
+            return (p - (a + ab * t)).magnitude;
+        }
+
+        /// <summary>The bubbles of one colour joined to b on the grid (odd rows sit half a cell right).</summary>
+        static int Group(Bubble b)
+        {
+            var seen = new HashSet<Bubble> { b };
+            var todo = new Stack<Bubble>();
+            todo.Push(b);
+            while (todo.Count > 0)
+            {
+                var c = todo.Pop();
+                int shift = c.PosY % 2 == 0 ? -1 : 0;
+                foreach (var (x, y) in new[] { (c.PosX - 1, c.PosY), (c.PosX + 1, c.PosY), (c.PosX + shift, c.PosY - 1), (c.PosX + shift + 1, c.PosY - 1), (c.PosX + shift, c.PosY + 1), (c.PosX + shift + 1, c.PosY + 1) })
+                {
+                    if (x < 0 || y < 0 || x >= GamePlayDatas.MaxWidth || y >= GamePlayDatas.MaxHeight) continue;
+                    var n = GamePlayDatas.Bubble_Tile[x, y];
+                    if (n != null && n.CurrentBubbleType == b.CurrentBubbleType && seen.Add(n)) todo.Push(n);
+                }
+            }
+            return seen.Count;
+        }
+
+        [Fact]
+        public void ALevelPlayedToAClearShowsItsStarsAndOpensTheNextLevelOnTheMap()
+        {
+            StartLevel(2);
+            Assert.Equal(GamePlayDatas.STATE_READY, GamePlayDatas.CURRENT_STATE);
+            Assert.Contains("Bubble_Board", Host.Show("GamePlay/Bubble_Set"));
+
+            PlayOut();
+            Assert.Equal(PopupManager.PopupType.Completed, Core.popupManager.currentPopupType);
+            string completed = Host.Show("Popups/Popup_Completed(Clone)001");
+            Assert.Contains("Popup_Title \"Level 2\"", completed);
+            int best = int.Parse(LocalDataManager.Load_USER_GAME().USER_GAME_Dic["2"].best_score);
+            Assert.Contains("Text_Score \"" + best.ToString("#,0") + "\"", completed);
+            Assert.Equal(best, Me.Games[2].best);
+            Assert.Equal(3, Me.Gid);
+
+            Host.Send("Popups/Popup_Completed(Clone)001/Btn_Ok", "OnClick");
+            Host.Wait(3);
+            Settle();
+            Assert.Equal(SceneManager.SceneType.WorldMap, Core.sceneManager.currentSceneType);
+            Assert.Equal(3, LocalDataManager.Load_USER_INFO().gid);
+            Assert.Contains("Popup_Rate_Me", Host.Show("Popups"));
+        }
+    
+        [Fact]
+        public void MovesRunningOutOfferFiveMoreOrTheFailedPopupWhoseRetrySpendsAHeart()
+        {
+            StartLevel(1);
+            PlayOut();
+            Assert.Equal(GamePlayDatas.STATE_FAILED, GamePlayDatas.CURRENT_STATE);
+            Assert.Contains("Popup_fail", Host.Show("GamePlay/Popup_Ingame_item"));
+            Host.Send("GamePlay/Popup_Ingame_item/Popup_fail/Btn_Close", "ClosePopup");
+            Settle();
+            Host.Wait(2);
+            Assert.Equal(PopupManager.PopupType.Failed, Core.popupManager.currentPopupType);
+
+            int hearts = LocalDataManager.Load_LOCAL_INFO().heart;
+            Host.Send("Popups/Popup_Failed(Clone)001", "Click_Retry");
+            Host.Wait(4);
+            Settle();
+            Assert.Equal(hearts - 1, LocalDataManager.Load_LOCAL_INFO().heart);
+            Assert.Equal(GamePlayDatas.STATE_READY, GamePlayDatas.CURRENT_STATE);
+            Assert.Equal(30, Shooter.Ball_Count);
+
+            // Out of moves again: five more for honey.
+            PlayOut();
+            int honey = Me.Honey;
+            Host.Send("GamePlay/Popup_Ingame_item", "Buy_Item_Type1");
+            Settle();
+            Host.Wait(2);
+            Assert.Equal(5, Shooter.Ball_Count);
+            Assert.True(Me.Honey < honey);
+            Assert.Equal(Me.Honey, int.Parse(LocalDataManager.Load_USER_INFO().fb_credit));
+        }
+    }
+}
