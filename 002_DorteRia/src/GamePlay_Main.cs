@@ -271,7 +271,7 @@ public class GamePlay_Main : MonoBehaviour {
 		if (Core.sceneManager.currentSceneType == Buggle2.GameStart.SceneManager.SceneType.GamePlay)
 		{
 			if (GamePlayDatas.CURRENT_STATE != GamePlayDatas.STATE_READY) {return;}
-			if (GamePlayDatas.currentIngamePopupState == INGAME_POPUP_STATE.NONE) {return;}
+			if (GamePlayDatas.currentIngamePopupState == INGAME_POPUP_STATE.MODE) {return;}
 
 			if (tutorial_Manager != null && tutorial_Manager.isTutorialViewing) {return;}
 

@@ -85,11 +85,11 @@ public class InGame_PopupManager : MonoBehaviour
 		} else if (GamePlayDatas.GameMode == GamePlayDatas.GameMode_Collect) {
 			CollectMode_Text.text = "Knockdown "+gamePlay_GameClearManager.Collect_Count+" Bees";
 		} else if (GamePlayDatas.GameMode == GamePlayDatas.GameMode_Endless) {
-			CollectMode_Text.text = "Drop Bubbles into the pot";
+			EndlessMode_Text.text = "Drop Bubbles into the pot";
 		} else if (GamePlayDatas.GameMode == GamePlayDatas.GameMode_Boss) {
 			BossMode_Text.text = "Drop the honeycombs"; 
 		} else if (GamePlayDatas.GameMode == GamePlayDatas.GameMode_HoneyChip) {
-			BossMode_Text.text = "Hit the honeychips";
+			HoneyChipMode_Text.text = "Hit the honeychips";
 		}
 		
 		StartCoroutine (Popup_Close(tempObject));

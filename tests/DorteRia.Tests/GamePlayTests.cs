@@ -170,5 +170,31 @@ namespace DorteRia.Tests
             Assert.True(Me.Honey < honey);
             Assert.Equal(Me.Honey, int.Parse(LocalDataManager.Load_USER_INFO().fb_credit));
         }
+    
+        [Fact]
+        public void TheReadyBubblesSwapAndTheBackKeyOrTheOptionsLeaveTheLevelForTheMap()
+        {
+            StartLevel(1);
+            Assert.Contains("EndlessMode_Text \"Drop Bubbles into the pot\"", Host.Show("GamePlay/Popup_GameMode"));
+            var (ready, next) = (Shooter.mReadyBubble, Shooter.mChangeBubble);
+            Shooter.Changing_Bubble_Down();
+            Shooter.Changing_Bubble_Up();
+            Host.Wait(1);
+            Assert.Equal((next, ready), (Shooter.mReadyBubble, Shooter.mChangeBubble));
+
+            Host.Escape();
+            Assert.Equal(PopupManager.PopupType.Quit, Core.popupManager.currentPopupType);
+            Host.Send("Popups/Popup_quit(Clone)001", "OnClickCancel");
+            Assert.Equal(PopupManager.PopupType.None, Core.popupManager.currentPopupType);
+
+            Host.Send("GamePlay/Top_UI/Btn_Option", "OnClick");
+            Host.Wait(1);
+            Host.Send("GamePlay/Top_UI/Option_On/btn_Option_Power", "OnClick");
+            Assert.Contains("contentsText", Host.Show("Popups/Popup_quit(Clone)001"));
+            Host.Send("Popups/Popup_quit(Clone)001", "OnClickExit");
+            Host.Wait(3);
+            Settle();
+            Assert.Equal(SceneManager.SceneType.WorldMap, Core.sceneManager.currentSceneType);
+        }
     }
 }
