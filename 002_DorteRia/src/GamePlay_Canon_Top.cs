@@ -235,6 +235,7 @@ public class GamePlay_Canon_Top : MonoBehaviour
 
             if (GamePlayDatas.CURRENT_STATE != GamePlayDatas.STATE_SUCCESS && GamePlayDatas.CURRENT_STATE != GamePlayDatas.STATE_FAILED && GamePlayDatas.CURRENT_STATE != GamePlayDatas.STATE_SCROLLING)
             {
+                GamePlayDatas.CURRENT_STATE = GamePlayDatas.STATE_READY;
             }
 
             Ray ray = tk2d_Camera.ScreenPointToRay(Input.mousePosition);

@@ -43,8 +43,8 @@ namespace DorteRia.Tests
             Settle();
         }
 
-        /// <summary>Shoots until the level ends: each shot at the bubble of the ready colour with the
-        /// largest group that a straight shot reaches.</summary>
+        /// <summary>Shoots until the level ends: each shot at the bubble of the ready colour (any bubble
+        /// for an item's shot) with the largest group that a straight shot reaches.</summary>
         void PlayOut()
         {
             for (int shot = 0; shot < 60 && GamePlayDatas.CURRENT_STATE == GamePlayDatas.STATE_READY && Shooter.Ball_Count > 0; shot++)
@@ -77,7 +77,7 @@ namespace DorteRia.Tests
             foreach (var b in board)
             {
                 Vector2 to = b.transform.position;
-                if (b.CurrentBubbleType != colour || to.y < -3 || !board.TrueForAll(o => o == b || Clearance(o.transform.position, from, to) > 0.45f))
+                if ((int)colour <= 4 && b.CurrentBubbleType != colour || to.y < -3 || !board.TrueForAll(o => o == b || Clearance(o.transform.position, from, to) > 0.45f))
                     continue;
                 int size = Group(b);
                 if (size > bestSize)
@@ -195,6 +195,79 @@ namespace DorteRia.Tests
             Host.Wait(3);
             Settle();
             Assert.Equal(SceneManager.SceneType.WorldMap, Core.sceneManager.currentSceneType);
+        }
+    
+        static int BoardCount()
+        {
+            int count = 0;
+            foreach (var b in GamePlayDatas.Bubble_Tile)
+                if (b != null) count++;
+            return count;
+        }
+
+        [Fact]
+        public void ItemsChangeTheShotOrBreakBubblesAndOneMissingIsBoughtWithHoney()
+        {
+            StartLevel(8);
+            var local = LocalDataManager.Load_LOCAL_INFO();
+            local.item_1 = local.item_2 = local.item_3 = 1;
+            LocalDataManager.Save_LOCAL_INFO(local, false);
+            const string items = "GamePlay/Bottom_UI/Item_Port_Set/";
+            int board = BoardCount();
+            void ShootItem()
+            {
+                board = BoardCount();
+                Vector2 target = Aim();
+                Host.Tap(target.x * 100 + 320, target.y * 100 + 568);
+                Host.Wait(3);
+            }
+
+            Host.Send(items + "Item_Rainbow", "OnClick");
+            Assert.Equal(Define_GamePlay.BubbleType.RainBowBall, Shooter.mReadyBubble.CurrentBubbleType);
+            ShootItem();
+            Assert.True(BoardCount() < board - 2);
+
+            Host.Send(items + "Item_LongGuide", "OnClick");
+            Assert.True(GameObject.Find("GamePlay_ItemManager").GetComponent<GamePlay_ItemManager>().isUsingLongGuide);
+
+            // The honey dipper breaks the tapped bubble and those around it.
+            Host.Send(items + "Item_Hammer", "OnClick");
+            Assert.Equal(GamePlayDatas.STATE_HAMMER, GamePlayDatas.CURRENT_STATE);
+            board = BoardCount();
+            Vector2 tapped = GamePlayDatas.Bubble_Tile[5, 0].transform.position;
+            Host.Tap(tapped.x * 100 + 320, tapped.y * 100 + 568);
+            Host.Wait(3);
+            Assert.True(BoardCount() < board - 2);
+            Assert.Equal(GamePlayDatas.STATE_READY, GamePlayDatas.CURRENT_STATE);
+            local = LocalDataManager.Load_LOCAL_INFO();
+            Assert.Equal((0, 0, 0), (local.item_1, local.item_2, local.item_3));
+
+            // No rainbow left: its panel sells one for honey and it is used at once.
+            Host.Send(items + "Item_Rainbow", "OnClick");
+            Assert.Contains("Popup_Ingame_item_01", Host.Show("GamePlay/Popup_Ingame_item"));
+            int honey = Me.Honey;
+            Host.Send("GamePlay/Popup_Ingame_item", "Buy_Item_Type1");
+            Settle();
+            Host.Wait(1);
+            Assert.Equal(Define_GamePlay.BubbleType.RainBowBall, Shooter.mReadyBubble.CurrentBubbleType);
+            Assert.True(Me.Honey < honey);
+        }
+    
+        [Fact]
+        public void TheFireballBurnsThroughTheBubblesInItsWay()
+        {
+            StartLevel(8);
+            var local = LocalDataManager.Load_LOCAL_INFO();
+            local.item_5 = 1;
+            LocalDataManager.Save_LOCAL_INFO(local, false);
+            Host.Send("GamePlay/Bottom_UI/Item_Port_Set/Item_Fireball", "OnClick");
+            Assert.Equal(Define_GamePlay.BubbleType.FireBall, Shooter.mReadyBubble.CurrentBubbleType);
+            int board = BoardCount();
+            Vector2 target = Aim();
+            Host.Tap(target.x * 100 + 320, target.y * 100 + 568);
+            Host.Wait(3);
+            Assert.True(BoardCount() < board - 2);
+            Assert.Equal(0, LocalDataManager.Load_LOCAL_INFO().item_5);
         }
     }
 }
