@@ -42,6 +42,7 @@ namespace DorteRia.Tests
             GameStartDatas.isStartingCompleted = false;
             GameStartDatas.JSONVersionData = null;
             GameStartDatas.isFirstLoading = GameStartDatas.isReservedFirstLoadingEnd = GameStartDatas.needEventPopup = GameStartDatas.isPetTutorialDisconnected = false;
+            GameStartDatas.isPopupDelayed = GameStartDatas.isPlayerPictureMoving = GameStartDatas.needLifePopupAfterFail = GameStartDatas.isEffecting = false;
             GameStartDatas.currentWorldMapState = WorldMapState.IDLE;
             GamePlayDatas.currentPlayLevel = 0;
             NetworkManager.Signed_Key = null;
