@@ -1,6 +1,7 @@
 // The gameplay part of the start scene: the managers the level's code finds by name, the board,
 // the cannon, and the walls and pots the falling bubbles meet (2D colliders), laid out in world
 // units for the 2D camera (640x1136 pixels, 5.68 units from the middle to the top).
+using System.Linq;
 using UnityEngine;
 
 namespace DorteRia.Host
@@ -71,6 +72,15 @@ namespace DorteRia.Host
             {
                 var panel = Inactive(Make("GamePlay/Popup_Ingame_item/" + name));
                 typeof(InGame_PopupItem).GetField(field).SetValue(itemPopup, panel);
+                // The panel's three price tiers: a count, a price and a sale label each.
+                string item = field.Substring(5);
+                if (typeof(InGame_PopupItem).GetField(item + "_itemcount") is var counts && counts != null)
+                {
+                    string Tier(int i, string part) => "GamePlay/Popup_Ingame_item/" + name + "/Box_" + (i + 1) + "/" + part;
+                    counts.SetValue(itemPopup, Enumerable.Range(0, 3).Select(i => Make(Tier(i, "Text_Count"), typeof(tk2dTextMesh)).GetComponent<tk2dTextMesh>()).ToArray());
+                    typeof(InGame_PopupItem).GetField(item + "_Honeycount").SetValue(itemPopup, Enumerable.Range(0, 3).Select(i => Make(Tier(i, "Text_Honey"), typeof(tk2dTextMesh)).GetComponent<tk2dTextMesh>()).ToArray());
+                    typeof(InGame_PopupItem).GetField(item + "_Honeycount_SaleRoot").SetValue(itemPopup, Enumerable.Range(0, 3).Select(i => Make(Tier(i, "SaleRoot")).transform).ToArray());
+                }
                 Wire(Make("GamePlay/Popup_Ingame_item/" + name + "/Btn_Close", typeof(InGame_PopupClose), typeof(BoxCollider)), null, click: "ClosePopup");
             }
             var items = GameObject.Find("GamePlay_ItemManager").GetComponent<GamePlay_ItemManager>();

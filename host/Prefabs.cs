@@ -167,7 +167,7 @@ namespace DorteRia.Host
                 bubble.GetComponent<CircleCollider2D>().radius = 0.4f;
                 bubble.GetComponent<CircleCollider2D>().isTrigger = true;
                 bubble.GetComponent<Rigidbody2D>().isKinematic = true;
-                Add(pool, "Attack_Bubble_" + colour);
+                Add(pool, "Attack_Bubble_" + colour).transform.Find("Img").gameObject.AddComponent<tk2dSprite>();
                 Add(pool, "HoneyChip_" + colour);
                 Add(pool, "Obstacle_Crystal_" + colour[0], typeof(Obstacle_Crystal));
             }

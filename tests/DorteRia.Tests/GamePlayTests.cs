@@ -244,7 +244,7 @@ namespace DorteRia.Tests
 
             // No rainbow left: its panel sells one for honey and it is used at once.
             Host.Send(items + "Item_Rainbow", "OnClick");
-            Assert.Contains("Popup_Ingame_item_01", Host.Show("GamePlay/Popup_Ingame_item"));
+            Assert.Contains("Text_Count \"x 1\"", Host.Show("GamePlay/Popup_Ingame_item/Popup_Ingame_item_01"));
             int honey = Me.Honey;
             Host.Send("GamePlay/Popup_Ingame_item", "Buy_Item_Type1");
             Settle();
