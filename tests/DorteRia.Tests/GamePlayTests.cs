@@ -269,5 +269,24 @@ namespace DorteRia.Tests
             Assert.True(BoardCount() < board - 2);
             Assert.Equal(0, LocalDataManager.Load_LOCAL_INFO().item_5);
         }
+    
+        [Fact]
+        public void Level3TeachesTheSwapOnceAndIsClearedByCollectingItsBeehives()
+        {
+            StartLevel(3);
+            Assert.Contains("Tutorial_3", Host.Show("PoolManager/Tutorial_Set(Clone)001"));
+            Shooter.Changing_Bubble_Down();
+            Shooter.Changing_Bubble_Up();
+            Host.Wait(1);
+            Assert.DoesNotContain("Tutorial_3", Host.Show("PoolManager/Tutorial_Set(Clone)001"));
+            Assert.True(Preference_Manager.GetTutorialView(3));
+
+            var goal = GameObject.Find("GamePlay_GameClearManager").GetComponent<GamePlay_GameClearManager>();
+            Assert.Equal(3, goal.Collect_Count);
+            PlayOut();
+            Assert.Equal(0, goal.Collect_Count);
+            Assert.Contains("ClearCondition_current_txt_Port \"3\"", Host.Show("GamePlay/GamePlay_GameClearManager"));
+            Assert.Equal(PopupManager.PopupType.Completed, Core.popupManager.currentPopupType);
+        }
     }
 }
