@@ -95,15 +95,15 @@ namespace DorteRia.Host
             }
 
             // The walls the flying bubble bounces between and the pots that catch the falling ones.
-            Solid("GamePlay/Left_Wall", -3.3f, 0, 0.5f, 12);
-            Solid("GamePlay/Right_Wall", 3.3f, 0, 0.5f, 12);
+            Solid("GamePlay/Left_Wall", -4.05f, 0, 2, 14);
+            Solid("GamePlay/Right_Wall", 4.05f, 0, 2, 14);
             for (int pot = 1; pot <= 5; pot++)
             {
                 float x = -2.6f + 1.3f * (pot - 1);
                 Solid("GamePlay/Pot_" + pot + "/Hole_" + pot, 0, 0, 1.3f, 0.4f);
                 Make("GamePlay/Pot_" + pot, typeof(tk2dSprite)).transform.localPosition = new Vector3(x, -5.3f, 0);
             }
-            Solid("GamePlay/Bottom_Wall", 0, -6.8f, 8, 2f);
+            Solid("GamePlay/Bottom_Wall", 0, -6.8f, 40, 2f);
             Make("GamePlay/Endless_Wall");
             Inactive(main.gameObject);
         }

@@ -12,8 +12,8 @@ namespace DorteRia.Tests
         GameServerStandIn.StandInServer.User Me => Server.Users[LocalDataManager.Load_USER_INFO().uid];
         static GamePlay_ShootManager Shooter => GameObject.Find("GamePlay_ShootManager").GetComponent<GamePlay_ShootManager>();
 
-        /// <summary>A player who has reached the level plays it from its ball on the map.</summary>
-        void StartLevel(int level)
+        /// <summary>A player who has reached the level (and the server's state prepare sets) plays it from its ball on the map.</summary>
+        void StartLevel(int level, System.Action<GameServerStandIn.StandInServer.User> prepare = null, EnumPetType pet = EnumPetType.None)
         {
             Random.InitState(level);
             StartServer();
@@ -22,6 +22,7 @@ namespace DorteRia.Tests
                 if (start == 1)
                 {
                     Me.Gid = level;
+                    prepare?.Invoke(Me);
                     Host.Quit();
                     EngineHost.Reset();
                     NewProcess();
@@ -34,6 +35,8 @@ namespace DorteRia.Tests
             }
             while (Core.popupManager.currentPopupType != PopupManager.PopupType.None)
                 Host.Escape();
+            if (pet != EnumPetType.None)
+                LocalDataManager.Save_LOCAL_PET_USE_INDEX((int)pet);
             string ball = "WorldMap/WorldMapSetter/Stage_" + ((level - 1) / 10 + 1) + "/LevelBall_" + ((level - 1) % 10 + 1);
             Host.Send(ball, "OnDown");
             Host.Send(ball, "OnClick");
@@ -43,14 +46,16 @@ namespace DorteRia.Tests
             Settle();
         }
 
-        /// <summary>Shoots until the level ends: each shot at the bubble of the ready colour (any bubble
+        /// <summary>Shoots until the level ends (returns the most extra shots the pet Kathy held): each shot at the bubble of the ready colour (any bubble
         /// for an item's shot) with the largest group that a straight shot reaches.</summary>
-        void PlayOut()
+        int PlayOut()
         {
+            int mostPetShots = 0;
             for (int shot = 0; shot < 60 && GamePlayDatas.CURRENT_STATE == GamePlayDatas.STATE_READY && Shooter.Ball_Count > 0; shot++)
             {
                 Vector2 target = Aim();
                 Host.Tap(target.x * 100 + 320, target.y * 100 + 568);
+                mostPetShots = Mathf.Max(mostPetShots, Shooter.Ball_Count_Kathy);
                 // The turn ends when the next bubble is ready and nothing is falling.
                 for (int wait = 0; wait < 20; wait++)
                 {
@@ -61,8 +66,9 @@ namespace DorteRia.Tests
                         break;
                 }
             }
-            Host.Wait(8);
+            Host.Wait(10);
             Settle();
+            return mostPetShots;
         }
 
         static Vector2 Aim()
@@ -286,6 +292,19 @@ namespace DorteRia.Tests
             PlayOut();
             Assert.Equal(0, goal.Collect_Count);
             Assert.Contains("ClearCondition_current_txt_Port \"3\"", Host.Show("GamePlay/GamePlay_GameClearManager"));
+            Assert.Equal(PopupManager.PopupType.Completed, Core.popupManager.currentPopupType);
+        }
+    
+        [Fact]
+        public void ThePetKathyGivesTwoExtraShotsOnEveryFifthComboInARow()
+        {
+            StartLevel(17, me =>
+            {
+                me.Pets[(int)EnumPetType.Kathy] = (1, System.DateTime.MinValue);
+                foreach (var zone in me.Zones.Values) zone.Unlocked = true;
+            }, EnumPetType.Kathy);
+            Assert.True(Shooter.isBuggleFriend);
+            Assert.Equal(2, PlayOut());
             Assert.Equal(PopupManager.PopupType.Completed, Core.popupManager.currentPopupType);
         }
     }
