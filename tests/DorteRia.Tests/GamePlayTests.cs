@@ -46,16 +46,20 @@ namespace DorteRia.Tests
             Settle();
         }
 
-        /// <summary>Shoots until the level ends (returns the most extra shots the pet Kathy held): each shot at the bubble of the ready colour (any bubble
+        /// <summary>Shoots until the level ends: each shot at the bubble of the ready colour (any bubble
         /// for an item's shot) with the largest group that a straight shot reaches.</summary>
-        int PlayOut()
+        /// <summary>What PlayOut saw: the most extra shots Kathy held, and the kinds of ready bubble.</summary>
+        int mostPetShots;
+        readonly HashSet<Define_GamePlay.BubbleType> readyKinds = new HashSet<Define_GamePlay.BubbleType>();
+
+        void PlayOut()
         {
-            int mostPetShots = 0;
             for (int shot = 0; shot < 60 && GamePlayDatas.CURRENT_STATE == GamePlayDatas.STATE_READY && Shooter.Ball_Count > 0; shot++)
             {
                 Vector2 target = Aim();
                 Host.Tap(target.x * 100 + 320, target.y * 100 + 568);
                 mostPetShots = Mathf.Max(mostPetShots, Shooter.Ball_Count_Kathy);
+                readyKinds.Add(Shooter.mReadyBubble.CurrentBubbleType);
                 // The turn ends when the next bubble is ready and nothing is falling.
                 for (int wait = 0; wait < 20; wait++)
                 {
@@ -68,7 +72,6 @@ namespace DorteRia.Tests
             }
             Host.Wait(10);
             Settle();
-            return mostPetShots;
         }
 
         static Vector2 Aim()
@@ -295,16 +298,23 @@ namespace DorteRia.Tests
             Assert.Equal(PopupManager.PopupType.Completed, Core.popupManager.currentPopupType);
         }
     
-        [Fact]
-        public void ThePetKathyGivesTwoExtraShotsOnEveryFifthComboInARow()
+        [Theory]
+        [InlineData(EnumPetType.Kathy)]
+        [InlineData(EnumPetType.Oscar)]
+        [InlineData(EnumPetType.Sophia)]
+        public void APetsSkillComesWithCombos(EnumPetType pet)
         {
             StartLevel(17, me =>
             {
-                me.Pets[(int)EnumPetType.Kathy] = (1, System.DateTime.MinValue);
+                me.Pets[(int)pet] = (1, System.DateTime.MinValue);
                 foreach (var zone in me.Zones.Values) zone.Unlocked = true;
-            }, EnumPetType.Kathy);
+            }, pet);
             Assert.True(Shooter.isBuggleFriend);
-            Assert.Equal(2, PlayOut());
+            PlayOut();
+            // Kathy: two extra shots; Oscar: a bomb bubble to shoot; Sophia: a feather bubble.
+            if (pet == EnumPetType.Kathy) Assert.Equal(2, mostPetShots);
+            if (pet == EnumPetType.Oscar) Assert.Contains(Define_GamePlay.BubbleType.M1, readyKinds);
+            if (pet == EnumPetType.Sophia) Assert.Contains(Define_GamePlay.BubbleType.FeatherBall, readyKinds);
             Assert.Equal(PopupManager.PopupType.Completed, Core.popupManager.currentPopupType);
         }
     }
