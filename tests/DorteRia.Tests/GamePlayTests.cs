@@ -317,5 +317,17 @@ namespace DorteRia.Tests
             if (pet == EnumPetType.Sophia) Assert.Contains(Define_GamePlay.BubbleType.FeatherBall, readyKinds);
             Assert.Equal(PopupManager.PopupType.Completed, Core.popupManager.currentPopupType);
         }
+    
+        [Fact]
+        public void AHoneyChipHitWithItsColourIsCollectedAndClearsItsLevel()
+        {
+            StartLevel(5);
+            var goal = GameObject.Find("GamePlay_GameClearManager").GetComponent<GamePlay_GameClearManager>();
+            Assert.Equal(1, goal.Collect_Count);
+            Assert.Contains("HoneyChipMode_Text \"Hit the honeychips\"", Host.Show("GamePlay/Popup_GameMode"));
+            PlayOut();
+            Assert.Equal(0, goal.Collect_Count);
+            Assert.Equal(PopupManager.PopupType.Completed, Core.popupManager.currentPopupType);
+        }
     }
 }
