@@ -329,5 +329,20 @@ namespace DorteRia.Tests
             Assert.Equal(0, goal.Collect_Count);
             Assert.Equal(PopupManager.PopupType.Completed, Core.popupManager.currentPopupType);
         }
+    
+        [Fact]
+        public void Level6TeachesTheRainbowBubbleUntilOneIsUsed()
+        {
+            StartLevel(6);
+            const string tutorial = "PoolManager/Tutorial_Set(Clone)001";
+            Assert.Contains("Tutorial_6", Host.Show(tutorial));
+            var local = LocalDataManager.Load_LOCAL_INFO();
+            local.item_1 = 1;
+            LocalDataManager.Save_LOCAL_INFO(local, false);
+            Host.Send("GamePlay/Bottom_UI/Item_Port_Set/Item_Rainbow", "OnClick");
+            Assert.DoesNotContain("Tutorial_6", Host.Show(tutorial));
+            Assert.True(Preference_Manager.GetTutorialView(6));
+            Assert.Equal(GamePlayDatas.STATE_READY, GamePlayDatas.CURRENT_STATE);
+        }
     }
 }
