@@ -37,9 +37,9 @@ namespace DorteRia.Tests
                 Host.Escape();
             if (pet != EnumPetType.None)
                 LocalDataManager.Save_LOCAL_PET_USE_INDEX((int)pet);
-            string ball = "WorldMap/WorldMapSetter/Stage_" + ((level - 1) / 10 + 1) + "/LevelBall_" + ((level - 1) % 10 + 1);
-            Host.Send(ball, "OnDown");
-            Host.Send(ball, "OnClick");
+            var ball = Core.sceneManager.worldMap.worldMapSetter.stageList[(level - 1) / 10 + 1].levelBalls[(level - 1) % 10].gameObject;
+            ball.SendMessage("OnDown");
+            ball.SendMessage("OnClick");
             Settle();
             Host.Send("Popups/Popup_Levelstart(Clone)001/Btn_Play", "OnClick");
             Host.Wait(4);
