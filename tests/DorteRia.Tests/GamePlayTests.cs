@@ -344,5 +344,25 @@ namespace DorteRia.Tests
             Assert.True(Preference_Manager.GetTutorialView(6));
             Assert.Equal(GamePlayDatas.STATE_READY, GamePlayDatas.CURRENT_STATE);
         }
+    
+        [Fact]
+        public void CrystalBubblesChangeColourEveryTurn()
+        {
+            StartLevel(22, me =>
+            {
+                foreach (var zone in me.Zones.Values) zone.Unlocked = true;
+            });
+            var crystals = new List<Bubble>();
+            foreach (var b in GamePlayDatas.Bubble_Tile)
+                if (b != null && b.isCrystal) crystals.Add(b);
+            Assert.Equal(2, crystals.Count);
+            var before = crystals.ConvertAll(b => (b.CurrentBubbleType, b.CrystalBubbleType));
+            Vector2 target = Aim();
+            Host.Tap(target.x * 100 + 320, target.y * 100 + 568);
+            Host.Wait(3);
+            for (int i = 0; i < crystals.Count; i++)
+                if (crystals[i].PosX >= 0)
+                    Assert.Equal((before[i].CrystalBubbleType, before[i].CurrentBubbleType), (crystals[i].CurrentBubbleType, crystals[i].CrystalBubbleType));
+        }
     }
 }
