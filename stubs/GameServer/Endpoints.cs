@@ -312,7 +312,7 @@ namespace GameServerStandIn
             ["free_end_time"] = Math.Max(0, (int)(pet.freeUntil - DateTime.Now).TotalSeconds).ToString()
         };
 
-        /// <summary>Game events: start, end (a clear raises the player's level), item use, gate check, gate open.</summary>
+        /// <summary>Game events: start, end (a clear raises the player's level and pays its stars' tokens), item use, gate check, gate open.</summary>
         object GameData(Dictionary<string, string> form, User user)
         {
             var reply = new JObject { ["result"] = "1" };
@@ -328,6 +328,7 @@ namespace GameServerStandIn
                     user.Games.TryGetValue(gid, out var old);
                     user.Games[gid] = (Math.Max(old.best, score), Math.Max(old.stars, stars));
                     user.StarPoint = user.Games.Values.Sum(g => g.stars);
+                    if (map != null) user.Ticket += int.Parse((string)map["star_reward_" + stars]);
                     if (gid == user.Gid) user.Gid++;
                 }
                 else if (pt == "ck")

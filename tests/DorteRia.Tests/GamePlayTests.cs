@@ -140,6 +140,10 @@ namespace DorteRia.Tests
             Assert.Contains("Text_Score \"" + best.ToString("#,0") + "\"", completed);
             Assert.Equal(best, Me.Games[2].best);
             Assert.Equal(3, Me.Gid);
+            int stars = Me.Games[2].stars;
+            Assert.Contains("Text_RewardTokens \"" + stars + "\"", completed);
+            Assert.Equal(10 + stars, Me.Ticket);
+            Assert.Equal(Me.Ticket, LocalDataManager.Load_USER_INFO().ticket);
 
             Host.Send("Popups/Popup_Completed(Clone)001/Btn_Ok", "OnClick");
             Host.Wait(3);
