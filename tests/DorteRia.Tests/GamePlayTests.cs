@@ -57,9 +57,9 @@ namespace DorteRia.Tests
             for (int shot = 0; shot < 60 && GamePlayDatas.CURRENT_STATE == GamePlayDatas.STATE_READY && Shooter.Ball_Count > 0; shot++)
             {
                 Vector2 target = Aim();
-                Host.Tap(target.x * 100 + 320, target.y * 100 + 568);
                 mostPetShots = Mathf.Max(mostPetShots, Shooter.Ball_Count_Kathy);
                 readyKinds.Add(Shooter.mReadyBubble.CurrentBubbleType);
+                Host.Tap(target.x * 100 + 320, target.y * 100 + 568);
                 // The turn ends when the next bubble is ready and nothing is falling.
                 for (int wait = 0; wait < 20; wait++)
                 {
