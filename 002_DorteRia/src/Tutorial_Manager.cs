@@ -62,6 +62,13 @@ public class Tutorial_Manager : MonoBehaviour
     }
 
     /// <summary>The pointing hand of the items' tutorials (22: the honey dipper, 26: the fireball).</summary>
+    /// <summary>A tutorial the game marks seen itself (level 5's first tap) closes too.</summary>
+    void Update()
+    {
+        if (isTutorialViewing && Preference_Manager.GetTutorialView(gameLevel))
+            Click_OK_BT();
+    }
+
     public void SetTutorialTouchPoint(int level)
     {
         Tutorial_Touch_22_1st.gameObject.SetActive(level == 22);

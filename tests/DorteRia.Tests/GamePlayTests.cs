@@ -323,15 +323,19 @@ namespace DorteRia.Tests
         }
     
         [Fact]
-        public void AHoneyChipHitWithItsColourIsCollectedAndClearsItsLevel()
+        public void AHoneyChipHitWithItsColourIsCollectedAndClearsLevel5AfterItsFirstTapTutorial()
         {
             StartLevel(5);
+            Assert.Contains("Tutorial_5", Host.Show("PoolManager/Tutorial_Set(Clone)001"));
             var goal = GameObject.Find("GamePlay_GameClearManager").GetComponent<GamePlay_GameClearManager>();
             Assert.Equal(1, goal.Collect_Count);
             Assert.Contains("HoneyChipMode_Text \"Hit the honeychips\"", Host.Show("GamePlay/Popup_GameMode"));
             PlayOut();
             Assert.Equal(0, goal.Collect_Count);
             Assert.Equal(PopupManager.PopupType.Completed, Core.popupManager.currentPopupType);
+            // Its first-tap tutorial closed with the first shot.
+            Assert.True(Preference_Manager.GetTutorialView(5));
+            Assert.DoesNotContain("Tutorial_5", Host.Show("PoolManager/Tutorial_Set(Clone)001"));
         }
     
         [Fact]
