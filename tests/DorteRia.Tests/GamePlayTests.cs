@@ -372,5 +372,32 @@ namespace DorteRia.Tests
                 if (crystals[i].PosX >= 0)
                     Assert.Equal((before[i].CrystalBubbleType, before[i].CurrentBubbleType), (crystals[i].CurrentBubbleType, crystals[i].CrystalBubbleType));
         }
+    
+        [Fact]
+        public void BubblesHeldOnlyThroughAGapFloatAndOddAndEvenRowsJoinTheirOwnNeighbours()
+        {
+            StartLevel(1);
+            var finder = GameObject.Find("GamePlay_SameBubbleFinder").GetComponent<GamePlay_SameBubbleFinder>();
+            var floating = GameObject.Find("GamePlay_DestroyBubble").GetComponent<GamePlay_DestroyBubble>().floatingBubbleList;
+            var board = (Bubble[,])GamePlayDatas.Bubble_Tile.Clone();
+            int Floating()
+            {
+                floating.Clear();
+                finder.FindFloatingBubble();
+                return floating.Count;
+            }
+            // Row 1 (odd, half a cell right) keeps only its last cell, which joins (10,0)/(11,0) above and (10,2)/(11,2) below.
+            for (int x = 0; x < 10; x++)
+                GamePlayDatas.Bubble_Tile[x, 1] = null;
+            Assert.Equal(0, Floating());
+            GamePlayDatas.Bubble_Tile[10, 1] = null;
+            Assert.Equal(12 + 11 + 12 + 11, Floating());
+
+            // Row 2 (even) keeps only its first cell under a whole row 1: it holds the rows below.
+            System.Array.Copy(board, GamePlayDatas.Bubble_Tile, board.Length);
+            for (int x = 1; x < 12; x++)
+                GamePlayDatas.Bubble_Tile[x, 2] = null;
+            Assert.Equal(0, Floating());
+        }
     }
 }
