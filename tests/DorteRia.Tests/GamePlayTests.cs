@@ -399,5 +399,20 @@ namespace DorteRia.Tests
                 GamePlayDatas.Bubble_Tile[x, 2] = null;
             Assert.Equal(0, Floating());
         }
+    
+        [Fact]
+        public void StarsFollowTheLevelsThreeScoreThresholds()
+        {
+            StartLevel(1);
+            var score = GameObject.Find("GamePlay_ScoreManager").GetComponent<GamePlay_ScoreManager>();
+            var stars = new List<int>();
+            foreach (int points in new[] { 1099, 1, 1049, 1, 1049, 1 })
+            {
+                score.AddScore(points);
+                stars.Add(score.GetStarCount());
+            }
+            // Level 1: 1100, 2150 and 3200 points.
+            Assert.Equal(new[] { 0, 1, 1, 2, 2, 3 }, stars);
+        }
     }
 }
