@@ -223,7 +223,7 @@ namespace DorteRia.Tests
         {
             StartLevel(8);
             var local = LocalDataManager.Load_LOCAL_INFO();
-            local.item_1 = local.item_2 = local.item_3 = 1;
+            local.item_1 = local.item_2 = local.item_3 = local.item_4 = 1;
             LocalDataManager.Save_LOCAL_INFO(local, false);
             const string items = "GamePlay/Bottom_UI/Item_Port_Set/";
             int board = BoardCount();
@@ -252,8 +252,12 @@ namespace DorteRia.Tests
             Host.Wait(3);
             Assert.True(BoardCount() < board - 2);
             Assert.Equal(GamePlayDatas.STATE_READY, GamePlayDatas.CURRENT_STATE);
+            // The swatter swats whatever bugs there are (none on this board) and play goes on.
+            Host.Send(items + "Item_Swatter", "OnClick");
+            Host.Wait(3);
+            Assert.Equal(GamePlayDatas.STATE_READY, GamePlayDatas.CURRENT_STATE);
             local = LocalDataManager.Load_LOCAL_INFO();
-            Assert.Equal((0, 0, 0), (local.item_1, local.item_2, local.item_3));
+            Assert.Equal((0, 0, 0, 0), (local.item_1, local.item_2, local.item_3, local.item_4));
 
             // No rainbow left: its panel sells one for honey and it is used at once.
             Host.Send(items + "Item_Rainbow", "OnClick");
