@@ -58,6 +58,7 @@ public class Tutorial_Manager : MonoBehaviour
         tutorial_26.SetActive(false);
         tutorial_26_step1.SetActive(false);
         tutorial_26_step2.SetActive(false);
+        Tutorial_Touch_22_2st.gameObject.SetActive(false);
         SetTutorialTouchPointOff();
     }
 
@@ -75,10 +76,10 @@ public class Tutorial_Manager : MonoBehaviour
         Tutorial_Touch_26.gameObject.SetActive(level == 26);
     }
 
+    /// <summary>The first step's hand goes; a later step's (22's second) is the caller's to show.</summary>
     public void SetTutorialTouchPointOff()
     {
         Tutorial_Touch_22_1st.gameObject.SetActive(false);
-        Tutorial_Touch_22_2st.gameObject.SetActive(false);
         Tutorial_Touch_26.gameObject.SetActive(false);
     }
 

@@ -418,5 +418,29 @@ namespace DorteRia.Tests
             // Level 1: 1100, 2150 and 3200 points.
             Assert.Equal(new[] { 0, 1, 1, 2, 2, 3 }, stars);
         }
+    
+        [Fact]
+        public void Level22TeachesTheHoneyDipperInTwoStepsUntilABubbleIsHit()
+        {
+            StartLevel(22, me =>
+            {
+                foreach (var zone in me.Zones.Values) zone.Unlocked = true;
+            });
+            const string tutorial = "PoolManager/Tutorial_Set(Clone)001";
+            Assert.Contains("Tutorial_Touch_22_1st", Host.Show(tutorial));
+            var local = LocalDataManager.Load_LOCAL_INFO();
+            local.item_3 = 1;
+            LocalDataManager.Save_LOCAL_INFO(local, false);
+
+            Host.Send("GamePlay/Bottom_UI/Item_Port_Set/Item_Hammer", "OnClick");
+            string shown = Host.Show(tutorial);
+            Assert.Contains("Tutorial_Touch_22_2st", shown);
+            Assert.DoesNotContain("Tutorial_Touch_22_1st", shown);
+            Vector2 tapped = GamePlayDatas.Bubble_Tile[5, 0].transform.position;
+            Host.Tap(tapped.x * 100 + 320, tapped.y * 100 + 568);
+            Host.Wait(3);
+            Assert.DoesNotContain("Tutorial_22", Host.Show(tutorial));
+            Assert.True(Preference_Manager.GetTutorialView(22));
+        }
     }
 }
