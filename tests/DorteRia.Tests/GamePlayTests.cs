@@ -442,5 +442,25 @@ namespace DorteRia.Tests
             Assert.DoesNotContain("Tutorial_22", Host.Show(tutorial));
             Assert.True(Preference_Manager.GetTutorialView(22));
         }
+    
+        [Theory]
+        [InlineData(12, "Item_LongGuide")]
+        [InlineData(26, "Item_Fireball")]
+        public void TheLongGuideAndFireballTutorialsCloseWhenTheirItemIsUsed(int level, string item)
+        {
+            StartLevel(level, me =>
+            {
+                foreach (var zone in me.Zones.Values) zone.Unlocked = true;
+            });
+            const string tutorial = "PoolManager/Tutorial_Set(Clone)001";
+            Assert.Contains("Tutorial_" + level, Host.Show(tutorial));
+            var local = LocalDataManager.Load_LOCAL_INFO();
+            local.item_2 = local.item_5 = 1;
+            LocalDataManager.Save_LOCAL_INFO(local, false);
+            Host.Send("GamePlay/Bottom_UI/Item_Port_Set/" + item, "OnClick");
+            Host.Wait(1);
+            Assert.DoesNotContain("Tutorial_" + level, Host.Show(tutorial));
+            Assert.True(Preference_Manager.GetTutorialView(level));
+        }
     }
 }
