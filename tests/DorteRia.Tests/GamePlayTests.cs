@@ -52,7 +52,7 @@ namespace DorteRia.Tests
         int mostPetShots;
         readonly HashSet<Define_GamePlay.BubbleType> readyKinds = new HashSet<Define_GamePlay.BubbleType>();
 
-        void PlayOut()
+        void PlayOut(System.Action afterTurn = null)
         {
             for (int shot = 0; shot < 60 && GamePlayDatas.CURRENT_STATE == GamePlayDatas.STATE_READY && Shooter.Ball_Count > 0; shot++)
             {
@@ -69,6 +69,7 @@ namespace DorteRia.Tests
                         || state == GamePlayDatas.STATE_READY && Shooter.mReadyBubble != null && GameObject.Find("DropingBubble_Set").transform.childCount == 0)
                         break;
                 }
+                afterTurn?.Invoke();
             }
             Host.Wait(10);
             Settle();
@@ -461,6 +462,27 @@ namespace DorteRia.Tests
             Host.Wait(1);
             Assert.DoesNotContain("Tutorial_" + level, Host.Show(tutorial));
             Assert.True(Preference_Manager.GetTutorialView(level));
+        }
+    
+        [Fact]
+        public void IceOnABubbleThawsWhenABubbleBesideItPops()
+        {
+            StartLevel(21, me =>
+            {
+                foreach (var zone in me.Zones.Values) zone.Unlocked = true;
+            });
+            var iced = new List<Bubble>();
+            foreach (var b in GamePlayDatas.Bubble_Tile)
+                if (b != null && b.CurrentObstacleType == Define_GamePlay.ObstacleType.O47) iced.Add(b);
+            Assert.Equal(3, iced.Count);
+            // Only bubbles that never left the board count (a popped one's object may come back as another bubble).
+            bool thawedOnBoard = false;
+            PlayOut(() =>
+            {
+                iced.RemoveAll(b => b.PosX < 0 || GamePlayDatas.Bubble_Tile[b.PosX, b.PosY] != b);
+                thawedOnBoard |= iced.Exists(b => b.CurrentObstacleType != Define_GamePlay.ObstacleType.O47);
+            });
+            Assert.True(thawedOnBoard);
         }
     }
 }
