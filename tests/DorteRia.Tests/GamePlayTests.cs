@@ -464,25 +464,28 @@ namespace DorteRia.Tests
             Assert.True(Preference_Manager.GetTutorialView(level));
         }
     
-        [Fact]
-        public void IceOnABubbleThawsWhenABubbleBesideItPops()
+        /// <summary>Ice (level 21) thaws when a bubble beside it pops; smoke (level 23) clears when a bubble lands beside it.</summary>
+        [Theory]
+        [InlineData(21, Define_GamePlay.ObstacleType.O47)]
+        [InlineData(23, Define_GamePlay.ObstacleType.O49)]
+        public void IceAndSmokeLeaveABubbleWhenItsNeighbourIsHit(int level, Define_GamePlay.ObstacleType cover)
         {
-            StartLevel(21, me =>
+            StartLevel(level, me =>
             {
                 foreach (var zone in me.Zones.Values) zone.Unlocked = true;
             });
-            var iced = new List<Bubble>();
+            var covered = new List<Bubble>();
             foreach (var b in GamePlayDatas.Bubble_Tile)
-                if (b != null && b.CurrentObstacleType == Define_GamePlay.ObstacleType.O47) iced.Add(b);
-            Assert.Equal(3, iced.Count);
+                if (b != null && b.CurrentObstacleType == cover) covered.Add(b);
+            Assert.Equal(3, covered.Count);
             // Only bubbles that never left the board count (a popped one's object may come back as another bubble).
-            bool thawedOnBoard = false;
+            bool uncovered = false;
             PlayOut(() =>
             {
-                iced.RemoveAll(b => b.PosX < 0 || GamePlayDatas.Bubble_Tile[b.PosX, b.PosY] != b);
-                thawedOnBoard |= iced.Exists(b => b.CurrentObstacleType != Define_GamePlay.ObstacleType.O47);
+                covered.RemoveAll(b => b.PosX < 0 || GamePlayDatas.Bubble_Tile[b.PosX, b.PosY] != b);
+                uncovered |= covered.Exists(b => b.CurrentObstacleType != cover);
             });
-            Assert.True(thawedOnBoard);
+            Assert.True(uncovered);
         }
     }
 }
