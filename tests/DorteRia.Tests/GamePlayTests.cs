@@ -16,23 +16,11 @@ namespace DorteRia.Tests
         void StartLevel(int level, System.Action<GameServerStandIn.StandInServer.User> prepare = null, EnumPetType pet = EnumPetType.None)
         {
             Random.InitState(level);
-            StartServer();
-            for (int start = 0; start < 2; start++)
-            {
-                if (start == 1)
-                {
-                    Me.Gid = level;
-                    prepare?.Invoke(Me);
-                    Host.Quit();
-                    EngineHost.Reset();
-                    NewProcess();
-                }
-                StartGame();
-                Host.Wait(2);
-                Settle();
-                Host.Send("Title", "OnClickPlay");
-                Settle();
-            }
+            PlayFromTitle();
+            Me.Gid = level;
+            prepare?.Invoke(Me);
+            QuitProcess();
+            PlayFromTitle();
             while (Core.popupManager.currentPopupType != PopupManager.PopupType.None)
                 Host.Escape();
             if (pet != EnumPetType.None)
@@ -46,12 +34,12 @@ namespace DorteRia.Tests
             Settle();
         }
 
-        /// <summary>Shoots until the level ends: each shot at the bubble of the ready colour (any bubble
-        /// for an item's shot) with the largest group that a straight shot reaches.</summary>
         /// <summary>What PlayOut saw: the most extra shots Kathy held, and the kinds of ready bubble.</summary>
         int mostPetShots;
         readonly HashSet<Define_GamePlay.BubbleType> readyKinds = new HashSet<Define_GamePlay.BubbleType>();
 
+        /// <summary>Shoots until the level ends: each shot at the bubble of the ready colour (any bubble
+        /// for an item's shot) with the largest group that a straight shot reaches.</summary>
         void PlayOut(System.Action afterTurn = null)
         {
             for (int shot = 0; shot < 60 && GamePlayDatas.CURRENT_STATE == GamePlayDatas.STATE_READY && Shooter.Ball_Count > 0; shot++)
@@ -59,7 +47,7 @@ namespace DorteRia.Tests
                 Vector2 target = Aim();
                 mostPetShots = Mathf.Max(mostPetShots, Shooter.Ball_Count_Kathy);
                 readyKinds.Add(Shooter.mReadyBubble.CurrentBubbleType);
-                Host.Tap(target.x * 100 + 320, target.y * 100 + 568);
+                TapAt(target);
                 // The turn ends when the next bubble is ready and nothing is falling.
                 for (int wait = 0; wait < 20; wait++)
                 {
@@ -74,6 +62,9 @@ namespace DorteRia.Tests
             Host.Wait(10);
             Settle();
         }
+
+        /// <summary>A tap at a point of the world, seen by the 2D camera (100 pixels a unit, the middle of the screen at 0,0).</summary>
+        void TapAt(Vector2 world) => Host.Tap(world.x * 100 + 320, world.y * 100 + 568);
 
         static Vector2 Aim()
         {
@@ -232,7 +223,7 @@ namespace DorteRia.Tests
             {
                 board = BoardCount();
                 Vector2 target = Aim();
-                Host.Tap(target.x * 100 + 320, target.y * 100 + 568);
+                TapAt(target);
                 Host.Wait(3);
             }
 
@@ -249,7 +240,7 @@ namespace DorteRia.Tests
             Assert.Equal(GamePlayDatas.STATE_HAMMER, GamePlayDatas.CURRENT_STATE);
             board = BoardCount();
             Vector2 tapped = GamePlayDatas.Bubble_Tile[5, 0].transform.position;
-            Host.Tap(tapped.x * 100 + 320, tapped.y * 100 + 568);
+            TapAt(tapped);
             Host.Wait(3);
             Assert.True(BoardCount() < board - 2);
             Assert.Equal(GamePlayDatas.STATE_READY, GamePlayDatas.CURRENT_STATE);
@@ -282,7 +273,7 @@ namespace DorteRia.Tests
             Assert.Equal(Define_GamePlay.BubbleType.FireBall, Shooter.mReadyBubble.CurrentBubbleType);
             int board = BoardCount();
             Vector2 target = Aim();
-            Host.Tap(target.x * 100 + 320, target.y * 100 + 568);
+            TapAt(target);
             Host.Wait(3);
             Assert.True(BoardCount() < board - 2);
             Assert.Equal(0, LocalDataManager.Load_LOCAL_INFO().item_5);
@@ -371,7 +362,7 @@ namespace DorteRia.Tests
             Assert.Equal(2, crystals.Count);
             var before = crystals.ConvertAll(b => (b.CurrentBubbleType, b.CrystalBubbleType));
             Vector2 target = Aim();
-            Host.Tap(target.x * 100 + 320, target.y * 100 + 568);
+            TapAt(target);
             Host.Wait(3);
             for (int i = 0; i < crystals.Count; i++)
                 if (crystals[i].PosX >= 0)
@@ -438,7 +429,7 @@ namespace DorteRia.Tests
             Assert.Contains("Tutorial_Touch_22_2st", shown);
             Assert.DoesNotContain("Tutorial_Touch_22_1st", shown);
             Vector2 tapped = GamePlayDatas.Bubble_Tile[5, 0].transform.position;
-            Host.Tap(tapped.x * 100 + 320, tapped.y * 100 + 568);
+            TapAt(tapped);
             Host.Wait(3);
             Assert.DoesNotContain("Tutorial_22", Host.Show(tutorial));
             Assert.True(Preference_Manager.GetTutorialView(22));

@@ -81,6 +81,30 @@ namespace DorteRia.Tests
             DorteRia.Host.Program.Start(DataFolder);
         }
 
+        /// <summary>Starts the game (and the server, the first time) and plays from the title, signed in to Facebook there if asked.</summary>
+        protected void PlayFromTitle(bool facebook = false)
+        {
+            if (Server == null) StartServer();
+            StartGame();
+            Host.Wait(2);
+            Settle();
+            if (facebook)
+            {
+                Host.Send("Title/Title_Portrait/Object_03/Btn_Connect", "OnClick");
+                Settle();
+            }
+            Host.Send("Title", "OnClickPlay");
+            Settle();
+        }
+
+        /// <summary>The player quits; the next start runs as a new process on the same data folder.</summary>
+        protected void QuitProcess()
+        {
+            Host.Quit();
+            EngineHost.Reset();
+            NewProcess();
+        }
+
         /// <summary>Another player, on another device, talking to the same server.</summary>
         protected class Friend
         {

@@ -12,28 +12,10 @@ namespace DorteRia.Tests
         static int Honey => int.Parse(LocalDataManager.Load_USER_INFO().fb_credit);
         GameServerStandIn.StandInServer.User Me => Server.Users[LocalDataManager.Load_USER_INFO().uid];
 
-        /// <summary>Starts the game (and the server, the first time) and plays from the title, signed in to Facebook there if asked.</summary>
-        void PlayFromTitle(bool facebook = false)
-        {
-            if (Server == null) StartServer();
-            StartGame();
-            Host.Wait(2);
-            Settle();
-            if (facebook)
-            {
-                Host.Send("Title/Title_Portrait/Object_03/Btn_Connect", "OnClick");
-                Settle();
-            }
-            Host.Send("Title", "OnClickPlay");
-            Settle();
-        }
-
         /// <summary>The player quits, starts the game again on the same data and plays from the title.</summary>
         void Restart()
         {
-            Host.Quit();
-            EngineHost.Reset();
-            NewProcess();
+            QuitProcess();
             PlayFromTitle();
         }
 
