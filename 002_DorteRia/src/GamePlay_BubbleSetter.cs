@@ -248,7 +248,7 @@ public class GamePlay_BubbleSetter : MonoBehaviour
         return boardTopY + hidden * GameUtils.RowPitch;
     }
 
-    /// <summary>After a turn: scrolls the board so its lowest row is in view, then the turn's boss check.</summary>
+    /// <summary>After a turn: scrolls the board so its lowest row is in view, then the turn's boss check and, out of moves, the level's end.</summary>
     public void SetBubblePositionTop()
     {
         float y = BoardY();
@@ -264,6 +264,12 @@ public class GamePlay_BubbleSetter : MonoBehaviour
                 .OnComplete(ScrollEnd));
         }
         CheckBossModeChange();
+        if (gamePlay_ShootManager.Ball_Count + gamePlay_ShootManager.Ball_Count_Kathy <= 0 && GamePlayDatas.DestroyBubble_Count <= 0)
+        {
+            gamePlay_GameClearManager.Before_ClearCheck();
+            if (gamePlay_GameClearManager.FloatingCollect_Count <= 0)
+                gamePlay_GameClearManager.Check_GameClear();
+        }
     }
 
     void ScrollEnd()

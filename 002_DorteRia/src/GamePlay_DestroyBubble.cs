@@ -868,6 +868,14 @@ public class GamePlay_DestroyBubble : MonoBehaviour
                         continue;
                     }
 
+                    if (GamePlayDatas.GameMode == GamePlayDatas.GameMode_Boss && GamePlayDatas.Bubble_Tile[bData.PosX, bData.PosY].CurrentHoneyChipType != Define_GamePlay.HoneyChipType.None)
+                    {
+                        gamePlay_GameClearManager.BeforeCollect_Count--;
+                        gamePlay_GameClearManager.Collect_Count--;
+                        gamePlay_GameClearManager.SetClearCount();
+                        gamePlay_GameClearManager.TargetUI_Effect();
+                    }
+
                     if (GamePlayDatas.Bubble_Tile[bData.PosX, bData.PosY].CurrentBubbleType == Define_GamePlay.BubbleType.Red_Bubble
                         || GamePlayDatas.Bubble_Tile[bData.PosX, bData.PosY].CurrentBubbleType == Define_GamePlay.BubbleType.Yellow_Bubble
                         || GamePlayDatas.Bubble_Tile[bData.PosX, bData.PosY].CurrentBubbleType == Define_GamePlay.BubbleType.Green_Bubble
@@ -885,6 +893,7 @@ public class GamePlay_DestroyBubble : MonoBehaviour
                         || GamePlayDatas.Bubble_Tile[bData.PosX, bData.PosY].CurrentBubbleType == Define_GamePlay.BubbleType.Larva
                         || GamePlayDatas.Bubble_Tile[bData.PosX, bData.PosY].CurrentBubbleType == Define_GamePlay.BubbleType.Spider
                         || GamePlayDatas.Bubble_Tile[bData.PosX, bData.PosY].CurrentBubbleType == Define_GamePlay.BubbleType.Spider_Arround
+                        || GamePlayDatas.Bubble_Tile[bData.PosX, bData.PosY].CurrentHoneyChipType != Define_GamePlay.HoneyChipType.None
                         )
                     {
                         if (GamePlayDatas.Bubble_Tile[bData.PosX, bData.PosY].Spider_Transform != null)

@@ -40,11 +40,11 @@ namespace DorteRia.Tests
 
         /// <summary>Shoots until the level ends: each shot at the bubble of the ready colour (any bubble
         /// for an item's shot) with the largest group that a straight shot reaches.</summary>
-        void PlayOut(System.Action afterTurn = null)
+        void PlayOut(System.Action afterTurn = null, System.Func<Vector2?> aim = null)
         {
             for (int shot = 0; shot < 60 && GamePlayDatas.CURRENT_STATE == GamePlayDatas.STATE_READY && Shooter.Ball_Count > 0; shot++)
             {
-                Vector2 target = Aim();
+                Vector2 target = aim?.Invoke() ?? Aim();
                 mostPetShots = Mathf.Max(mostPetShots, Shooter.Ball_Count_Kathy);
                 readyKinds.Add(Shooter.mReadyBubble.CurrentBubbleType);
                 TapAt(target);
@@ -315,6 +315,38 @@ namespace DorteRia.Tests
             if (pet == EnumPetType.Kathy) Assert.Equal(2, mostPetShots);
             if (pet == EnumPetType.Oscar) Assert.Contains(Define_GamePlay.BubbleType.M1, readyKinds);
             if (pet == EnumPetType.Sophia) Assert.Contains(Define_GamePlay.BubbleType.FeatherBall, readyKinds);
+            Assert.Equal(PopupManager.PopupType.Completed, Core.popupManager.currentPopupType);
+        }
+    
+        /// <summary>A shot beside a honeycomb whose two bubbles above have the ready colour: the three burst and it drops.</summary>
+        static Vector2? UnderAHoneycomb()
+        {
+            foreach (var b in GamePlayDatas.Bubble_Tile)
+            {
+                if (b == null || b.CurrentHoneyChipType == Define_GamePlay.HoneyChipType.None) continue;
+                var (left, right) = (GamePlayDatas.Bubble_Tile[b.PosX, b.PosY - 1], GamePlayDatas.Bubble_Tile[b.PosX + 1, b.PosY - 1]);
+                if (left != null && right != null && left.CurrentBubbleType == Shooter.mReadyBubble.CurrentBubbleType && right.CurrentBubbleType == left.CurrentBubbleType)
+                    return (Vector2)(b.transform.position + (right.transform.position - left.transform.position) * 1.2f);
+            }
+            return null;
+        }
+
+        [Fact]
+        public void TheQueensLevelFailsWhenTheMovesRunOutBeforeItsHoneycombsDropAndClearsWhenTheyDo()
+        {
+            // Shots elsewhere leave the honeycombs up when the moves run out: the +5 offer.
+            StartLevel(4);
+            Assert.Contains("BossMode_Text \"Drop the honeycombs\"", Host.Show("GamePlay/Popup_GameMode"));
+            var goal = GameObject.Find("GamePlay_GameClearManager").GetComponent<GamePlay_GameClearManager>();
+            Assert.Equal(2, goal.Collect_Count);
+            PlayOut();
+            Assert.True(goal.Collect_Count > 0);
+            Assert.Equal(GamePlayDatas.STATE_FAILED, GamePlayDatas.CURRENT_STATE);
+            Assert.Contains("Popup_fail", Host.Show("GamePlay/Popup_Ingame_item"));
+
+            StartLevel(4);
+            PlayOut(aim: UnderAHoneycomb);
+            Assert.Equal(0, GameObject.Find("GamePlay_GameClearManager").GetComponent<GamePlay_GameClearManager>().Collect_Count);
             Assert.Equal(PopupManager.PopupType.Completed, Core.popupManager.currentPopupType);
         }
     
