@@ -83,6 +83,11 @@ namespace DorteRia.Host
                 }
                 Wire(Make("GamePlay/Popup_Ingame_item/" + name + "/Btn_Close", typeof(InGame_PopupClose), typeof(BoxCollider)), null, click: "ClosePopup");
             }
+            // Out of moves, the panel also offers the retry wheel: a free, an ad or a honey spin.
+            var failed = Make("GamePlay/Popup_Ingame_item/Popup_fail", typeof(InGame_PopupFailed));
+            foreach (var (field, click) in new[] { ("goFreeSpinButton", "OnFreeSpinButton"), ("goADFreeSpinButton", "OnADFreeSpinButton"), ("goHoneySpinButton", "OnHoneySpinButton") })
+                typeof(InGame_PopupFailed).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .SetValue(failed.GetComponent<InGame_PopupFailed>(), Wire(Make("GamePlay/Popup_Ingame_item/Popup_fail/" + field, typeof(BoxCollider)), failed, click: click));
             var items = GameObject.Find("GamePlay_ItemManager").GetComponent<GamePlay_ItemManager>();
             items.Item_Port_Set = Make("GamePlay/Bottom_UI/Item_Port_Set").transform;
             items.Item_Port_Set.localPosition = new Vector3(0, -5.45f, -5);

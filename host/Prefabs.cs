@@ -137,6 +137,12 @@ namespace DorteRia.Host
             daily.ready = Slots("/Ready");
             daily.textDay = Slots("/Text_Day");
             daily.rewardImgRoot = Slots("/RewardImgRoot");
+            foreach (PopupStuck.StuckPopupType type in Enum.GetValues(typeof(PopupStuck.StuckPopupType)))
+                pool.prefabs["Popup_" + type.ToString().Replace("Stuck", "Stuck_")].GetComponent<PopupStuck>().type = type;
+            // The retry wheel's reward pictures, one for each EnumSpinReward in its order.
+            var spin = pool.prefabs["Popup_AD_RetrySpin"].GetComponent<Popup_AD_RetrySpin>();
+            typeof(Popup_AD_RetrySpin).GetField("goRewardList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(spin, Enum.GetNames(typeof(EnumSpinReward)).Select(reward => spin.transform.Find("goRewards/" + reward).gameObject).ToArray());
             var notice = Prefab("NoticeItem", typeof(WS_NoticeItem));
             notice.transform.Find("DescriptionContainer/DescriptionText");
             var description = notice.transform.Find("DescriptionContainer/DescriptionScrollableArea").gameObject.AddComponent<tk2dUIScrollableArea>();
@@ -159,6 +165,7 @@ namespace DorteRia.Host
                 + "NewHoneyDipper Star_Obj Obstacle_General_bubble Obstacle_Honeybee_bubble Obstacle_Workbee_bubble Obstacle_Generalbee Obstacle_Honeybee Obstacle_Workbee";
             foreach (var name in effects.Split(' '))
                 Add(pool, name);
+            pool.prefabs["Fireball"].Find("Fire/Flame");
             foreach (var name in "Eff_Honeywave Eff_acorn_disappear".Split(' '))
                 Add(eventPool, name);
             foreach (var colour in new[] { "Green", "Purple", "Red", "Yellow" })

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using Buggle2.GameStart;
 using DorteRia.LocalData;
@@ -176,6 +177,75 @@ namespace DorteRia.Tests
             Assert.Equal(Me.Honey, int.Parse(LocalDataManager.Load_USER_INFO().fb_credit));
         }
     
+        /// <summary>From the end of a lost level: its popup's Retry (the +5 offer declined first).</summary>
+        void Retry()
+        {
+            if (Core.popupManager.currentPopupType == PopupManager.PopupType.FailedLowPoint)
+                Host.Send("Popups/Popup_fail_LowPoint(Clone)001", "Click_Retry");
+            else
+            {
+                Host.Send("GamePlay/Popup_Ingame_item/Popup_fail/Btn_Close", "ClosePopup");
+                Settle();
+                Host.Wait(2);
+                Host.Send("Popups/Popup_Failed(Clone)001", "Click_Retry");
+            }
+            Host.Wait(4);
+            Settle();
+        }
+
+        [Fact]
+        public void AGoalMetBelowOneStarFailsOnPointsAndAThirdFailInARowOffersTheStuckItem()
+        {
+            StartLevel(7, me =>
+            {
+                var spec = Server.Spec("spec_game_map_m");
+                var level = spec["items"].First(l => (int)l["gid"] == 7);
+                (level["star_point_1"], level["star_point_2"], level["star_point_3"]) = ("90000", "95000", "99000");
+                spec["version"] = 2;
+            });
+            PlayOut();
+            Assert.Equal(PopupManager.PopupType.FailedLowPoint, Core.popupManager.currentPopupType);
+            Assert.Contains("textScoreStar \"90,000\"", Host.Show("Popups/Popup_fail_LowPoint(Clone)001"));
+            Assert.Equal(7, Me.Gid);
+
+            for (int fail = 1; fail < 3; fail++)
+            {
+                Retry();
+                Assert.Equal(GamePlayDatas.STATE_READY, GamePlayDatas.CURRENT_STATE);
+                PlayOut();
+            }
+            Retry();
+            Assert.Equal(PopupManager.PopupType.StuckRainbow, Core.popupManager.currentPopupType);
+
+            // Buying the offered rainbow bubble with honey retries the level with it in stock.
+            var (honey, rainbows) = (Me.Honey, LocalDataManager.Load_LOCAL_INFO().item_1);
+            Host.Send("Popups/Popup_Stuck_Rainbow(Clone)001", "OnClickBuy");
+            Host.Send("GamePlay/Popup_Ingame_item", "Buy_Item_Type1");
+            Settle();
+            Host.Wait(6);
+            Assert.True(Me.Honey < honey);
+            Assert.True(LocalDataManager.Load_LOCAL_INFO().item_1 > rainbows);
+            Assert.Equal(GamePlayDatas.STATE_READY, GamePlayDatas.CURRENT_STATE);
+        }
+
+        [Fact]
+        public void OutOfMovesTheRetryWheelSpinsOnceFreeForMovesOrAnItem()
+        {
+            StartLevel(1);
+            PlayOut();
+            Assert.Contains("goFreeSpinButton", Host.Show("GamePlay/Popup_Ingame_item/Popup_fail"));
+            var items = LocalDataManager.Load_LOCAL_INFO();
+            int stock = items.item_1 + items.item_2 + items.item_3 + items.item_5;
+            Host.Send("GamePlay/Popup_Ingame_item/Popup_fail", "OnFreeSpinButton");
+            Host.Send("Popups/Popup_AD_RetrySpin(Clone)001", "OnClickFreeSpin");
+            Host.Wait(10);
+            Settle();
+            items = LocalDataManager.Load_LOCAL_INFO();
+            Assert.True(Shooter.Ball_Count > 0 || items.item_1 + items.item_2 + items.item_3 + items.item_5 > stock);
+            Assert.True(Me.FreeSpinAt > System.DateTime.Now);
+            Assert.DoesNotContain("goFreeSpinButton", Host.Show("GamePlay/Popup_Ingame_item/Popup_fail"));
+        }
+
         [Fact]
         public void TheReadyBubblesSwapAndTheBackKeyOrTheOptionsLeaveTheLevelForTheMap()
         {
@@ -344,6 +414,7 @@ namespace DorteRia.Tests
             Assert.Equal(GamePlayDatas.STATE_FAILED, GamePlayDatas.CURRENT_STATE);
             Assert.Contains("Popup_fail", Host.Show("GamePlay/Popup_Ingame_item"));
 
+            QuitProcess();
             StartLevel(4);
             PlayOut(aim: UnderAHoneycomb);
             Assert.Equal(0, GameObject.Find("GamePlay_GameClearManager").GetComponent<GamePlay_GameClearManager>().Collect_Count);
