@@ -49,6 +49,9 @@ namespace DorteRia.Host
             shoot.ShootReadyPos_Transform = ready.transform;
             shoot.Rotation_Pos = Make("GamePlay/Rotation_Pos").transform;
             shoot.Ball_Count_Text = Make("GamePlay/Canon_Top/Ball_Count_Text", typeof(tk2dTextMesh)).GetComponent<tk2dTextMesh>();
+            // The swap button under the next bubble (the flybug sits on it).
+            Wire(Make("GamePlay/Translate_Bubble", typeof(BoxCollider)), shoot.gameObject, down: "Changing_Bubble_Down", click: "", release: "Changing_Bubble_Up")
+                .transform.localPosition = new Vector3(-1.0f, -4.5f, 0);
             var canonTop = canon.GetComponent<GamePlay_Canon_Top>();
             canonTop.mTransform = canon.transform;
             canonTop.ShootStartPos_Transform = start.transform;
@@ -89,6 +92,8 @@ namespace DorteRia.Host
                 typeof(InGame_PopupFailed).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                     .SetValue(failed.GetComponent<InGame_PopupFailed>(), Wire(Make("GamePlay/Popup_Ingame_item/Popup_fail/" + field, typeof(BoxCollider)), failed, click: click));
             var items = GameObject.Find("GamePlay_ItemManager").GetComponent<GamePlay_ItemManager>();
+            // The bugs let out of their bubbles, where the swatter finds them.
+            items.Obstacle_Set = GameObject.Find("GamePlay_DestroyBubble").GetComponent<GamePlay_DestroyBubble>().Obstacle_Set = Make("GamePlay/Obstacle_Set");
             items.Item_Port_Set = Make("GamePlay/Bottom_UI/Item_Port_Set").transform;
             items.Item_Port_Set.localPosition = new Vector3(0, -5.45f, -5);
             var itemNames = new[] { "Rainbow", "LongGuide", "Hammer", "Swatter", "Fireball" };
@@ -108,6 +113,9 @@ namespace DorteRia.Host
                 Solid("GamePlay/Pot_" + pot + "/Hole_" + pot, 0, 0, 1.3f, 0.4f);
                 Make("GamePlay/Pot_" + pot, typeof(tk2dSprite)).transform.localPosition = new Vector3(x, -5.3f, 0);
             }
+            // The scorpion patrols between the outer pots.
+            Make("GamePlay/Scorpion_Pos_L").transform.localPosition = new Vector3(-2.6f, -5.3f, 0);
+            Make("GamePlay/Scorpion_Pos_R").transform.localPosition = new Vector3(2.6f, -5.3f, 0);
             Solid("GamePlay/Bottom_Wall", 0, -6.8f, 40, 2f);
             Make("GamePlay/Endless_Wall");
             Inactive(main.gameObject);

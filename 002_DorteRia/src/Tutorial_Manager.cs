@@ -1,6 +1,6 @@
 /*
  * A level's tutorial, the pooled "Tutorial_Set". Each tutorial level (3, 5, 6, 8, 12, 22, 26)
- * shows its child "Tutorial_<level>" with the dark background once, until Preference_Manager
+ * shows its child "Tutorial_<level>" with the dark background (level 8 once its first fly is out) once, until Preference_Manager
  * remembers it as seen; play goes on under it, and the action it teaches closes it through the
  * shoot, item, effect or destroy manager that holds it in its tutorial_Manager field. A level with
  * no tutorial left to see starts play at once.
@@ -40,8 +40,9 @@ public class Tutorial_Manager : MonoBehaviour
         GamePlay_DestroyBubble destroyBubble = GameObject.Find("GamePlay_DestroyBubble").GetComponent<GamePlay_DestroyBubble>();
         destroyBubble.tutorial_Manager = this;
         destroyBubble.isFirstFlyTutorial = gameLevel == 8;
-        Black_BG.SetActive(true);
-        transform.Find("Tutorial_" + gameLevel).gameObject.SetActive(true);
+        // Level 8's tutorial waits for its first fly (Tutorial_After8_View).
+        Black_BG.SetActive(gameLevel != 8);
+        transform.Find("Tutorial_" + gameLevel).gameObject.SetActive(gameLevel != 8);
         if (gameLevel == 26)
         {
             tutorial_26.SetActive(true);
@@ -62,7 +63,6 @@ public class Tutorial_Manager : MonoBehaviour
         SetTutorialTouchPointOff();
     }
 
-    /// <summary>The pointing hand of the items' tutorials (22: the honey dipper, 26: the fireball).</summary>
     /// <summary>A tutorial the game marks seen itself (level 5's first tap) closes too.</summary>
     void Update()
     {
@@ -70,6 +70,7 @@ public class Tutorial_Manager : MonoBehaviour
             Click_OK_BT();
     }
 
+    /// <summary>The pointing hand of the items' tutorials (22: the honey dipper, 26: the fireball).</summary>
     public void SetTutorialTouchPoint(int level)
     {
         Tutorial_Touch_22_1st.gameObject.SetActive(level == 22);

@@ -67,19 +67,24 @@ namespace DorteRia.Tests
         /// <summary>A tap at a point of the world, seen by the 2D camera (100 pixels a unit, the middle of the screen at 0,0).</summary>
         void TapAt(Vector2 world) => Host.Tap(world.x * 100 + 320, world.y * 100 + 568);
 
-        static Vector2 Aim()
+        static Vector2 Aim() => Target() ?? new Vector2(0, 4);
+
+        /// <summary>Aims at a bug's bubble that bursts with the shot, if one is in reach.</summary>
+        static Vector2? AtABug() => Target(b => b.CurrentObstacleType >= Define_GamePlay.ObstacleType.O1 && b.CurrentObstacleType <= Define_GamePlay.ObstacleType.O18 && Group(b) >= 2);
+
+        static Vector2? Target(System.Func<Bubble, bool> only = null)
         {
             Vector2 from = GameObject.Find("Canon_Top").transform.position;
             var colour = Shooter.mReadyBubble.CurrentBubbleType;
             var board = new List<Bubble>();
             foreach (var b in GamePlayDatas.Bubble_Tile)
                 if (b != null) board.Add(b);
-            Vector2 best = new Vector2(0, 4);
+            Vector2? best = null;
             int bestSize = 0;
             foreach (var b in board)
             {
                 Vector2 to = b.transform.position;
-                if ((int)colour <= 4 && b.CurrentBubbleType != colour || to.y < -3 || !board.TrueForAll(o => o == b || Clearance(o.transform.position, from, to) > 0.45f))
+                if ((int)colour <= 4 && b.CurrentBubbleType != colour || to.y < -3 || only != null && !only(b) || !board.TrueForAll(o => o == b || Clearance(o.transform.position, from, to) > 0.45f))
                     continue;
                 int size = Group(b);
                 if (size > bestSize)
@@ -244,6 +249,62 @@ namespace DorteRia.Tests
             Assert.True(Shooter.Ball_Count > 0 || items.item_1 + items.item_2 + items.item_3 + items.item_5 > stock);
             Assert.True(Me.FreeSpinAt > System.DateTime.Now);
             Assert.DoesNotContain("goFreeSpinButton", Host.Show("GamePlay/Popup_Ingame_item/Popup_fail"));
+        }
+
+        /// <summary>A player past every gate, up to the level.</summary>
+        static void PastTheGates(GameServerStandIn.StandInServer.User me)
+        {
+            for (int zid = 1; zid <= 3; zid++)
+                me.Zones[zid] = new GameServerStandIn.StandInServer.Zone { Zid = zid, Unlocked = true, SendUid = new[] { "0", "0", "0" } };
+        }
+
+        [Theory]
+        [InlineData(11, "Beetle Scorpion Ant StinkBug")]
+        [InlineData(13, "Larva Flybug Ladybug")]
+        [InlineData(14, "DragonFly")]
+        [InlineData(16, "Cicada Butterfly Mosquito")]
+        [InlineData(18, "FireFly Moth")]
+        [InlineData(24, "DungBeetle Mite InsectBug")]
+        [InlineData(40, "Spider")]
+        public void EachBugComesOutOfItsBubbleAndTheLevelPlaysToItsEnd(int level, string bugs)
+        {
+            StartLevel(level, PastTheGates);
+            lock (Debug.Messages) Debug.Messages.Clear();
+            bool cocoon = false;
+            PlayOut(aim: AtABug, afterTurn: () =>
+            {
+                foreach (var b in GamePlayDatas.Bubble_Tile)
+                    cocoon |= b != null && b.CurrentBubbleType == Define_GamePlay.BubbleType.Larva;
+            });
+            foreach (var bug in bugs.Split(' '))
+                Assert.True(bug == "Larva" ? cocoon : EngineHost.AllObjects().Any(go => go.name.StartsWith("Obstacle_" + bug + "(Clone)")), bug);
+            Assert.Contains(GamePlayDatas.CURRENT_STATE, new[] { GamePlayDatas.STATE_SUCCESS, GamePlayDatas.STATE_FAILED });
+            lock (Debug.Messages) Assert.DoesNotContain(Debug.Messages, m => m.StartsWith("Exception"));
+        }
+
+        [Fact]
+        public void Level8sFirstFlyBringsTheSwatterTutorialThatTheSwatterCloses()
+        {
+            StartLevel(8);
+            var tutorial = "PoolManager/Tutorial_Set(Clone)001";
+            Assert.DoesNotContain("Tutorial_8", Host.Show(tutorial));
+            for (int shot = 0; shot < 30 && !Host.Show(tutorial).Contains("Tutorial_8"); shot++)
+            {
+                TapAt(AtABug() ?? Aim());
+                Host.Wait(3);
+            }
+            Assert.Contains("Tutorial_8", Host.Show(tutorial));
+            Assert.Contains(EngineHost.AllObjects(), go => go.name.StartsWith("Obstacle_Fly(Clone)") && go.activeInHierarchy);
+
+            var local = LocalDataManager.Load_LOCAL_INFO();
+            local.item_4 = 1;
+            LocalDataManager.Save_LOCAL_INFO(local, false);
+            Host.Send("GamePlay/Bottom_UI/Item_Port_Set/Item_Swatter", "OnClick");
+            Host.Wait(4);
+            Assert.DoesNotContain("Tutorial_8", Host.Show(tutorial));
+            Assert.True(Preference_Manager.GetTutorialView(8));
+            Assert.Equal(GamePlayDatas.STATE_READY, GamePlayDatas.CURRENT_STATE);
+            Assert.DoesNotContain(EngineHost.AllObjects(), go => go.name.StartsWith("Obstacle_Fly(Clone)") && go.activeInHierarchy);
         }
 
         [Fact]

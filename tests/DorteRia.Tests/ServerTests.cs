@@ -36,8 +36,8 @@ namespace DorteRia.Tests
         {
             SignIn();
 
-            Assert.Equal("26", LocalDataManager.Load_SPEC_OPTION().SPEC_OPTION_Dic.Values.Single(o => o.key == "MAX_LEVEL").value);
-            Assert.Equal(26, LocalDataManager.Load_SPEC_GAME_MAP_M().SPEC_GAME_MAP_M_Dic.Count);
+            Assert.Equal("40", LocalDataManager.Load_SPEC_OPTION().SPEC_OPTION_Dic.Values.Single(o => o.key == "MAX_LEVEL").value);
+            Assert.Equal(40, LocalDataManager.Load_SPEC_GAME_MAP_M().SPEC_GAME_MAP_M_Dic.Count);
             Assert.Equal("honey", LocalDataManager.Load_SPEC_DAILY_REWARD().SPEC_DAILY_REWARD_ITEM_Dic[1].r_type);
             Assert.Equal("2.99", LocalDataManager.Load_SPEC_PACKAGE_PRICE().SPEC_PACKAGE_PRICE_Dic[1].price);
             Assert.Equal(3, LocalDataManager.Load_SPEC_PACKAGE_ITEM_M().SSPEC_PACKAGE_ITEM_M_Dic.Count);

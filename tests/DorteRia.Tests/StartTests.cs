@@ -67,6 +67,9 @@ namespace DorteRia.Tests
             DorteRia.LocalData.LocalDataManager.Save_LOCAL_INFO(info, false);
 
             Host.Focus(false);
+            // The system ends the app in the background: no quit.
+            EngineHost.Reset();
+            NewProcess();
             StartGame();
             Host.Wait(1);
             Assert.Equal(4, DorteRia.LocalData.LocalDataManager.Load_LOCAL_INFO().item_2);
