@@ -308,6 +308,26 @@ namespace DorteRia.Tests
         }
 
         [Fact]
+        public void ABubbleBesideASpikeIsEatenAndOneBesideAStoneBreaksIt()
+        {
+            StartLevel(25, PastTheGates);
+            Bubble Blocker(Define_GamePlay.BubbleType type) { foreach (var b in GamePlayDatas.Bubble_Tile) if (b != null && b.CurrentBubbleType == type) return b; return null; }
+            int board = BoardCount(), balls = Shooter.Ball_Count;
+            TapAt(Blocker(Define_GamePlay.BubbleType.O45).transform.position);
+            Host.Wait(3);
+            Assert.Equal((board, balls - 1), (BoardCount(), Shooter.Ball_Count));
+
+            // The hard stone cracks into a stone.
+            var stone = Blocker(Define_GamePlay.BubbleType.O44);
+            var cell = (stone.PosX, stone.PosY);
+            TapAt(stone.transform.position);
+            Host.Wait(3);
+            Assert.Null(Blocker(Define_GamePlay.BubbleType.O44));
+            Assert.Equal(Define_GamePlay.BubbleType.O43, GamePlayDatas.Bubble_Tile[cell.PosX, cell.PosY].CurrentBubbleType);
+            Assert.Equal(GamePlayDatas.STATE_READY, GamePlayDatas.CURRENT_STATE);
+        }
+
+        [Fact]
         public void TheReadyBubblesSwapAndTheBackKeyOrTheOptionsLeaveTheLevelForTheMap()
         {
             StartLevel(1);
