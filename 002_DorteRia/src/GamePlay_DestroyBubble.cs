@@ -1351,8 +1351,8 @@ public class GamePlay_DestroyBubble : MonoBehaviour
             float posX = 0.0f;
             float posY = 0.0f;
 
-            posX = Random.Range(-280, 281) / 100;
-            posY = Random.Range(-70, 71) / 100;
+            posX = Random.Range(-280, 281) / 100f;
+            posY = Random.Range(-70, 71) / 100f;
 
             Obstacle_Obj.transform.localPosition = new Vector3(posX, posY, -10.0f);
             Obstacle_Obj.Init();
@@ -1605,8 +1605,8 @@ public class GamePlay_DestroyBubble : MonoBehaviour
             
             Obstacle_DragonFly Obstacle_Obj = PoolManager.Pools["PoolManager"].Spawn("Obstacle_DragonFly").gameObject.GetComponent<Obstacle_DragonFly>();
             Obstacle_Obj.transform.parent = Obstacle_Set.transform;
-            posX = Random.Range(-280, 281) / 100;
-            posY = Random.Range(-70, 71) / 100;
+            posX = Random.Range(-280, 281) / 100f;
+            posY = Random.Range(-70, 71) / 100f;
             Obstacle_Obj.transform.localPosition = new Vector3(posX, posY, -10.0f);
             Obstacle_Obj.Init();
             yield return new WaitForSeconds(0.2f);
