@@ -328,6 +328,17 @@ namespace DorteRia.Tests
         }
 
         [Fact]
+        public void AnEndlessLevelIsClearedWhenItsCountOfBubblesFallsIntoTheMarkedPot()
+        {
+            StartLevel(6);
+            var goal = GameObject.Find("GamePlay_GameClearManager").GetComponent<GamePlay_GameClearManager>();
+            Assert.Equal(("3", 3), (goal.Collect_Hole.Single(), goal.Collect_Count));
+            PlayOut();
+            Assert.Equal(0, goal.Collect_Count);
+            Assert.Equal(PopupManager.PopupType.Completed, Core.popupManager.currentPopupType);
+        }
+
+        [Fact]
         public void TheReadyBubblesSwapAndTheBackKeyOrTheOptionsLeaveTheLevelForTheMap()
         {
             StartLevel(1);
@@ -411,6 +422,13 @@ namespace DorteRia.Tests
             Host.Wait(1);
             Assert.Equal(Define_GamePlay.BubbleType.RainBowBall, Shooter.mReadyBubble.CurrentBubbleType);
             Assert.True(Me.Honey < honey);
+
+            // Too little honey for another: the honey store opens.
+            Me.Honey = 0;
+            Host.Send(items + "Item_Swatter", "OnClick");
+            Host.Send("GamePlay/Popup_Ingame_item", "Buy_Item_Type1");
+            Settle();
+            Assert.Equal(PopupManager.PopupType.HoneyStore, Core.popupManager.currentPopupType);
         }
     
         [Fact]
