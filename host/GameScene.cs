@@ -101,6 +101,13 @@ namespace DorteRia.Host
             var starterPack = Button("WorldMap/Btn_StarterPack", typeof(Btn_StarterPack));
             var crossPromotion = Button("WorldMap/Btn_CrossPromotion", typeof(Btn_CrossPromotion));
             var defaultEvent = Button("WorldMap/Btn_DefaultEvent", typeof(Btn_DefaultEvent));
+            // The event button's icon and time, and their in-a-hurry versions (hidden until the last day).
+            foreach (var (field, path) in new[] { ("goIconObject", "Icon"), ("timeText", "Icon/Text_Time"), ("goInHurryObject", "Icon_InHurry"), ("inHurryTimeText", "Icon_InHurry/Text_Time") })
+            {
+                var part = Make("WorldMap/Btn_DefaultEvent/" + path, path.EndsWith("Time") ? new[] { typeof(tk2dTextMesh) } : new Type[0]);
+                typeof(Btn_DefaultEvent).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .SetValue(defaultEvent.GetComponent<Btn_DefaultEvent>(), path.EndsWith("Time") ? (object)part.GetComponent<tk2dTextMesh>() : Inactive(part));
+            }
             var tokenExchange = Button("WorldMap/Btn_TokenExchange", typeof(Btn_TokenExchange));
             var optionRoot = Make("WorldMap/Option_Root", typeof(Option_Root), typeof(tk2dCameraAnchor));
             Button("WorldMap/Option_Root/Btn_Option", typeof(Btn_Option));

@@ -57,7 +57,6 @@ namespace DorteRia.Host
             { "Popup_AD_Dontworry_Rainbow_Result", new[] { typeof(Popup_AD_RewardResult) } },
             { "Popup_AD_WelcomeBack", new[] { typeof(Popup_AD_WelcomeBackPopup) } },
             { "Popup_AD_RetrySpin", new[] { typeof(Popup_AD_RetrySpin) } },
-            { "Popup_Event_Sale", new[] { typeof(Popup_DefaultEvent) } },
             { "Popup_TokenExchangeStore", new[] { typeof(Popup_TokenExchangeStore) } },
             { "Popup_Rankbox_Scrollable", new[] { typeof(Popup_Rankbox_Scrollable), typeof(tk2dCameraAnchor) } },
             { "Popup_Rankbox_Scrollable_Vertical", new[] { typeof(Popup_Rankbox_Scrollable_Vertical), typeof(tk2dCameraAnchor) } },
@@ -113,6 +112,8 @@ namespace DorteRia.Host
             var eventPool = PoolManager.Pools.Create("PoolManagerForEvent");
             foreach (var popup in popups)
                 Add(pool, popup.Key, popup.Value).transform.Find("Btn_Close").gameObject.AddComponent<Btn_Popups_Common_Close>();
+            // The timed event's popup comes with the event's own pool.
+            Add(eventPool, "Popup_Event_Sale", typeof(Popup_DefaultEvent)).transform.Find("Btn_Close").gameObject.AddComponent<Btn_Popups_Common_Close>();
             foreach (var (popup, child, component) in popupButtons)
                 pool.prefabs[popup].Find(child).gameObject.AddComponent(component);
             foreach (var prefab in worldMap)

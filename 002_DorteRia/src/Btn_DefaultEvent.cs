@@ -17,10 +17,10 @@ public class Btn_DefaultEvent : MonoBehaviour
     /// goIconObject and timeText always point at the icon and label in use; SwithcToInHurryObject
     /// repoints them to the hurry versions.
     /// </summary>
-    private GameObject goIconObject;
-    private tk2dTextMesh timeText;
-    private GameObject goInHurryObject;
-    private tk2dTextMesh inHurryTimeText;
+    [SerializeField] private GameObject goIconObject;
+    [SerializeField] private tk2dTextMesh timeText;
+    [SerializeField] private GameObject goInHurryObject;
+    [SerializeField] private tk2dTextMesh inHurryTimeText;
 
     private Coroutine coRoutine;
     /// <summary>

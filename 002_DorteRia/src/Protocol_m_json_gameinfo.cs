@@ -88,6 +88,10 @@ public class Protocol_m_json_gameinfo
 		{
 			GameDataManager.TokenShopInfo.InitTokenShopInfo(cData.token_shop);
 		}
+		if (cData.@event != null && cData.@event.IsEventDataContains())
+		{
+			GameEventManager.Instance.InitGameEventManager(cData.@event.GetEventData());
+		}
 		PurchaseConsumeManager.Instance.Init();
 
 		if (StaticSet.IS_LOG_PROTOCOL)

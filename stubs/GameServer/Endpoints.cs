@@ -254,6 +254,18 @@ namespace GameServerStandIn
             user.DailyDay = user.DailyDay % days + 1;
         }
 
+        /// <summary>The timed event package: on sale for its days from the player's registration.</summary>
+        JObject SaleInfo(User user)
+        {
+            var sale = game["sale_event"];
+            long start = new DateTimeOffset(user.Registered).ToUnixTimeSeconds(), end = start + (int)sale["days"] * 86400;
+            return new JObject
+            {
+                ["enabled"] = true, ["product_id"] = sale["product_id"], ["product_name"] = sale["product_name"], ["start_time"] = start, ["end_time"] = end,
+                ["left_time"] = Math.Max(0, end - DateTimeOffset.Now.ToUnixTimeSeconds()), ["ev_paying_user"] = user.Paying, ["min_version"] = 0
+            };
+        }
+
         object GameInfo(Dictionary<string, string> form, User user)
         {
             RollDaily(user);
@@ -296,7 +308,8 @@ namespace GameServerStandIn
                 ["welcome"] = welcome ? 1 : 0,
                 ["respin"] = new JObject { ["free_spin"] = DateTime.Now >= user.FreeSpinAt ? 1 : 0, ["cool_time"] = Math.Max(0, (long)(user.FreeSpinAt - DateTime.Now).TotalSeconds) },
                 ["token_shop"] = new JObject { ["enabled"] = true, ["product_list"] = shop },
-                ["is_fb_login"] = user.FacebookId != null ? "1" : "0"
+                ["is_fb_login"] = user.FacebookId != null ? "1" : "0",
+                ["event"] = new JObject { ["sale_info"] = SaleInfo(user) }
             });
         }
 

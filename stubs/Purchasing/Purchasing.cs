@@ -26,11 +26,15 @@ namespace UnityEngine.Purchasing
         public PurchaseEventArgs(Product purchasedProduct) { this.purchasedProduct = purchasedProduct; }
     }
 
-    /// <summary>The store itself: every purchase is declined; nothing is ever paid here.</summary>
+    /// <summary>The store itself: every purchase is declined; nothing is ever paid here. (Answer is a
+    /// field so that a test may answer otherwise.)</summary>
     public static class Store
     {
+        public static System.Action<string, System.Action<PurchaseEventArgs>, System.Action<PurchaseFailureReason>> Answer =
+            (productId, paid, failed) => failed?.Invoke(PurchaseFailureReason.PaymentDeclined);
+
         public static void Purchase(string productId, System.Action<PurchaseEventArgs> paid, System.Action<PurchaseFailureReason> failed) =>
-            failed?.Invoke(PurchaseFailureReason.PaymentDeclined);
+            Answer(productId, paid, failed);
     }
 }
 
