@@ -123,7 +123,7 @@ namespace GameServerStandIn
                 };
                 users[user.Uid] = user;
             }
-            user.Welcome = (DateTime.Now - user.LastSeen).TotalDays >= (int)game["welcome"]["after_days_away"];
+            user.Welcome |= (DateTime.Now - user.LastSeen).TotalDays >= (int)game["welcome"]["after_days_away"];
             user.LastSeen = DateTime.Now;
             string key = Guid.NewGuid().ToString("N");
             sessions[key] = user.Uid;

@@ -52,6 +52,45 @@ namespace DorteRia.Tests
         }
 
         [Fact]
+        public void AtZeroHeartsTheLifeStoreOffersAnAdWhoseRewardIsALifeAndWithHeartsItDoesNot()
+        {
+            EnterWorldMap();
+            Host.Send("WorldMap/TopBar_Root/Btn_Heart_Add", "OnClick");
+            Assert.DoesNotContain("lifeBoxAds", Host.Show("Popups/Popup_Life_Store(Clone)001"));
+            Host.Escape();
+
+            var local = LocalDataManager.Load_LOCAL_INFO();
+            local.heart = 0;
+            LocalDataManager.Save_LOCAL_INFO(local, false);
+            Host.Send("WorldMap/TopBar_Root/Btn_Heart_Add", "OnClick");
+            Assert.Contains("lifeBoxAds", Host.Show("Popups/Popup_Life_Store(Clone)001"));
+            Host.Send("Popups/Popup_Life_Store(Clone)001/Btn_ShowAds", "OnClick");
+            Assert.Equal(PopupManager.PopupType.LifeAds, Core.popupManager.currentPopupType);
+            Host.Send("Popups/Popup_AD_Life_Result(Clone)001", "OnClick");
+            Settle();
+            Assert.Equal(1, LocalDataManager.Load_LOCAL_INFO().heart);
+            Assert.Contains(Server.Log, l => l.Contains("m_json_ad_reward"));
+        }
+
+        [Fact]
+        public void AfterDaysAwayTheWelcomeBackGiftDoublesWithAnAd()
+        {
+            EnterWorldMap();
+            Me.LastSeen = System.DateTime.Now.AddDays(-10);
+            QuitProcess();
+            PlayFromTitle();
+            while (Core.popupManager.currentPopupType != PopupManager.PopupType.AD_WelcomeBack)
+                Host.Escape();
+            var local = LocalDataManager.Load_LOCAL_INFO();
+            var (rainbows, unlimited) = (local.item_1, local.heart_unlimited_time);
+            Host.Send("Popups/Popup_AD_WelcomeBack(Clone)001", "OnClickShowAD");
+            Settle();
+            local = LocalDataManager.Load_LOCAL_INFO();
+            Assert.Equal((rainbows + 2, 24 * 3600), (local.item_1, (int)(local.heart_unlimited_time - unlimited)));
+            Assert.False(Server.Users[Me.Uid].Welcome);
+        }
+
+        [Fact]
         public void AHoneyPackEndsUnpaidAndAPaidAnswerIsRefusedByTheServerAsUnverified()
         {
             EnterWorldMap();
