@@ -233,22 +233,26 @@ namespace DorteRia.Tests
             Assert.Equal(GamePlayDatas.STATE_READY, GamePlayDatas.CURRENT_STATE);
         }
 
-        [Fact]
-        public void OutOfMovesTheRetryWheelSpinsOnceFreeForMovesOrAnItem()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void OutOfMovesTheRetryWheelSpinsOnceFreeOrAfterAnAdForMovesOrAnItem(bool freeSpinUsed)
         {
-            StartLevel(1);
+            StartLevel(1, me => { if (freeSpinUsed) me.FreeSpinAt = System.DateTime.Now.AddHours(1); });
             PlayOut();
-            Assert.Contains("goFreeSpinButton", Host.Show("GamePlay/Popup_Ingame_item/Popup_fail"));
+            string button = freeSpinUsed ? "goADFreeSpinButton" : "goFreeSpinButton";
+            Assert.Contains(button, Host.Show("GamePlay/Popup_Ingame_item/Popup_fail"));
             var items = LocalDataManager.Load_LOCAL_INFO();
             int stock = items.item_1 + items.item_2 + items.item_3 + items.item_5;
-            Host.Send("GamePlay/Popup_Ingame_item/Popup_fail", "OnFreeSpinButton");
-            Host.Send("Popups/Popup_AD_RetrySpin(Clone)001", "OnClickFreeSpin");
+            Host.Send("GamePlay/Popup_Ingame_item/Popup_fail", freeSpinUsed ? "OnADFreeSpinButton" : "OnFreeSpinButton");
+            Host.Send("Popups/Popup_AD_RetrySpin(Clone)001", freeSpinUsed ? "OnClickShowAD" : "OnClickFreeSpin");
             Host.Wait(10);
             Settle();
             items = LocalDataManager.Load_LOCAL_INFO();
             Assert.True(Shooter.Ball_Count > 0 || items.item_1 + items.item_2 + items.item_3 + items.item_5 > stock);
             Assert.True(Me.FreeSpinAt > System.DateTime.Now);
             Assert.DoesNotContain("goFreeSpinButton", Host.Show("GamePlay/Popup_Ingame_item/Popup_fail"));
+            Assert.Equal(freeSpinUsed, Server.Log.Exists(l => l.Contains("m_json_ad_reward")));
         }
 
         /// <summary>A player past every gate, up to the level.</summary>
