@@ -89,8 +89,7 @@ namespace DorteRia.Host
             // Out of moves, the panel also offers the retry wheel: a free, an ad or a honey spin.
             var failed = Make("GamePlay/Popup_Ingame_item/Popup_fail", typeof(InGame_PopupFailed));
             foreach (var (field, click) in new[] { ("goFreeSpinButton", "OnFreeSpinButton"), ("goADFreeSpinButton", "OnADFreeSpinButton"), ("goHoneySpinButton", "OnHoneySpinButton") })
-                typeof(InGame_PopupFailed).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .SetValue(failed.GetComponent<InGame_PopupFailed>(), Wire(Make("GamePlay/Popup_Ingame_item/Popup_fail/" + field, typeof(BoxCollider)), failed, click: click));
+                SetSerializedField(failed.GetComponent<InGame_PopupFailed>(), field, Wire(Make("GamePlay/Popup_Ingame_item/Popup_fail/" + field, typeof(BoxCollider)), failed, click: click));
             var items = GameObject.Find("GamePlay_ItemManager").GetComponent<GamePlay_ItemManager>();
             // The bugs let out of their bubbles, where the swatter finds them.
             items.Obstacle_Set = GameObject.Find("GamePlay_DestroyBubble").GetComponent<GamePlay_DestroyBubble>().Obstacle_Set = Make("GamePlay/Obstacle_Set");

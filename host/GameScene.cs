@@ -43,6 +43,10 @@ namespace DorteRia.Host
             return go;
         }
 
+        /// <summary>What the prefab held in a private serialized field of one of the game's scripts.</summary>
+        internal static void SetSerializedField(object script, string field, object value) =>
+            script.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(script, value);
+
         /// <summary>A tk2dUIItem's messages: what the prefab named for down, click and release.</summary>
         static GameObject Wire(GameObject go, GameObject target, string down = "", string click = "OnClick", string release = "")
         {
@@ -105,8 +109,7 @@ namespace DorteRia.Host
             foreach (var (field, path) in new[] { ("goIconObject", "Icon"), ("timeText", "Icon/Text_Time"), ("goInHurryObject", "Icon_InHurry"), ("inHurryTimeText", "Icon_InHurry/Text_Time") })
             {
                 var part = Make("WorldMap/Btn_DefaultEvent/" + path, path.EndsWith("Time") ? new[] { typeof(tk2dTextMesh) } : new Type[0]);
-                typeof(Btn_DefaultEvent).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .SetValue(defaultEvent.GetComponent<Btn_DefaultEvent>(), path.EndsWith("Time") ? (object)part.GetComponent<tk2dTextMesh>() : Inactive(part));
+                SetSerializedField(defaultEvent.GetComponent<Btn_DefaultEvent>(), field, path.EndsWith("Time") ? (object)part.GetComponent<tk2dTextMesh>() : Inactive(part));
             }
             var tokenExchange = Button("WorldMap/Btn_TokenExchange", typeof(Btn_TokenExchange));
             var optionRoot = Make("WorldMap/Option_Root", typeof(Option_Root), typeof(tk2dCameraAnchor));

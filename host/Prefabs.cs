@@ -142,8 +142,7 @@ namespace DorteRia.Host
                 pool.prefabs["Popup_" + type.ToString().Replace("Stuck", "Stuck_")].GetComponent<PopupStuck>().type = type;
             // The retry wheel's reward pictures, one for each EnumSpinReward in its order.
             var spin = pool.prefabs["Popup_AD_RetrySpin"].GetComponent<Popup_AD_RetrySpin>();
-            typeof(Popup_AD_RetrySpin).GetField("goRewardList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .SetValue(spin, Enum.GetNames(typeof(EnumSpinReward)).Select(reward => spin.transform.Find("goRewards/" + reward).gameObject).ToArray());
+            GameScene.SetSerializedField(spin, "goRewardList", Enum.GetNames(typeof(EnumSpinReward)).Select(reward => spin.transform.Find("goRewards/" + reward).gameObject).ToArray());
             var notice = Prefab("NoticeItem", typeof(WS_NoticeItem));
             notice.transform.Find("DescriptionContainer/DescriptionText");
             var description = notice.transform.Find("DescriptionContainer/DescriptionScrollableArea").gameObject.AddComponent<tk2dUIScrollableArea>();
