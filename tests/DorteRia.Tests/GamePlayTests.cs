@@ -12,6 +12,7 @@ namespace DorteRia.Tests
     {
         GameServerStandIn.StandInServer.User Me => Server.Users[LocalDataManager.Load_USER_INFO().uid];
         static GamePlay_ShootManager Shooter => GameObject.Find("GamePlay_ShootManager").GetComponent<GamePlay_ShootManager>();
+        static GamePlay_GameClearManager Goal => GameObject.Find("GamePlay_GameClearManager").GetComponent<GamePlay_GameClearManager>();
 
         /// <summary>A player who has reached the level (and the server's state prepare sets) plays it from its ball on the map.</summary>
         void StartLevel(int level, System.Action<GameServerStandIn.StandInServer.User> prepare = null, EnumPetType pet = EnumPetType.None)
@@ -335,7 +336,7 @@ namespace DorteRia.Tests
         public void AnEndlessLevelIsClearedWhenItsCountOfBubblesFallsIntoTheMarkedPot()
         {
             StartLevel(6);
-            var goal = GameObject.Find("GamePlay_GameClearManager").GetComponent<GamePlay_GameClearManager>();
+            var goal = Goal;
             Assert.Equal(("3", 3), (goal.Collect_Hole.Single(), goal.Collect_Count));
             PlayOut();
             Assert.Equal(0, goal.Collect_Count);
@@ -463,7 +464,7 @@ namespace DorteRia.Tests
             Assert.DoesNotContain("Tutorial_3", Host.Show("PoolManager/Tutorial_Set(Clone)001"));
             Assert.True(Preference_Manager.GetTutorialView(3));
 
-            var goal = GameObject.Find("GamePlay_GameClearManager").GetComponent<GamePlay_GameClearManager>();
+            var goal = Goal;
             Assert.Equal(3, goal.Collect_Count);
             PlayOut();
             Assert.Equal(0, goal.Collect_Count);
@@ -510,7 +511,7 @@ namespace DorteRia.Tests
             // Shots elsewhere leave the honeycombs up when the moves run out: the +5 offer.
             StartLevel(4);
             Assert.Contains("BossMode_Text \"Drop the honeycombs\"", Host.Show("GamePlay/Popup_GameMode"));
-            var goal = GameObject.Find("GamePlay_GameClearManager").GetComponent<GamePlay_GameClearManager>();
+            var goal = Goal;
             Assert.Equal(2, goal.Collect_Count);
             PlayOut();
             Assert.True(goal.Collect_Count > 0);
@@ -520,7 +521,7 @@ namespace DorteRia.Tests
             QuitProcess();
             StartLevel(4);
             PlayOut(aim: UnderAHoneycomb);
-            Assert.Equal(0, GameObject.Find("GamePlay_GameClearManager").GetComponent<GamePlay_GameClearManager>().Collect_Count);
+            Assert.Equal(0, Goal.Collect_Count);
             Assert.Equal(PopupManager.PopupType.Completed, Core.popupManager.currentPopupType);
         }
     
@@ -529,7 +530,7 @@ namespace DorteRia.Tests
         {
             StartLevel(5);
             Assert.Contains("Tutorial_5", Host.Show("PoolManager/Tutorial_Set(Clone)001"));
-            var goal = GameObject.Find("GamePlay_GameClearManager").GetComponent<GamePlay_GameClearManager>();
+            var goal = Goal;
             Assert.Equal(1, goal.Collect_Count);
             Assert.Contains("HoneyChipMode_Text \"Hit the honeychips\"", Host.Show("GamePlay/Popup_GameMode"));
             PlayOut();

@@ -18,9 +18,12 @@ namespace DorteRia.Tests
                 Host.Escape();
         }
 
+        /// <summary>The stand-in store's own answer, put back after a test that answers paid.</summary>
+        readonly System.Action<string, System.Action<PurchaseEventArgs>, System.Action<PurchaseFailureReason>> declined = Store.Answer;
+
         public override void Dispose()
         {
-            Store.Answer = (id, paid, failed) => failed?.Invoke(PurchaseFailureReason.PaymentDeclined);
+            Store.Answer = declined;
             base.Dispose();
         }
 
