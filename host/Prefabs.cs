@@ -76,11 +76,11 @@ namespace DorteRia.Host
             ("Popup_Life_Store", "Btn_Ask", typeof(Btn_Ask)),
             ("Popup_Life_Store", "Btn_ShowAds", typeof(Btn_ShowAds)),
             ("Popup_Askforlives_Scrollable", "Btn_Send", typeof(Btn_AskForLives_Send)),
-            ("Popup_Askforlives_Scrollable", "Check_Box_All", typeof(Check_Box_All_Life)),
+            ("Popup_Askforlives_Scrollable", "checkAll/Check_Box 1", typeof(Check_Box_All_Life)),
             ("Popup_Askfortokens_Scrollable", "Btn_Send", typeof(Btn_AskForTokens_Send)),
-            ("Popup_Askfortokens_Scrollable", "Check_Box_All", typeof(Check_Box_All_Token)),
+            ("Popup_Askfortokens_Scrollable", "checkAll/Check_Box 1", typeof(Check_Box_All_Token)),
             ("Popup_Invite_Scrollable", "Btn_Invite", typeof(Btn_Invite_Invite)),
-            ("Popup_Invite_Scrollable", "Check_Box_All", typeof(Check_Box_All)),
+            ("Popup_Invite_Scrollable", "checkAll/Check_Box 1", typeof(Check_Box_All)),
             ("Popup_Messagecenter_Scrollable", "ScrollableArea", typeof(tk2dUIScrollableArea)),
         };
 
@@ -95,9 +95,9 @@ namespace DorteRia.Host
             { "PictureSlot", new[] { ("", new Type[0]) } },
             { "Box_Rankbox", new[] { ("", new Type[0]) } },
             { "Box_Rankbox_Vertical", new[] { ("", new Type[0]) } },
-            { "Box_Friendbox", new[] { ("", new[] { typeof(Check_Box), typeof(BoxCollider) }) } },
-            { "Box_Friendbox_Life", new[] { ("", new[] { typeof(Check_Box), typeof(BoxCollider) }) } },
-            { "Box_Friendbox_Token", new[] { ("", new[] { typeof(Check_Box), typeof(BoxCollider) }) } },
+            { "Box_Friendbox", new[] { ("Check_Box", new[] { typeof(Check_Box), typeof(BoxCollider) }) } },
+            { "Box_Friendbox_Life", new[] { ("Check_Box", new[] { typeof(Check_Box), typeof(BoxCollider) }) } },
+            { "Box_Friendbox_Token", new[] { ("Check_Box", new[] { typeof(Check_Box), typeof(BoxCollider) }) } },
             { "Box_Messagebox", new[] { ("Btn_Send", new[] { typeof(Btn_SendInMessageCenter) }), ("Btn_Accept", new[] { typeof(Btn_AcceptInMessageCenter) }) } },
         };
 

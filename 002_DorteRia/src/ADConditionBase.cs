@@ -126,6 +126,7 @@ public class ADConditionBase : IADCondition
             case EnumADRewardType.TimelimitLife:
                 LOCAL_INFO tl_info = LocalDataManager.Load_LOCAL_INFO();
                 tl_info.AddFreeHeartTime(rewardCount);                            
+                LocalDataManager.Save_LOCAL_INFO(tl_info);
                 break;
             case EnumADRewardType.Item_LongGuideLine:
                 LOCAL_INFO lg_info = LocalDataManager.Load_LOCAL_INFO();

@@ -7,6 +7,7 @@ public class ADInterstitialManager
     private const int MaxRetryCount = 5;
     private Action<bool?> closeEvent;
     private int nRetryCounter;
+    private bool isShowSucceeded;
 
     public ADInterstitialManager()
     {
@@ -105,7 +106,7 @@ public class ADInterstitialManager
     void InterstitialAdShowSucceededEvent()
     {
         UnityEngine.Debug.Log(" $$ AdNetworkManager InterstitialAdShowSucceededEvent");
-        HandleResult(AdNetworkState.FullyWatched);
+        isShowSucceeded = true;
     }
 
     void InterstitialAdShowFailedEvent(IronSourceError error)
@@ -123,7 +124,8 @@ public class ADInterstitialManager
     void InterstitialAdClosedEvent()
     {
         UnityEngine.Debug.Log(" $$ AdNetworkManager InterstitialAdClosedEvent");
-        HandleResult(AdNetworkState.Closed);
+        HandleResult(isShowSucceeded ? AdNetworkState.FullyWatched : AdNetworkState.Closed);
+        isShowSucceeded = false;
     }
 
     void InterstitialAdReadyEvent()

@@ -217,7 +217,10 @@ public class Popup_AD_RetrySpin : Popup_AD_DefaultPopup {
 
 	protected override void OnClickShowAD() {
 		if (!CheckNetStateAndSetReady()) return;
-		if (!IsAvailableToShowADSpin()) return;
+		if (!IsAvailableToShowADSpin()) {
+			isSpining = false;
+			return;
+		}
 
 		Core.sceneManager.ShowLoadingScene();
 

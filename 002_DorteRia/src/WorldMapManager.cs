@@ -113,7 +113,12 @@ public class WorldMapManager : MonoBehaviour
         switch (state)
         {
             case WorldMapState.STATE_NEW_STAGE_CLEAR:
-                MoveHeroPicture(LevelBallPosition(gid), () => OpenGameStartPopup(gid));
+                // After clears in a row, the bonus-item ad comes before the next level's start popup.
+                MoveHeroPicture(LevelBallPosition(gid), () =>
+                {
+                    ADConditionManager.Instance.CheckADConditionAndShowPopup(EnumADType.AD_ForceShowUp);
+                    OpenGameStartPopup(gid);
+                });
                 if (!ES2.Exists(StaticSet.WAS_RATE))
                 {
                     Core.popupManager.TurnOn(PopupManager.PopupType.RateMe);

@@ -126,10 +126,14 @@ namespace Facebook.Unity
 
         /// <summary>Every app request sent, for tests to read.</summary>
         public static readonly List<string> SentRequests = new List<string>();
+        /// <summary>Sends to the ids given; with none, the dialog's player picks every friend it lists
+        /// (the invitable friends for the "app_non_users" filter).</summary>
         public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null,
             int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
         {
             var ids = (to ?? new string[0]).ToArray();
+            if (ids.Length == 0)
+                ids = ((Data[filters != null && filters.Contains("app_non_users") ? "invitable_friends" : "friends"] as JArray) ?? new JArray()).Select(f => (string)f["id"]).ToArray();
             SentRequests.Add(message + " -> " + string.Join(",", ids));
             var raw = new JObject { ["request"] = "local-" + SentRequests.Count, ["to"] = string.Join(",", ids) };
             callback?.Invoke(new Result { RawResult = raw.ToString(Formatting.None), RequestID = "local-" + SentRequests.Count, To = ids });

@@ -17,7 +17,7 @@ namespace GameServerStandIn
             public int Gid = 1, StarPoint, Ticket, MaxHeart = 5, Honey, LikeApp, Order;
             public long StartUnixTime;
             public DateTime Registered = DateTime.Now, LastSeen = DateTime.Now;
-            public bool Welcome, Paying;
+            public bool Welcome, Paying, AdWatched;
             public readonly Dictionary<int, (int best, int stars)> Games = new Dictionary<int, (int, int)>();
             public readonly Dictionary<int, Zone> Zones = new Dictionary<int, Zone>();
             public int DailyDay = 1;
@@ -53,6 +53,8 @@ namespace GameServerStandIn
         public IReadOnlyDictionary<string, User> Users => users;
         /// <summary>A spec table as served: {"version": n, "items": [...]}; a test may raise its version.</summary>
         public JObject Spec(string name) => spec[name];
+        /// <summary>The game's settings as served (game.json); a test may change them.</summary>
+        public JObject Game => game;
 
         static readonly string[] TableNames = { "spec_option", "spec_game_map_m", "spec_game_zone_m", "spec_honey_price", "spec_item_m",
             "spec_daily_reward_m", "spec_pet_m", "spec_pet_level_m", "spec_package_price_m", "spec_package_item_m", "spec_item_price_m" };
@@ -294,7 +296,7 @@ namespace GameServerStandIn
                     ["pack_chk"] = "0",
                     ["is_paying_user"] = user.Paying ? "1" : "0"
                 },
-                ["ad_reward"] = new JObject { ["watched"] = "0", ["user_reward"] = game["ad_reward"].DeepClone() },
+                ["ad_reward"] = new JObject { ["watched"] = user.AdWatched ? "1" : "0", ["user_reward"] = game["ad_reward"].DeepClone() },
                 ["interstitial"] = interstitial,
                 ["notice"] = new JObject
                 {
@@ -523,6 +525,7 @@ namespace GameServerStandIn
             var reply = new JObject { ["ticket"] = 0, ["reward_spin_idx"] = 0 };
             if (Field(form, "ad_watched") == "1")
             {
+                user.AdWatched = true;
                 int tokens = (int?)reward["rewards"]["Token"] ?? 0;
                 user.Ticket += tokens;
                 reply["ticket"] = tokens;

@@ -1,5 +1,5 @@
 // Stand-in for the IronSource ads SDK: an interstitial loads at once, and showing it opens
-// and closes it at once; nothing is sent anywhere.
+// and closes it on the next frame (the SDK's events come back on the main loop); nothing is sent anywhere.
 using System;
 
 public class IronSourceError
@@ -39,7 +39,7 @@ public class IronSource
         if (!loaded) { IronSourceEvents.ShowFailed(); return; }
         loaded = false;
         ShownCount++;
-        IronSourceEvents.Shown();
+        UnityEngine.MainThread.Post(IronSourceEvents.Shown);
     }
     public void onApplicationPause(bool paused) { }
 }

@@ -256,6 +256,25 @@ namespace DorteRia.Tests
             Assert.Equal(freeSpinUsed, Server.Log.Exists(l => l.Contains("m_json_ad_reward")));
         }
 
+        [Fact]
+        public void WithNoAdSpinLeftTheWheelStillSpinsForHoney()
+        {
+            StartLevel(1, me =>
+            {
+                me.FreeSpinAt = System.DateTime.Now.AddHours(1);
+                Server.Game["ad_reward"]["10"]["enabled"] = 0;
+            });
+            PlayOut();
+            Host.Send("GamePlay/Popup_Ingame_item/Popup_fail", "OnHoneySpinButton");
+            Host.Send("Popups/Popup_AD_RetrySpin(Clone)001", "OnClickShowAD");
+            int honey = Me.Honey;
+            Host.Send("Popups/Popup_AD_RetrySpin(Clone)001", "OnClickHoneySpin");
+            Host.Wait(10);
+            Settle();
+            Assert.Equal(honey - 9, Me.Honey);
+            Assert.DoesNotContain(Server.Log, l => l.Contains("m_json_ad_reward"));
+        }
+
         /// <summary>A player past every gate, up to the level.</summary>
         static void PastTheGates(GameServerStandIn.StandInServer.User me)
         {
@@ -684,6 +703,138 @@ namespace DorteRia.Tests
                 uncovered |= covered.Exists(b => b.CurrentObstacleType != cover);
             });
             Assert.True(uncovered);
+        }
+
+        /// <summary>Retries the level from the options' quit popup: the play counts as lost.</summary>
+        void RetryFromTheOptions()
+        {
+            Host.Send("GamePlay/Top_UI/Btn_Option", "OnClick");
+            Host.Wait(1);
+            Host.Send("GamePlay/Top_UI/Option_On/btn_Option_Power", "OnClick");
+            Host.Send("Popups/Popup_quit(Clone)001", "OnClickCancelRetry");
+            Host.Wait(2);
+            for (int wait = 0; wait < 20 && GamePlayDatas.CURRENT_STATE != GamePlayDatas.STATE_READY; wait++)
+                Host.Wait(0.5f);
+            Settle();
+        }
+
+        [Fact]
+        public void ThreeFailsInARowFromLevel10OfferTheDontWorryAdAndItsTimedLivesAfterTheStuckOffer()
+        {
+            // A player of a month: the fourth level-fail row (timed lives) has replaced the others.
+            StartLevel(10, me => me.Registered = System.DateTime.Now.AddDays(-30));
+            RetryFromTheOptions();
+            RetryFromTheOptions();
+            Shooter.Ball_Count = 1;
+            PlayOut();
+            Host.Send("GamePlay/Popup_Ingame_item/Popup_fail/Btn_Close", "ClosePopup");
+            Settle();
+            Host.Wait(2);
+            Host.Send("Popups/Popup_Failed(Clone)001", "Click_Retry");
+            Host.Wait(2);
+            Object.FindObjectsOfType<PopupStuck>().Single(p => p.gameObject.activeInHierarchy).SendMessage("OnClickClose");
+            Host.Wait(1);
+            Assert.Equal(PopupManager.PopupType.AD_DontWorryRainbowPopup, Core.popupManager.currentPopupType);
+            var unlimited = LocalDataManager.Load_LOCAL_INFO().heart_unlimited_time;
+            Host.Send("Popups/Popup_AD_Dontworry_Rainbow(Clone)001", "OnClickShowAD");
+            Settle();
+            Assert.Equal(PopupManager.PopupType.AD_DontWorryRainbowResultPopup, Core.popupManager.currentPopupType);
+            Assert.Equal(3600, LocalDataManager.Load_LOCAL_INFO().heart_unlimited_time - unlimited);
+            Assert.True(Me.AdWatched);
+            Host.Escape();
+            Host.Wait(6);
+            Assert.Equal(GamePlayDatas.STATE_READY, GamePlayDatas.CURRENT_STATE);
+        }
+
+        [Fact]
+        public void AfterAWeekAFirstLostLevelOffersASurpriseGiftOnce()
+        {
+            StartLevel(1, me => me.Registered = System.DateTime.Now.AddDays(-10));
+            PlayOut();
+            Host.Send("GamePlay/Popup_Ingame_item/Popup_fail/Btn_Close", "ClosePopup");
+            Settle();
+            Host.Wait(2);
+            Host.Send("Popups/Popup_Failed(Clone)001", "Click_Retry");
+            Assert.Equal(PopupManager.PopupType.AD_SurpriseFreeGift, Core.popupManager.currentPopupType);
+            int dippers = LocalDataManager.Load_LOCAL_INFO().item_3;
+            Host.Send("Popups/Popup_AD_SurpriseFreeGift(Clone)001", "OnClickShowAD");
+            Host.Wait(4);
+            Settle();
+            Assert.Equal(dippers + 1, LocalDataManager.Load_LOCAL_INFO().item_3);
+            Assert.Equal(PopupManager.PopupType.AD_SurpriseFreeGiftResult, Core.popupManager.currentPopupType);
+            Host.Escape();
+
+            // Lost again: a plain retry.
+            Shooter.Ball_Count = 1;
+            PlayOut();
+            Retry();
+            Assert.Equal(GamePlayDatas.STATE_READY, GamePlayDatas.CURRENT_STATE);
+        }
+
+        [Fact]
+        public void LeavingTheMapForTheTitleAfterThreePlaysFromLevel10AsksToWaitWithAnAdForAToken()
+        {
+            StartLevel(10);
+            for (int play = 0; play < 3; play++)
+                RetryFromTheOptions();
+            Host.Send("GamePlay/Top_UI/Btn_Option", "OnClick");
+            Host.Wait(1);
+            Host.Send("GamePlay/Top_UI/Option_On/btn_Option_Power", "OnClick");
+            Host.Send("Popups/Popup_quit(Clone)001", "OnClickExit");
+            Host.Wait(3);
+            Settle();
+            while (Core.popupManager.currentPopupType != PopupManager.PopupType.None)
+                Host.Escape();
+            Host.Escape();
+            Host.Send("Popups/Popup_quit(Clone)001", "OnClickExit");
+            Assert.Equal(PopupManager.PopupType.AD_WaitDontLeave, Core.popupManager.currentPopupType);
+            int tokens = Me.Ticket;
+            Host.Send("Popups/Popup_AD_WaitDontLeave(Clone)001", "OnClickShowAD");
+            Settle();
+            Assert.Equal(PopupManager.PopupType.AD_WaitDontLeaveResult, Core.popupManager.currentPopupType);
+            Assert.Equal((tokens + 1, tokens + 1), (Me.Ticket, LocalDataManager.Load_USER_INFO().ticket));
+        }
+
+        [Fact]
+        public void AThirdClearInARowFromLevel30BringsTheBonusItemAdBeforeTheNextStartPopup()
+        {
+            StartLevel(33, PastTheGates);
+            // The two clears before this one in the session.
+            ADConditionManager.Instance.nLevelStraitClearCounter = 2;
+            PlayOut();
+            Host.Send("Popups/Popup_Completed(Clone)001/Btn_Ok", "OnClick");
+            Host.Wait(5);
+            Settle();
+            Assert.Equal(PopupManager.PopupType.AD_BonusItem, Core.popupManager.currentPopupType);
+            int tokens = Me.Ticket;
+            Host.Send("Popups/Popup_AD_BonusItem(Clone)001", "OnClickShowAD");
+            Settle();
+            Assert.Equal(PopupManager.PopupType.AD_BonusItemResult, Core.popupManager.currentPopupType);
+            Assert.Equal((tokens + 2, tokens + 2), (Me.Ticket, LocalDataManager.Load_USER_INFO().ticket));
+            Host.Send("Popups/Popup_AD_BonusItem_Result(Clone)001/Btn_Close", "OnClick");
+            Assert.Contains("Popup_Title \"Level 34\"", Host.Show("Popups/Popup_Levelstart(Clone)001"));
+        }
+
+        [Fact]
+        public void AfterTheServersNumberOfPlaysAnInterstitialIsWatchedOnceBeforeTheMap()
+        {
+            StartLevel(2, me =>
+            {
+                me.Registered = System.DateTime.Now.AddDays(-10);
+                Server.Game["interstitial"]["view_count"] = 1;
+            });
+            Facebook.Unity.FB.LoggedEvents.Clear();
+            int shown = IronSource.Agent.ShownCount;
+            PlayOut();
+            Host.Send("Popups/Popup_Completed(Clone)001/Btn_Ok", "OnClick");
+            Host.Wait(3);
+            Settle();
+            Assert.Equal(shown + 1, IronSource.Agent.ShownCount);
+            // Watched through: reported finished, not closed as well.
+            var states = Facebook.Unity.FB.LoggedEvents.Where(e => e.name == "AD_INTERSTITIAL").Select(e => (string)e.parameters["ad_state"]).ToList();
+            Assert.Contains("WATCH_AD_FINISH", states);
+            Assert.DoesNotContain("WATCH_AD_CLOSE", states);
+            Assert.Equal(SceneManager.SceneType.WorldMap, Core.sceneManager.currentSceneType);
         }
     }
 }

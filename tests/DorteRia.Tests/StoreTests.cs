@@ -1,5 +1,10 @@
+using System.IO;
+using System.Linq;
 using Buggle2.GameStart;
 using DorteRia.LocalData;
+using Facebook.Unity;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
@@ -21,9 +26,25 @@ namespace DorteRia.Tests
         /// <summary>The stand-in store's own answer, put back after a test that answers paid.</summary>
         readonly System.Action<string, System.Action<PurchaseEventArgs>, System.Action<PurchaseFailureReason>> declined = Store.Answer;
 
+        readonly string friendsFile = FB.DataFile;
+
+        /// <summary>The Facebook account's data file with 57 more friends (60 in all), in the test's folder.</summary>
+        void SixtyFriends()
+        {
+            var data = JObject.Parse(File.ReadAllText(FB.DataFile));
+            var picture = new JObject { ["data"] = new JObject { ["url"] = new System.Uri(Path.Combine(Path.GetDirectoryName(FB.DataFile), "pictures", "blank.png")).AbsoluteUri } };
+            for (int i = 0; i < 57; i++)
+                ((JArray)data["friends"]).Add(new JObject { ["id"] = (20000000000000L + i).ToString(), ["name"] = "F " + i, ["first_name"] = "F" + i });
+            foreach (var friend in data["friends"])
+                friend["picture"] = picture;
+            FB.DataFile = Path.Combine(DataFolder, "friends.json");
+            File.WriteAllText(FB.DataFile, data.ToString());
+        }
+
         public override void Dispose()
         {
             Store.Answer = declined;
+            FB.DataFile = friendsFile;
             base.Dispose();
         }
 
@@ -113,6 +134,163 @@ namespace DorteRia.Tests
             Assert.Contains(Server.Log, l => l.Contains("m_json_buy_credit"));
             Assert.False(Core.sceneManager.IsLoadingSceneActive());
             Assert.Equal((100, 100), (Honey, Me.Honey));
+        }
+
+        [Theory]
+        [InlineData("WorldMap/TopBar_Root/Btn_Heart_Add", "heart")]
+        [InlineData("WorldMap/TopBar_Root/Btn_Token_Add", "ticket")]
+        public void FriendsAreAskedForLivesOrTokensFiftyARequestAndAnnaFindsItInHerMessages(string button, string gift)
+        {
+            SixtyFriends();
+            StartServer();
+            var anna = new Friend(Server.Url, "10000000000002");
+            EnterWorldMap(facebook: true);
+            Host.Send(button, "OnClick");
+            if (gift == "heart")
+                Host.Send("Popups/Popup_Life_Store(Clone)001/Btn_Ask", "OnClick");
+            string popup = gift == "heart" ? "Popups/Popup_Askforlives_Scrollable(Clone)001" : "Popups/Popup_Askfortokens_Scrollable(Clone)001";
+            Assert.Equal(50, Host.Show(popup).Split("FB_Picture").Length - 1);
+
+            // Scrolled to the end, the last ten come; all sixty are asked in two requests.
+            GameObject.Find(popup + "/content").transform.localPosition = new Vector3(0, 1000, 0);
+            Host.Wait(0.1f);
+            FB.SentRequests.Clear();
+            Host.Send(popup + "/Btn_Send", "OnClick");
+            Settle();
+            Assert.Equal(new[] { 50, 10 }, FB.SentRequests.Select(r => r.Split("-> ")[1].Split(',').Length));
+            Assert.Equal(2, Server.Log.Count(l => l.Contains("m_json_gift_send")));
+            var message = anna.Post("m_json_message.php")["msg"].Single();
+            Assert.Equal(("req", gift, Me.FacebookId), ((string)message["action"], (string)message["type"], (string)message["send_uid"][0]));
+        }
+
+        [Fact]
+        public void InvitingSendsTheFriendsPickedInFacebooksDialogToTheServerAndAGuestIsAskedToSignIn()
+        {
+            EnterWorldMap();
+            Host.Send("WorldMap/Btn_Invite", "OnClick");
+            Assert.Equal(PopupManager.PopupType.Invite_Scrollable, Core.popupManager.currentPopupType);
+            Assert.True(GameObject.Find("Popups/Popup_Invite_Scrollable(Clone)001/Invite_Img").activeSelf);
+            Host.Escape();
+
+            QuitProcess();
+            EnterWorldMap(facebook: true);
+            Host.Send("WorldMap/Btn_Invite", "OnClick");
+            Settle();
+            Assert.Equal(new[] { "AVlzYTkXshgBpxnW1", "AVlzYTkXshgBpxnW2" }, Me.Invited);
+        }
+
+        /// <summary>A player at the level (10 by default), registered that many days ago, signed in on the map; the server's ad settings changed first.</summary>
+        ADConditionManager SignedInAtLevel10(int days, System.Action<JObject> settings = null, int level = 10)
+        {
+            if (Server != null)
+                QuitProcess();
+            EnterWorldMap();
+            (Me.Gid, Me.Registered) = (level, System.DateTime.Now.AddDays(-days));
+            settings?.Invoke(Server.Game);
+            QuitProcess();
+            EnterWorldMap();
+            return ADConditionManager.Instance;
+        }
+
+        [Fact]
+        public void LevelFailAdsNeedThreeFailsOfTheHeadLevelInARowAndLastWhileTheServersCountDoes()
+        {
+            var ads = SignedInAtLevel10(0);
+            ads.UpdateGameResult(false, 10);
+            ads.UpdateGameResult(false, 9);
+            ads.UpdateGameResult(false, 10);
+            Assert.False(ads.CheckCondition(EnumADType.AD_LevelFaild));
+            ads.UpdateGameResult(false, 10);
+            Assert.True(ads.CheckCondition(EnumADType.AD_LevelFaild));
+            for (int shown = 0; shown < 3; shown++)
+                ads.lastPassedEvent.RequestReward(false, 0);
+            Assert.False(ads.CheckCondition(EnumADType.AD_LevelFaild));
+
+            // A clear starts the count again; a week-old player's surprise gift is offered once.
+            ads = SignedInAtLevel10(8);
+            for (int fail = 0; fail < 3; fail++)
+                ads.UpdateGameResult(false, 10);
+            ads.UpdateGameResult(true, 10);
+            ads.UpdateGameResult(false, 11);
+            Assert.False(ads.CheckCondition(EnumADType.AD_LevelFaild));
+            Assert.True(ads.CheckCondition(EnumADType.AD_SurpriseGift));
+            Assert.False(ads.CheckCondition(EnumADType.AD_SurpriseGift));
+        }
+
+        [Fact]
+        public void TimedAdsWaitForTheirCoolTimeAndPayingOrWatchingPlayersGetNoOfferAds()
+        {
+            var ads = SignedInAtLevel10(30, game =>
+            {
+                foreach (var key in new[] { "2", "3", "4", "5" })
+                    (game["ad_reward"][key]["condition"], game["ad_reward"][key]["coolTime"]) = ("time", 3600);
+            });
+            for (int fail = 0; fail < 3; fail++)
+                ads.UpdateGameResult(false, 10);
+            Assert.False(ads.CheckCondition(EnumADType.AD_LevelFaild));
+
+            Me.Paying = true;
+            ads = SignedInAtLevel10(30);
+            ads.UpdateGameResult(false, 10);
+            Assert.False(ads.CheckCondition(EnumADType.AD_SurpriseGift));
+            Me.Paying = false;
+            Me.AdWatched = true;
+            ads = SignedInAtLevel10(30);
+            ads.UpdateGameResult(false, 10);
+            Assert.False(ads.CheckCondition(EnumADType.AD_SurpriseGift));
+        }
+
+        [Fact]
+        public void TheWaitDontLeaveAdNeedsThreePlaysAndFewUnlimitedHeartsAndTheBonusItemThreeClearsFromLevel30()
+        {
+            var ads = SignedInAtLevel10(0);
+            ads.UpdateGameResult(false, 10);
+            ads.UpdateGameResult(false, 10);
+            Assert.False(ads.CheckCondition(EnumADType.AD_Fugitive));
+            ads.UpdateGameResult(false, 10);
+            var local = LocalDataManager.Load_LOCAL_INFO();
+            local.heart_unlimited_time = 601;
+            Assert.False(ads.CheckCondition(EnumADType.AD_Fugitive));
+            local.heart_unlimited_time = 600;
+            Assert.True(ads.CheckCondition(EnumADType.AD_Fugitive));
+            Assert.False(ads.CheckCondition(EnumADType.AD_Fugitive));
+
+            for (int level = 10; level < 13; level++)
+                ads.UpdateGameResult(true, level);
+            Assert.False(ads.CheckCondition(EnumADType.AD_ForceShowUp));
+            ads = SignedInAtLevel10(0, level: 30);
+            for (int level = 30; level < 32; level++)
+                ads.UpdateGameResult(true, level);
+            Assert.False(ads.CheckCondition(EnumADType.AD_ForceShowUp));
+            ads.UpdateGameResult(true, 32);
+            Assert.True(ads.CheckCondition(EnumADType.AD_ForceShowUp));
+            Assert.False(ads.CheckCondition(EnumADType.AD_ForceShowUp));
+        }
+
+        [Fact]
+        public void AnInterstitialComesEveryServersNumberOfPlaysOnlyForAnUnpayingPlayerOfAWeek()
+        {
+            int shown = IronSource.Agent.ShownCount;
+            var ads = SignedInAtLevel10(6);
+            for (int play = 0; play < 3; play++)
+                ads.UpdateGameResult(false, 10);
+            Assert.False(ads.CheckAndShowInterstitialAD(null));
+
+            ads = SignedInAtLevel10(7);
+            bool? watched = null;
+            for (int play = 1; play <= 3; play++)
+            {
+                ads.UpdateGameResult(false, 10);
+                Assert.Equal(play == 3, ads.CheckAndShowInterstitialAD(w => watched = w));
+            }
+            Host.Wait(0.1f);
+            Assert.Equal((true, shown + 1), (watched, IronSource.Agent.ShownCount));
+
+            Me.Paying = true;
+            ads = SignedInAtLevel10(7);
+            for (int play = 0; play < 3; play++)
+                ads.UpdateGameResult(false, 10);
+            Assert.False(ads.CheckAndShowInterstitialAD(null));
         }
     }
 }

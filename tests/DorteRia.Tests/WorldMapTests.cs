@@ -89,6 +89,7 @@ namespace DorteRia.Tests
             Assert.Contains("Popup_Title \"Level 1\"", popups);
             Assert.Contains("Text_ \"Drop Bubbles into the pot\"", popups);
             Assert.Contains("Text_Name \"Anna\"\n        Text_Rank \"1\"\n        Text_Score \"4,200\"", popups);
+            Assert.Contains("FB_Picture", popups);
 
             var local = LocalDataManager.Load_LOCAL_INFO();
             local.SetHeart(0);
@@ -324,17 +325,9 @@ namespace DorteRia.Tests
             string Keys() => LocalDataManager.Load_USER_GAME_ZONE().USER_GAME_ZONE_Dic["1"].key_cnt;
             const string gate = "WorldMap/WorldMapSetter/Stage_1/Gate", unlock = "Popups/Popup_Unlock(Clone)001";
 
-            // The key timer runs out: the server gives a free key and the timer starts again.
-            Me.Zones[1].NextFreeKey = System.DateTime.Now;
-            GameStartDatas.key_process_time = 2;
+            // Asking friends for a key: Anna gets the request and sends one, which the message center takes.
             Host.Send(gate, "OnDown");
             Host.Send(gate, "OnClick");
-            Host.Wait(2.5f);
-            Settle();
-            Assert.Equal("1", Keys());
-            Assert.Contains("keyProcessTime_TextMesh \"00 : 59 : 5", Host.Show(unlock));
-
-            // Asking friends for a key: Anna gets the request and sends one, which the message center takes.
             Host.Send(unlock, "OnClickAskFriends");
             Settle();
             Assert.Contains((Me.FacebookId, "req", "key"), Server.Users.Values.Single(u => u.FacebookId == anna.FacebookId).Inbox);
@@ -343,7 +336,17 @@ namespace DorteRia.Tests
             Settle();
             Core.popupManager.messageCenterPopup_Scrollable.transform.Find("ScrollableArea/content").GetChild(0).Find("Btn_Accept").gameObject.SendMessage("OnClickAccept");
             Settle();
+            Assert.Equal("1", Keys());
+
+            // The key timer runs out: the server gives a free key and the timer starts again.
+            Me.Zones[1].NextFreeKey = System.DateTime.Now;
+            GameStartDatas.key_process_time = 2;
+            Host.Send(gate, "OnDown");
+            Host.Send(gate, "OnClick");
+            Host.Wait(2.5f);
+            Settle();
             Assert.Equal("2", Keys());
+            Assert.Contains("keyProcessTime_TextMesh \"00 : 59 : 5", Host.Show(unlock));
 
             // The last key for 3 tokens opens the gate.
             Host.Send(gate, "OnDown");
@@ -353,6 +356,11 @@ namespace DorteRia.Tests
             Assert.Equal(PopupManager.PopupType.Congratulations, Core.popupManager.currentPopupType);
             Assert.Equal((7, 7), (LocalDataManager.Load_USER_INFO().ticket, Me.Ticket));
             Assert.True(Me.Zones[1].Unlocked);
+
+            // The open gate shows the picture of Anna, who gave its first key.
+            Host.Send("Popups/Popup_Congratulations(Clone)001", "OnClickOK");
+            Host.Wait(3);
+            Assert.Contains("FB_Picture", Host.Show(gate + "/Friendbox/Img_Board"));
         }
     
         [Fact]
