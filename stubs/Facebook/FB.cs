@@ -1,5 +1,6 @@
 // Stand-in for the Facebook Unity SDK (Facebook.Unity): one local account signs in, and the
 // Graph API answers from the local data file friends.json beside this file (copied to the output).
+// As the SDK keeps its session on the device, the sign-in is kept in the data folder until LogOut.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -47,10 +48,10 @@ namespace Facebook.Unity
     public class AccessToken
     {
         public static AccessToken CurrentAccessToken { get; internal set; }
-        public string TokenString { get; internal set; }
-        public string UserId { get; internal set; }
-        public DateTime ExpirationTime { get; internal set; }
-        public IEnumerable<string> Permissions { get; internal set; } = new string[0];
+        [JsonProperty] public string TokenString { get; internal set; }
+        [JsonProperty] public string UserId { get; internal set; }
+        [JsonProperty] public DateTime ExpirationTime { get; internal set; }
+        [JsonProperty] public IEnumerable<string> Permissions { get; internal set; } = new string[0];
     }
 
     public static class FB
@@ -74,9 +75,14 @@ namespace Facebook.Unity
             }
         }
 
+        /// <summary>The session kept on the device: the data folder's file, as its sign-in wrote it.</summary>
+        static string SessionFile => Path.Combine(Application.persistentDataPath, "facebook_session.json");
+
+        /// <summary>Starts with the session an earlier run kept, if any.</summary>
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
         {
             IsInitialized = true;
+            AccessToken.CurrentAccessToken = File.Exists(SessionFile) ? JsonConvert.DeserializeObject<AccessToken>(File.ReadAllText(SessionFile)) : null;
             onInitComplete?.Invoke();
         }
         public static void ActivateApp() { }
@@ -87,10 +93,15 @@ namespace Facebook.Unity
             var me = Data["me"] as JObject ?? new JObject { ["id"] = "10000000000001", ["name"] = "Local Player" };
             var perms = (AccessToken.CurrentAccessToken?.Permissions ?? new string[0]).Union(permissions ?? new string[0]).ToArray();
             AccessToken.CurrentAccessToken = new AccessToken { UserId = (string)me["id"], TokenString = "local-token-" + (string)me["id"], ExpirationTime = DateTime.Now.AddDays(60), Permissions = perms };
+            File.WriteAllText(SessionFile, JsonConvert.SerializeObject(AccessToken.CurrentAccessToken));
             var raw = new JObject { ["access_token"] = AccessToken.CurrentAccessToken.TokenString, ["user_id"] = AccessToken.CurrentAccessToken.UserId, ["permissions"] = string.Join(",", perms) };
             callback?.Invoke(new Result { RawResult = raw.ToString(Formatting.None), AccessToken = AccessToken.CurrentAccessToken });
         }
-        public static void LogOut() { AccessToken.CurrentAccessToken = null; }
+        public static void LogOut()
+        {
+            AccessToken.CurrentAccessToken = null;
+            File.Delete(SessionFile);
+        }
 
         /// <summary>Answers /me, /me/friends, /me/invitable_friends, /me/permissions and /{id}?fields=... from the data file.</summary>
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)

@@ -788,11 +788,17 @@ namespace DorteRia.Tests
             Host.Escape();
             Host.Send("Popups/Popup_quit(Clone)001", "OnClickExit");
             Assert.Equal(PopupManager.PopupType.AD_WaitDontLeave, Core.popupManager.currentPopupType);
-            int tokens = Me.Ticket;
-            Host.Send("Popups/Popup_AD_WaitDontLeave(Clone)001", "OnClickShowAD");
+            WatchTheAd("Popups/Popup_AD_WaitDontLeave(Clone)001", PopupManager.PopupType.AD_WaitDontLeaveResult, 1);
+        }
+
+        /// <summary>Watches the open popup's ad: its result popup follows, with the tokens it gives on both sides.</summary>
+        void WatchTheAd(string popup, PopupManager.PopupType result, int tokens)
+        {
+            int before = Me.Ticket;
+            Host.Send(popup, "OnClickShowAD");
             Settle();
-            Assert.Equal(PopupManager.PopupType.AD_WaitDontLeaveResult, Core.popupManager.currentPopupType);
-            Assert.Equal((tokens + 1, tokens + 1), (Me.Ticket, LocalDataManager.Load_USER_INFO().ticket));
+            Assert.Equal(result, Core.popupManager.currentPopupType);
+            Assert.Equal((before + tokens, before + tokens), (Me.Ticket, LocalDataManager.Load_USER_INFO().ticket));
         }
 
         [Fact]
@@ -806,11 +812,7 @@ namespace DorteRia.Tests
             Host.Wait(5);
             Settle();
             Assert.Equal(PopupManager.PopupType.AD_BonusItem, Core.popupManager.currentPopupType);
-            int tokens = Me.Ticket;
-            Host.Send("Popups/Popup_AD_BonusItem(Clone)001", "OnClickShowAD");
-            Settle();
-            Assert.Equal(PopupManager.PopupType.AD_BonusItemResult, Core.popupManager.currentPopupType);
-            Assert.Equal((tokens + 2, tokens + 2), (Me.Ticket, LocalDataManager.Load_USER_INFO().ticket));
+            WatchTheAd("Popups/Popup_AD_BonusItem(Clone)001", PopupManager.PopupType.AD_BonusItemResult, 2);
             Host.Send("Popups/Popup_AD_BonusItem_Result(Clone)001/Btn_Close", "OnClick");
             Assert.Contains("Popup_Title \"Level 34\"", Host.Show("Popups/Popup_Levelstart(Clone)001"));
         }

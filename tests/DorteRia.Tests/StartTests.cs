@@ -95,5 +95,34 @@ namespace DorteRia.Tests
             Assert.Equal(3, DorteRia.LocalData.LocalDataManager.Load_LOCAL_INFO().heart);
             Assert.InRange(DorteRia.LocalData.LocalDataManager.Load_LOCAL_INFO().heart_process_time, StaticSet.MAX_HEART_PROCESS_TIME / 2 - 5, StaticSet.MAX_HEART_PROCESS_TIME / 2);
         }
+
+        [Fact]
+        public void AFacebookSignInLastsAcrossStartsUntilSignedOut()
+        {
+            const string connect = "Title/Title_Portrait/Object_03/Btn_Connect";
+            PlayFromTitle();
+            QuitProcess();
+            PlayFromTitle(facebook: true);
+            // The player's own tables: two hearts (the guest keeps five).
+            var local = DorteRia.LocalData.LocalDataManager.Load_LOCAL_INFO();
+            local.heart = 2;
+            DorteRia.LocalData.LocalDataManager.Save_LOCAL_INFO(local);
+
+            // The next start finds the session: the title offers to log out and the player's tables are read.
+            void StartsAgainWith(string button, int hearts)
+            {
+                QuitProcess();
+                StartGame();
+                Host.Wait(2);
+                Settle();
+                Assert.Contains(button, Host.Show(connect));
+                Assert.Equal(hearts, DorteRia.LocalData.LocalDataManager.Load_LOCAL_INFO().heart);
+            }
+            StartsAgainWith("title_btn_logout", 2);
+
+            // Signed out, the next start is the guest's.
+            Host.Send(connect, "OnClick");
+            StartsAgainWith("title_btn_connect", 5);
+        }
     }
 }

@@ -46,7 +46,8 @@ namespace DorteRia.Tests
             GameStartDatas.currentWorldMapState = WorldMapState.IDLE;
             GamePlayDatas.currentPlayLevel = 0;
             NetworkManager.Signed_Key = null;
-            Facebook.Unity.FB.LogOut();
+            // The Facebook SDK starts from the session it kept in the data folder.
+            Facebook.Unity.FB.Init();
             new GameObject("LocalDataManager").AddComponent<DorteRia.LocalData.LocalDataManager>().SetLocalUserID();
         }
 
