@@ -31,6 +31,7 @@ namespace DorteRia.Tests
             DataFolder = Path.Combine(Path.GetTempPath(), "dorteria-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(DataFolder);
             EngineHost.Reset();
+            lock (Debug.Messages) Debug.Messages.Clear();
             Application.persistentDataPath = DataFolder;
             NewProcess();
         }
