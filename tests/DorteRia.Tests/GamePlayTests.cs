@@ -10,7 +10,6 @@ namespace DorteRia.Tests
     /// <summary>Levels played through the host's scene: from the world map's level ball to the end popups.</summary>
     public class GamePlayTests : GameTest
     {
-        GameServerStandIn.StandInServer.User Me => Server.Users[LocalDataManager.Load_USER_INFO().uid];
         static GamePlay_ShootManager Shooter => GameObject.Find("GamePlay_ShootManager").GetComponent<GamePlay_ShootManager>();
         static GamePlay_GameClearManager Goal => GameObject.Find("GamePlay_GameClearManager").GetComponent<GamePlay_GameClearManager>();
 
@@ -22,9 +21,7 @@ namespace DorteRia.Tests
             Me.Gid = level;
             prepare?.Invoke(Me);
             QuitProcess();
-            PlayFromTitle();
-            while (Core.popupManager.currentPopupType != PopupManager.PopupType.None)
-                Host.Escape();
+            EnterWorldMap();
             if (pet != EnumPetType.None)
                 LocalDataManager.Save_LOCAL_PET_USE_INDEX((int)pet);
             var ball = Core.sceneManager.worldMap.worldMapSetter.stageList[(level - 1) / 10 + 1].levelBalls[(level - 1) % 10].gameObject;
@@ -378,9 +375,7 @@ namespace DorteRia.Tests
             Host.Send("Popups/Popup_quit(Clone)001", "OnClickCancel");
             Assert.Equal(PopupManager.PopupType.None, Core.popupManager.currentPopupType);
 
-            Host.Send("GamePlay/Top_UI/Btn_Option", "OnClick");
-            Host.Wait(1);
-            Host.Send("GamePlay/Top_UI/Option_On/btn_Option_Power", "OnClick");
+            QuitPopupFromTheOptions();
             Assert.Contains("contentsText", Host.Show("Popups/Popup_quit(Clone)001"));
             Host.Send("Popups/Popup_quit(Clone)001", "OnClickExit");
             Host.Wait(3);
@@ -705,12 +700,18 @@ namespace DorteRia.Tests
             Assert.True(uncovered);
         }
 
-        /// <summary>Retries the level from the options' quit popup: the play counts as lost.</summary>
-        void RetryFromTheOptions()
+        /// <summary>The options' power button: the quit popup.</summary>
+        void QuitPopupFromTheOptions()
         {
             Host.Send("GamePlay/Top_UI/Btn_Option", "OnClick");
             Host.Wait(1);
             Host.Send("GamePlay/Top_UI/Option_On/btn_Option_Power", "OnClick");
+        }
+
+        /// <summary>Retries the level from the options' quit popup: the play counts as lost.</summary>
+        void RetryFromTheOptions()
+        {
+            QuitPopupFromTheOptions();
             Host.Send("Popups/Popup_quit(Clone)001", "OnClickCancelRetry");
             Host.Wait(2);
             for (int wait = 0; wait < 20 && GamePlayDatas.CURRENT_STATE != GamePlayDatas.STATE_READY; wait++)
@@ -727,11 +728,7 @@ namespace DorteRia.Tests
             RetryFromTheOptions();
             Shooter.Ball_Count = 1;
             PlayOut();
-            Host.Send("GamePlay/Popup_Ingame_item/Popup_fail/Btn_Close", "ClosePopup");
-            Settle();
-            Host.Wait(2);
-            Host.Send("Popups/Popup_Failed(Clone)001", "Click_Retry");
-            Host.Wait(2);
+            Retry();
             Object.FindObjectsOfType<PopupStuck>().Single(p => p.gameObject.activeInHierarchy).SendMessage("OnClickClose");
             Host.Wait(1);
             Assert.Equal(PopupManager.PopupType.AD_DontWorryRainbowPopup, Core.popupManager.currentPopupType);
@@ -751,10 +748,7 @@ namespace DorteRia.Tests
         {
             StartLevel(1, me => me.Registered = System.DateTime.Now.AddDays(-10));
             PlayOut();
-            Host.Send("GamePlay/Popup_Ingame_item/Popup_fail/Btn_Close", "ClosePopup");
-            Settle();
-            Host.Wait(2);
-            Host.Send("Popups/Popup_Failed(Clone)001", "Click_Retry");
+            Retry();
             Assert.Equal(PopupManager.PopupType.AD_SurpriseFreeGift, Core.popupManager.currentPopupType);
             int dippers = LocalDataManager.Load_LOCAL_INFO().item_3;
             Host.Send("Popups/Popup_AD_SurpriseFreeGift(Clone)001", "OnClickShowAD");
@@ -777,9 +771,7 @@ namespace DorteRia.Tests
             StartLevel(10);
             for (int play = 0; play < 3; play++)
                 RetryFromTheOptions();
-            Host.Send("GamePlay/Top_UI/Btn_Option", "OnClick");
-            Host.Wait(1);
-            Host.Send("GamePlay/Top_UI/Option_On/btn_Option_Power", "OnClick");
+            QuitPopupFromTheOptions();
             Host.Send("Popups/Popup_quit(Clone)001", "OnClickExit");
             Host.Wait(3);
             Settle();

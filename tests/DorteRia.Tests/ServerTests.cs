@@ -27,9 +27,7 @@ namespace DorteRia.Tests
             Settle();
         }
 
-        static int Honey => int.Parse(LocalDataManager.Load_USER_INFO().fb_credit);
         static int Tokens => LocalDataManager.Load_USER_INFO().ticket;
-        GameServerStandIn.StandInServer.User Me => Server.Users[LocalDataManager.Load_USER_INFO().uid];
 
         [Fact]
         public void SigningInFillsTheLocalTablesAndASecondStartAsksOnlyForWhatChanged()

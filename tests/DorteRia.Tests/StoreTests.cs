@@ -13,16 +13,6 @@ namespace DorteRia.Tests
     /// <summary>Purchases, ads and Facebook requests from the world map, through the host's scene.</summary>
     public class StoreTests : GameTest
     {
-        static int Honey => int.Parse(LocalDataManager.Load_USER_INFO().fb_credit);
-        GameServerStandIn.StandInServer.User Me => Server.Users[LocalDataManager.Load_USER_INFO().uid];
-
-        void EnterWorldMap(bool facebook = false)
-        {
-            PlayFromTitle(facebook);
-            while (Core.popupManager.currentPopupType != PopupManager.PopupType.None)
-                Host.Escape();
-        }
-
         /// <summary>The stand-in store's own answer, put back after a test that answers paid.</summary>
         readonly System.Action<string, System.Action<PurchaseEventArgs>, System.Action<PurchaseFailureReason>> declined = Store.Answer;
 
@@ -179,8 +169,8 @@ namespace DorteRia.Tests
             Assert.Equal(new[] { "AVlzYTkXshgBpxnW1", "AVlzYTkXshgBpxnW2" }, Me.Invited);
         }
 
-        /// <summary>A player at the level (10 by default), registered that many days ago, signed in on the map; the server's ad settings changed first.</summary>
-        ADConditionManager SignedInAtLevel10(int days, System.Action<JObject> settings = null, int level = 10)
+        /// <summary>A player at the level, registered that many days ago, signed in on the map; the server's ad settings changed first.</summary>
+        ADConditionManager SignedInAtLevel(int level, int days, System.Action<JObject> settings = null)
         {
             if (Server != null)
                 QuitProcess();
@@ -195,7 +185,7 @@ namespace DorteRia.Tests
         [Fact]
         public void LevelFailAdsNeedThreeFailsOfTheHeadLevelInARowAndLastWhileTheServersCountDoes()
         {
-            var ads = SignedInAtLevel10(0);
+            var ads = SignedInAtLevel(10, 0);
             ads.UpdateGameResult(false, 10);
             ads.UpdateGameResult(false, 9);
             ads.UpdateGameResult(false, 10);
@@ -207,7 +197,7 @@ namespace DorteRia.Tests
             Assert.False(ads.CheckCondition(EnumADType.AD_LevelFaild));
 
             // A clear starts the count again; a week-old player's surprise gift is offered once.
-            ads = SignedInAtLevel10(8);
+            ads = SignedInAtLevel(10, 8);
             for (int fail = 0; fail < 3; fail++)
                 ads.UpdateGameResult(false, 10);
             ads.UpdateGameResult(true, 10);
@@ -220,7 +210,7 @@ namespace DorteRia.Tests
         [Fact]
         public void TimedAdsWaitForTheirCoolTimeAndPayingOrWatchingPlayersGetNoOfferAds()
         {
-            var ads = SignedInAtLevel10(30, game =>
+            var ads = SignedInAtLevel(10, 30, game =>
             {
                 foreach (var key in new[] { "2", "3", "4", "5" })
                     (game["ad_reward"][key]["condition"], game["ad_reward"][key]["coolTime"]) = ("time", 3600);
@@ -230,12 +220,12 @@ namespace DorteRia.Tests
             Assert.False(ads.CheckCondition(EnumADType.AD_LevelFaild));
 
             Me.Paying = true;
-            ads = SignedInAtLevel10(30);
+            ads = SignedInAtLevel(10, 30);
             ads.UpdateGameResult(false, 10);
             Assert.False(ads.CheckCondition(EnumADType.AD_SurpriseGift));
             Me.Paying = false;
             Me.AdWatched = true;
-            ads = SignedInAtLevel10(30);
+            ads = SignedInAtLevel(10, 30);
             ads.UpdateGameResult(false, 10);
             Assert.False(ads.CheckCondition(EnumADType.AD_SurpriseGift));
         }
@@ -243,7 +233,7 @@ namespace DorteRia.Tests
         [Fact]
         public void TheWaitDontLeaveAdNeedsThreePlaysAndFewUnlimitedHeartsAndTheBonusItemThreeClearsFromLevel30()
         {
-            var ads = SignedInAtLevel10(0);
+            var ads = SignedInAtLevel(10, 0);
             ads.UpdateGameResult(false, 10);
             ads.UpdateGameResult(false, 10);
             Assert.False(ads.CheckCondition(EnumADType.AD_Fugitive));
@@ -258,7 +248,7 @@ namespace DorteRia.Tests
             for (int level = 10; level < 13; level++)
                 ads.UpdateGameResult(true, level);
             Assert.False(ads.CheckCondition(EnumADType.AD_ForceShowUp));
-            ads = SignedInAtLevel10(0, level: 30);
+            ads = SignedInAtLevel(30, 0);
             for (int level = 30; level < 32; level++)
                 ads.UpdateGameResult(true, level);
             Assert.False(ads.CheckCondition(EnumADType.AD_ForceShowUp));
@@ -271,12 +261,12 @@ namespace DorteRia.Tests
         public void AnInterstitialComesEveryServersNumberOfPlaysOnlyForAnUnpayingPlayerOfAWeek()
         {
             int shown = IronSource.Agent.ShownCount;
-            var ads = SignedInAtLevel10(6);
+            var ads = SignedInAtLevel(10, 6);
             for (int play = 0; play < 3; play++)
                 ads.UpdateGameResult(false, 10);
             Assert.False(ads.CheckAndShowInterstitialAD(null));
 
-            ads = SignedInAtLevel10(7);
+            ads = SignedInAtLevel(10, 7);
             bool? watched = null;
             for (int play = 1; play <= 3; play++)
             {
@@ -287,7 +277,7 @@ namespace DorteRia.Tests
             Assert.Equal((true, shown + 1), (watched, IronSource.Agent.ShownCount));
 
             Me.Paying = true;
-            ads = SignedInAtLevel10(7);
+            ads = SignedInAtLevel(10, 7);
             for (int play = 0; play < 3; play++)
                 ads.UpdateGameResult(false, 10);
             Assert.False(ads.CheckAndShowInterstitialAD(null));

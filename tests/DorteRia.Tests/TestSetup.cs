@@ -99,6 +99,19 @@ namespace DorteRia.Tests
             Settle();
         }
 
+        /// <summary>This player's honey as the game holds it.</summary>
+        protected static int Honey => int.Parse(DorteRia.LocalData.LocalDataManager.Load_USER_INFO().fb_credit);
+        /// <summary>This player as the server keeps it.</summary>
+        protected StandInServer.User Me => Server.Users[DorteRia.LocalData.LocalDataManager.Load_USER_INFO().uid];
+
+        /// <summary>Plays from the title and closes the start-up popups.</summary>
+        protected void EnterWorldMap(bool facebook = false)
+        {
+            PlayFromTitle(facebook);
+            while (Core.popupManager.currentPopupType != PopupManager.PopupType.None)
+                Host.Escape();
+        }
+
         /// <summary>The player quits; the next start runs as a new process on the same data folder.</summary>
         protected void QuitProcess()
         {

@@ -9,8 +9,6 @@ namespace DorteRia.Tests
     /// <summary>The world map through the host's scene: from the title's Play button on.</summary>
     public class WorldMapTests : GameTest
     {
-        static int Honey => int.Parse(LocalDataManager.Load_USER_INFO().fb_credit);
-        GameServerStandIn.StandInServer.User Me => Server.Users[LocalDataManager.Load_USER_INFO().uid];
 
         /// <summary>The player quits, starts the game again on the same data and plays from the title.</summary>
         void Restart()
@@ -19,13 +17,6 @@ namespace DorteRia.Tests
             PlayFromTitle();
         }
 
-        /// <summary>Plays from the title and closes the start-up popups.</summary>
-        void EnterWorldMap(bool facebook = false)
-        {
-            PlayFromTitle(facebook);
-            while (Core.popupManager.currentPopupType != PopupManager.PopupType.None)
-                Host.Escape();
-        }
 
         [Fact]
         public void PlayOnTheTitleSignsInOnTheMapAndQueuesTheStartUpPopups()
