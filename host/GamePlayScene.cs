@@ -24,7 +24,16 @@ namespace DorteRia.Host
                 typeof(GamePlay_ComboManager), typeof(GamePlay_EffectManager), typeof(GamePlay_SameBubbleFinder), typeof(SpringPhysicsManager) })
                 Make("GamePlay/" + manager.Name, manager);
             Make("GamePlay/GameScale", typeof(GameScale));
-            Make("GamePlay/Popup_GameMode", typeof(InGame_PopupManager));
+            // The level's intro: one panel a mode, with its text, shown only when the code turns it on.
+            var intro = Make("GamePlay/Popup_GameMode", typeof(InGame_PopupManager)).GetComponent<InGame_PopupManager>();
+            foreach (var mode in new[] { "PlugMode", "CollectMode", "EndlessMode", "BossMode", "HoneyChipMode" })
+            {
+                typeof(InGame_PopupManager).GetField("Popup_" + mode).SetValue(intro, Inactive(Make("GamePlay/Popup_GameMode/Popup_" + mode)));
+                typeof(InGame_PopupManager).GetField(mode + "_Text").SetValue(intro, Make("GamePlay/Popup_GameMode/Popup_" + mode + "/" + mode + "_Text", typeof(tk2dTextMesh)).GetComponent<tk2dTextMesh>());
+                typeof(InGame_PopupManager).GetField(mode + "_Anim").SetValue(intro, Make("GamePlay/Popup_GameMode/Popup_" + mode + "/" + mode + "_Anim"));
+            }
+            intro.Popup_BG = Inactive(Make("GamePlay/Popup_GameMode/Popup_BG")).transform;
+            intro.Black_BG = Inactive(Make("GamePlay/Popup_GameMode/Black_BG"));
             Make("GamePlay/GamePlay_UIEffectManager", typeof(WorldMapEffectManager));
             foreach (var anim in System.Enum.GetNames(typeof(Andrew.Andrew_AnimType)))
                 Make("GamePlay/Andrew_Set/" + anim, typeof(tk2dSprite));
@@ -60,14 +69,28 @@ namespace DorteRia.Host
 
             Make("GamePlay/Canon_Top/Canon_Gun");
             var option = Button("GamePlay/Top_UI/Btn_Option", typeof(Btn_Option)).GetComponent<Btn_Option>();
+            // In the top right corner, right of the board's bubbles.
+            option.transform.localPosition = new Vector3(3.05f, 5.5f, 0);
+            option.GetComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 1);
             main.Option_Port = option;
             // In play the option fan keeps the references its prefab held (the world map's finds its own).
             foreach (var field in typeof(Btn_Option).GetFields())
                 if (field.FieldType == typeof(GameObject))
                     field.SetValue(option, Make("GamePlay/Top_UI/Option_On/" + field.Name));
-            Wire(Make("GamePlay/Top_UI/Option_On/btn_Option_Bgm", typeof(Btn_Option_Bgm), typeof(BoxCollider)), null).GetComponent<Btn_Option_Bgm>().btn_Option_Bgm_Off = option.btn_Option_Bgm_Off;
-            Wire(Make("GamePlay/Top_UI/Option_On/btn_Option_Sound", typeof(Btn_Option_Sound), typeof(BoxCollider)), null).GetComponent<Btn_Option_Sound>().btn_Option_Sound_Off = option.btn_Option_Sound_Off;
-            Wire(Make("GamePlay/Top_UI/Option_On/btn_Option_Power", typeof(Btn_Option_Power), typeof(BoxCollider)), null);
+            // Closed, the buttons sit behind the option button; open, they fan out below it.
+            string[] fan = { "Bgm", "Sound", "Power", "Notice" };
+            for (int i = 0; i < fan.Length; i++)
+            {
+                Make("GamePlay/Top_UI/Option_On/hidePointForBtn_Option_" + fan[i]).transform.localPosition = new Vector3(3.05f, 5.5f, 1);
+                Make("GamePlay/Top_UI/Option_On/showPointForBtn_Option_" + fan[i]).transform.localPosition = new Vector3(3.05f, 5.05f - 0.4f * i, 0);
+                var button = Make("GamePlay/Top_UI/Option_On/btn_Option_" + fan[i], typeof(BoxCollider));
+                button.transform.localPosition = new Vector3(3.05f, 5.5f, 1);
+                button.GetComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 1);
+            }
+            Wire(Make("GamePlay/Top_UI/Option_On/btn_Option_Bgm", typeof(Btn_Option_Bgm)), null).GetComponent<Btn_Option_Bgm>().btn_Option_Bgm_Off = option.btn_Option_Bgm_Off;
+            Wire(Make("GamePlay/Top_UI/Option_On/btn_Option_Sound", typeof(Btn_Option_Sound)), null).GetComponent<Btn_Option_Sound>().btn_Option_Sound_Off = option.btn_Option_Sound_Off;
+            // In play the power button asks to quit the level.
+            Wire(Make("GamePlay/Top_UI/Option_On/btn_Option_Power"), option.gameObject, click: "GameOff");
             GameObject.Find("GamePlay_GameClearManager").GetComponent<GamePlay_GameClearManager>().btn_Option_Port = option;
             var itemPopup = Make("GamePlay/Popup_Ingame_item", typeof(InGame_PopupItem)).GetComponent<InGame_PopupItem>();
             foreach (var (field, name) in new[] { ("item_Rainbow", "Popup_Ingame_item_01"), ("item_LongGuide", "Popup_Ingame_item_02"), ("item_Hammer", "Popup_Ingame_item_03"),

@@ -48,7 +48,7 @@ namespace DorteRia.Host
             script.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(script, value);
 
         /// <summary>A tk2dUIItem's messages: what the prefab named for down, click and release.</summary>
-        static GameObject Wire(GameObject go, GameObject target, string down = "", string click = "OnClick", string release = "")
+        internal static GameObject Wire(GameObject go, GameObject target, string down = "", string click = "OnClick", string release = "")
         {
             var item = go.GetComponent<tk2dUIItem>() ?? go.AddComponent<tk2dUIItem>();
             item.sendMessageTarget = target ?? go;
@@ -178,7 +178,11 @@ namespace DorteRia.Host
             var orientation = Make("OrientationManager", typeof(OrientationManager)).GetComponent<OrientationManager>();
             orientation.camera2D = camera2d.GetComponent<tk2dCamera>();
             Make("PopupManager", typeof(PopupManager));
-            Inactive(Make("Popups/Img_Popup_Blind", typeof(tk2dSprite)));
+            // Popups lie in front of the HUD; the blind behind them takes the taps on what lies under a popup.
+            Make("Popups").transform.localPosition = new Vector3(0, 0, -10);
+            var blind = Inactive(Make("Popups/Img_Popup_Blind", typeof(tk2dSprite), typeof(BoxCollider)));
+            blind.transform.localPosition = new Vector3(0, 0, 1);
+            blind.GetComponent<BoxCollider>().size = new Vector3(20, 20, 1);
             Inactive(Make("LoadingCircleClip", typeof(LoadingCircleClip), typeof(tk2dCameraAnchor)));
 
             Make("Title", typeof(Title));

@@ -1162,7 +1162,7 @@ public class Bubble : MonoBehaviour {
 		} 
 		if(gamePlay_DestroyBubble.ChangeFloatingBubbles()) {
 		}
-		if(gamePlay_ShootManager.Ball_Count + gamePlay_ShootManager.Ball_Count_Kathy > 0 && GamePlayDatas.GameMode == GamePlayDatas.GameMode_Endless) {
+		if(gamePlay_ShootManager.Ball_Count + gamePlay_ShootManager.Ball_Count_Kathy > 0) {
 			gamePlay_ShootManager.MoveToShootPoint();
 		}
 

@@ -1272,7 +1272,7 @@ public class GamePlay_DestroyBubble : MonoBehaviour
 
     public void Clean_Obstacle()
     {
-        for (int i = 0; i < Obstacle_Set.transform.childCount; i++)
+        for (int i = Obstacle_Set.transform.childCount - 1; i >= 0; i--)
         {
             if (PoolManager.Pools["PoolManager"].IsSpawned(Obstacle_Set.transform.GetChild(i)))
             {

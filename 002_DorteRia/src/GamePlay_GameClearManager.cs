@@ -806,6 +806,17 @@ public class GamePlay_GameClearManager : MonoBehaviour
 
 		if(GamePlayDatas.GameMode == GamePlayDatas.GameMode_Boss)
 		{
+			if(GamePlayDatas.DestroyBubble_Count > 0)
+			{
+				return;
+			}
+
+			if(BeforeCollect_Count <= 0 && gamePlay_ScoreManager.Current_Score < gamePlay_ScoreManager.score_A)
+			{
+				StartCoroutine("BossModeGameOverCheck_Delay");
+				return;
+			}
+
 			if(BeforeCollect_Count <= 0 && gamePlay_ScoreManager.Current_Score >= gamePlay_ScoreManager.score_A)
 			{
 

@@ -76,7 +76,9 @@ public class tk2dUICamera : MonoBehaviour
         {
             if (!uiCamera.isActiveAndEnabled) continue;
             RaycastHit hit;
-            if (Physics.Raycast(uiCamera.GetComponent<Camera>().ScreenPointToRay(screenPoint), out hit))
+            // The camera sees from in front of the whole scene: the item nearest to it wins.
+            var ray = uiCamera.GetComponent<Camera>().ScreenPointToRay(screenPoint);
+            if (Physics.Raycast(ray.origin - ray.direction * 1000, ray.direction, out hit))
                 return hit.collider.GetComponent<tk2dUIItem>();
         }
         return null;

@@ -29,9 +29,18 @@ namespace DorteRia.Tests
             ball.SendMessage("OnClick");
             Settle();
             Host.Send("Popups/Popup_Levelstart(Clone)001/Btn_Play", "OnClick");
-            Host.Wait(4);
+            intro = null;
+            for (int frame = 0; frame < 16; frame++)
+            {
+                Host.Wait(0.25f);
+                if (Host.Show("GamePlay/Popup_GameMode") is string shown && shown.Contains("Mode_Text"))
+                    intro = shown;
+            }
             Settle();
         }
+
+        /// <summary>What the level's intro showed.</summary>
+        string intro;
 
         /// <summary>What PlayOut saw: the most extra shots Kathy held, and the kinds of ready bubble.</summary>
         int mostPetShots;
@@ -301,6 +310,9 @@ namespace DorteRia.Tests
                 Assert.True(bug == "Larva" ? cocoon : EngineHost.AllObjects().Any(go => go.name.StartsWith("Obstacle_" + bug + "(Clone)")), bug);
             Assert.Contains(GamePlayDatas.CURRENT_STATE, new[] { GamePlayDatas.STATE_SUCCESS, GamePlayDatas.STATE_FAILED });
             lock (Debug.Messages) Assert.DoesNotContain(Debug.Messages, m => m.StartsWith("Exception"));
+            // A clear takes every bug off the board, so none is left for the next level.
+            if (GamePlayDatas.CURRENT_STATE == GamePlayDatas.STATE_SUCCESS)
+                Assert.DoesNotContain("(Clone)", Host.Show("GamePlay/Obstacle_Set"));
         }
 
         [Fact]
@@ -363,12 +375,17 @@ namespace DorteRia.Tests
         public void TheReadyBubblesSwapAndTheBackKeyOrTheOptionsLeaveTheLevelForTheMap()
         {
             StartLevel(1);
-            Assert.Contains("EndlessMode_Text \"Drop Bubbles into the pot\"", Host.Show("GamePlay/Popup_GameMode"));
+            Assert.Contains("EndlessMode_Text \"Drop Bubbles into the pot\"", intro);
             var (ready, next) = (Shooter.mReadyBubble, Shooter.mChangeBubble);
             Shooter.Changing_Bubble_Down();
             Shooter.Changing_Bubble_Up();
             Host.Wait(1);
             Assert.Equal((next, ready), (Shooter.mReadyBubble, Shooter.mChangeBubble));
+            // A tap in the middle of the screen shoots (the closed option fan lies behind its button).
+            int balls = Shooter.Ball_Count;
+            Host.Tap(320, 568);
+            Host.Wait(2);
+            Assert.Equal(balls - 1, Shooter.Ball_Count);
 
             Host.Escape();
             Assert.Equal(PopupManager.PopupType.Quit, Core.popupManager.currentPopupType);
@@ -376,7 +393,7 @@ namespace DorteRia.Tests
             Assert.Equal(PopupManager.PopupType.None, Core.popupManager.currentPopupType);
 
             QuitPopupFromTheOptions();
-            Assert.Contains("contentsText", Host.Show("Popups/Popup_quit(Clone)001"));
+            Assert.Contains("titleText \"Quit Level?\"", Host.Show("Popups/Popup_quit(Clone)001"));
             Host.Send("Popups/Popup_quit(Clone)001", "OnClickExit");
             Host.Wait(3);
             Settle();
@@ -465,6 +482,12 @@ namespace DorteRia.Tests
             Host.Wait(3);
             Assert.True(BoardCount() < board - 2);
             Assert.Equal(0, LocalDataManager.Load_LOCAL_INFO().item_5);
+            // The next bubble comes to the cannon, and the next tap shoots it.
+            Assert.Equal("Shoot_StartPos", Shooter.mReadyBubble.transform.parent.name);
+            int balls = Shooter.Ball_Count;
+            TapAt(Aim());
+            Host.Wait(3);
+            Assert.Equal(balls - 1, Shooter.Ball_Count);
         }
     
         [Fact]
@@ -524,7 +547,8 @@ namespace DorteRia.Tests
         {
             // Shots elsewhere leave the honeycombs up when the moves run out: the +5 offer.
             StartLevel(4);
-            Assert.Contains("BossMode_Text \"Drop the honeycombs\"", Host.Show("GamePlay/Popup_GameMode"));
+            Assert.Contains("BossMode_Text \"Drop the honeycombs\"", intro);
+            Assert.DoesNotContain("EndlessMode", intro);
             var goal = Goal;
             Assert.Equal(2, goal.Collect_Count);
             PlayOut();
@@ -532,8 +556,11 @@ namespace DorteRia.Tests
             Assert.Equal(GamePlayDatas.STATE_FAILED, GamePlayDatas.CURRENT_STATE);
             Assert.Contains("Popup_fail", Host.Show("GamePlay/Popup_Ingame_item"));
 
+            // These shots drop both honeycombs with 1,300 points, under the first star (1,400); the bubbles
+            // falling with them bring 1,900: the verdict waits for them.
             QuitProcess();
             StartLevel(4);
+            Random.InitState(1);
             PlayOut(aim: UnderAHoneycomb);
             Assert.Equal(0, Goal.Collect_Count);
             Assert.Equal(PopupManager.PopupType.Completed, Core.popupManager.currentPopupType);
@@ -546,7 +573,7 @@ namespace DorteRia.Tests
             Assert.Contains("Tutorial_5", Host.Show("PoolManager/Tutorial_Set(Clone)001"));
             var goal = Goal;
             Assert.Equal(1, goal.Collect_Count);
-            Assert.Contains("HoneyChipMode_Text \"Hit the honeychips\"", Host.Show("GamePlay/Popup_GameMode"));
+            Assert.Contains("HoneyChipMode_Text \"Hit the honeychips\"", intro);
             PlayOut();
             Assert.Equal(0, goal.Collect_Count);
             Assert.Equal(PopupManager.PopupType.Completed, Core.popupManager.currentPopupType);
@@ -700,12 +727,12 @@ namespace DorteRia.Tests
             Assert.True(uncovered);
         }
 
-        /// <summary>The options' power button: the quit popup.</summary>
+        /// <summary>The options' power button, tapped where the open fan shows it: the quit popup.</summary>
         void QuitPopupFromTheOptions()
         {
-            Host.Send("GamePlay/Top_UI/Btn_Option", "OnClick");
+            TapAt(GameObject.Find("GamePlay/Top_UI/Btn_Option").transform.position);
             Host.Wait(1);
-            Host.Send("GamePlay/Top_UI/Option_On/btn_Option_Power", "OnClick");
+            TapAt(GameObject.Find("GamePlay/Top_UI/Option_On/btn_Option_Power").transform.position);
         }
 
         /// <summary>Retries the level from the options' quit popup: the play counts as lost.</summary>
@@ -736,7 +763,8 @@ namespace DorteRia.Tests
             Host.Send("Popups/Popup_AD_Dontworry_Rainbow(Clone)001", "OnClickShowAD");
             Settle();
             Assert.Equal(PopupManager.PopupType.AD_DontWorryRainbowResultPopup, Core.popupManager.currentPopupType);
-            Assert.Equal(3600, LocalDataManager.Load_LOCAL_INFO().heart_unlimited_time - unlimited);
+            // An hour of unlimited hearts (their timer may tick once meanwhile).
+            Assert.InRange(LocalDataManager.Load_LOCAL_INFO().heart_unlimited_time - unlimited, 3599, 3600);
             Assert.True(Me.AdWatched);
             Host.Escape();
             Host.Wait(6);

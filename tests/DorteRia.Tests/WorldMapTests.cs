@@ -33,6 +33,9 @@ namespace DorteRia.Tests
 
             // The queue: the daily bonus, then the notices, then nothing.
             Assert.Equal(PopupManager.PopupType.DailyBonus, Core.popupManager.currentPopupType);
+            // The popup's blind takes a tap meant for the HUD under it (here the hearts' button).
+            Host.Tap(320, 568);
+            Assert.Equal(PopupManager.PopupType.DailyBonus, Core.popupManager.currentPopupType);
             Host.Escape();
             Assert.Equal(PopupManager.PopupType.NoticeWindow, Core.popupManager.currentPopupType);
             Host.Escape();
