@@ -58,6 +58,7 @@ namespace DorteRia.Host
             shoot.ShootReadyPos_Transform = ready.transform;
             shoot.Rotation_Pos = Make("GamePlay/Rotation_Pos").transform;
             shoot.Ball_Count_Text = Make("GamePlay/Canon_Top/Ball_Count_Text", typeof(tk2dTextMesh)).GetComponent<tk2dTextMesh>();
+            shoot.Ball_Count_Kathy_Text = Make("GamePlay/Canon_Top/Ball_Count_Kathy_Text", typeof(tk2dTextMesh)).GetComponent<tk2dTextMesh>();
             // The swap button under the next bubble (the flybug sits on it).
             Wire(Make("GamePlay/Translate_Bubble", typeof(BoxCollider)), shoot.gameObject, down: "Changing_Bubble_Down", click: "", release: "Changing_Bubble_Up")
                 .transform.localPosition = new Vector3(-1.0f, -4.5f, 0);

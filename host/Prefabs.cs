@@ -128,7 +128,15 @@ namespace DorteRia.Host
             Add(eventPool, "Eff_World_Particle");
             RegisterGamePlay(pool, eventPool);
             var pets = pool.prefabs["Popup_Buggle_Friends"].GetComponent<PopupBuggleFriends>();
-            pets.box_BuggleFriend_Prefab = Prefab("box_BuggleFriend_Prefab", typeof(PetBuyButton));
+            var petBox = pets.box_BuggleFriend_Prefab = Prefab("box_BuggleFriend_Prefab", typeof(PetBuyButton));
+            // Each pet's box: its buttons, in places of their own, tell the box's PetBuyButton.
+            foreach (var (button, click, x, y) in new[] { ("Friend_info/Upgrade/Btn_Honey", "OnClickUseHoney", -0.45f, -2.3f), ("Friend_info/Upgrade/Btn_Token", "OnClickUseToken", 0.45f, -2.3f),
+                ("Friend_info/Upgrade/Btn_Free", "OnClickFree", 0f, -2.3f), ("Use", "OnClickCheckBox", 0f, -1.6f) })
+            {
+                var go = GameScene.Wire(petBox.transform.Find(button).gameObject, petBox, click: click);
+                go.transform.localPosition = new Vector3(x, y, -1);
+                go.AddComponent<BoxCollider>().size = new Vector3(0.8f, 0.5f, 1);
+            }
             pets.buggleFriends_Prefabs = new[] { Prefab("Kathy"), Prefab("Oscar"), Prefab("Sophia") };
             var daily = pool.prefabs["Popup_Daily_Bonus"].GetComponent<Popup_DailyBonus>();
             GameObject[] Slots(string part) => Enumerable.Range(1, 6).Select(i => daily.transform.Find("Slot_" + i + part).gameObject).ToArray();

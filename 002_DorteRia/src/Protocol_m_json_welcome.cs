@@ -55,6 +55,7 @@ public class Protocol_m_json_welcome : MonoBehaviour
         if( StaticSet.IS_LOG_PROTOCOL )  
             Debug.Log ("Protocol_m_json_welcome / Response() / resData // " + resData);
         NET_Result info = JsonReader.Deserialize<NET_Result>(resData);                
+        Core.sceneManager.HideLoadingScene();
         if( !info.IsOk() ) 
             return;
 

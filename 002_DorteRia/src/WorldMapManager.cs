@@ -220,10 +220,13 @@ public class WorldMapManager : MonoBehaviour
     /// </summary>
     public bool CheckStageGateKeyCheck()
     {
-        USER_GAME_ZONE_ITEM zone = HeadmostGateZone(LocalDataManager.Load_USER_GAME_ZONE());
+        USER_GAME_ZONE zones = LocalDataManager.Load_USER_GAME_ZONE();
+        USER_GAME_ZONE_ITEM zone = HeadmostGateZone(zones);
         if (!GameUtilsForWorldMap.CheckIsOnGate() || zone == null)
         {
-            GameStartDatas.stage_unlock = "1";
+            // Off the gate the headmost zone keeps its own state (it is saved back into that zone).
+            USER_GAME_ZONE_ITEM own;
+            GameStartDatas.stage_unlock = zones.USER_GAME_ZONE_Dic.TryGetValue(GameUtilsForWorldMap.GetHeadmostStage().ToString(), out own) ? own.stage_unlock : "1";
             return true;
         }
         GameStartDatas.stage_unlock = zone.stage_unlock;

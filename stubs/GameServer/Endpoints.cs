@@ -274,7 +274,8 @@ namespace GameServerStandIn
             var friendIds = Field(form, "app_users").Split(',', StringSplitOptions.RemoveEmptyEntries);
             var friends = users.Values.Where(u => u.FacebookId != null && friendIds.Contains(u.FacebookId));
             foreach (var zone in user.Zones.Values) GiveFreeKeys(zone);
-            ZoneOf(user, 1);
+            // Every gate the player has reached (the first from the start).
+            for (int zid = 1; zid <= Math.Max(1, (user.Gid - 1) / 10); zid++) ZoneOf(user, zid);
             var shop = (JArray)game["token_shop"].DeepClone();
             var deal = (JObject)shop[0];
             deal["purchase_left_time"] = Math.Max(0, (long)(user.DailyDealAt - DateTime.Now).TotalSeconds);
@@ -344,7 +345,7 @@ namespace GameServerStandIn
                     user.Games[gid] = (Math.Max(old.best, score), Math.Max(old.stars, stars));
                     user.StarPoint = user.Games.Values.Sum(g => g.stars);
                     if (map != null) user.Ticket += int.Parse((string)map["star_reward_" + stars]);
-                    if (gid == user.Gid) user.Gid++;
+                    if (gid == user.Gid && ++user.Gid % 10 == 1) reply["game_zone"] = new JArray(ZoneJson(ZoneOf(user, user.Gid / 10)));
                 }
                 else if (pt == "ck")
                 {

@@ -100,9 +100,18 @@ namespace DorteRia.Tests
         public void AFacebookSignInLastsAcrossStartsUntilSignedOut()
         {
             const string connect = "Title/Title_Portrait/Object_03/Btn_Connect";
-            PlayFromTitle();
-            QuitProcess();
-            PlayFromTitle(facebook: true);
+            // A guest back on the title from the map (the options' power button) signs in there: the next map
+            // entry signs in with the server again.
+            EnterWorldMap();
+            Host.Send("WorldMap/Option_Root/Option_On/Btn_Option_Power", "OnClick");
+            Host.Send("Popups/Popup_quit(Clone)001", "OnClickExit");
+            Host.Wait(1);
+            Assert.False(Core.sceneManager.IsLoadingSceneActive());
+            Host.Send(connect, "OnClick");
+            Settle();
+            Host.Send("Title", "OnClickPlay");
+            Settle();
+            Assert.Equal("10000000000001", Me.FacebookId);
             // The player's own tables: two hearts (the guest keeps five).
             var local = DorteRia.LocalData.LocalDataManager.Load_LOCAL_INFO();
             local.heart = 2;

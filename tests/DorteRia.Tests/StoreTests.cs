@@ -97,6 +97,14 @@ namespace DorteRia.Tests
                 Host.Escape();
             var local = LocalDataManager.Load_LOCAL_INFO();
             var (rainbows, unlimited) = (local.item_1, local.heart_unlimited_time);
+            // Taken already (the server answers 0): the loading screen goes, nothing is given.
+            Me.Welcome = false;
+            Host.Send("Popups/Popup_AD_WelcomeBack(Clone)001", "OnGetRewardWithoutAD");
+            Settle();
+            Assert.False(Core.sceneManager.IsLoadingSceneActive());
+            Assert.Equal(rainbows, LocalDataManager.Load_LOCAL_INFO().item_1);
+
+            Me.Welcome = true;
             Host.Send("Popups/Popup_AD_WelcomeBack(Clone)001", "OnClickShowAD");
             Settle();
             local = LocalDataManager.Load_LOCAL_INFO();

@@ -137,6 +137,13 @@ namespace DorteRia.Tests
             {
                 Host.Send("WorldMap/Cheat_Root", "LevelUp");
                 Settle();
+                // The app in the background away from the gate saves the first zone as it is: still locked.
+                if (i == 0)
+                {
+                    Host.Focus(false);
+                    Assert.Equal("0", LocalDataManager.Load_USER_GAME_ZONE().USER_GAME_ZONE_Dic["1"].stage_unlock);
+                    Host.Focus(true);
+                }
             }
             Host.Wait(1.5f);
             Assert.Equal(11, LocalDataManager.Load_USER_INFO().gid);
@@ -170,6 +177,17 @@ namespace DorteRia.Tests
             Host.Wait(2);
             Assert.Contains("Img_Gate_Open", Host.Show("WorldMap/WorldMapSetter/Stage_1/Gate"));
             Assert.Contains("Popup_Title \"Level 11\"", Host.Show("Popups"));
+
+            // Gate 2 holds the player at level 21 (the server keeps each gate's zone): its ball takes no tap.
+            for (int i = 0; i < 10; i++)
+            {
+                Host.Send("WorldMap/Cheat_Root", "LevelUp");
+                Settle();
+            }
+            Restart();
+            Assert.Equal(21, LocalDataManager.Load_USER_INFO().gid);
+            Assert.True(GameUtilsForWorldMap.CheckIsOnGate());
+            Assert.False(Core.sceneManager.worldMap.worldMapSetter.stageList[3].levelBalls[0].GetComponent<BoxCollider>().enabled);
         }
 
         [Fact]
@@ -185,28 +203,32 @@ namespace DorteRia.Tests
             Host.Send("WorldMap/Btn_Friends", "OnClick");
             Assert.Contains("TutorialPet_2", Host.Show("WorldMap/TutorialManagerForWorldMap"));
             var pets = Core.popupManager.buggleFriendsPopup.GetComponent<PopupBuggleFriends>();
-            void Click(EnumPetType pet, string method)
+            // A tap on a button of the pet's box where the opened popup shows it (100 pixels a unit, the middle of the screen at 0,0).
+            void Click(EnumPetType pet, string button)
             {
-                pets.friendsItemDic[pet].gameObject.SendMessage(method);
+                Host.Wait(1);
+                var at = pets.friendsItemDic[pet].Find(button).position;
+                Host.Tap(at.x * 100 + 320, at.y * 100 + 568);
                 Settle();
                 Host.Wait(2);
             }
-            Click(EnumPetType.Kathy, "OnClickFree");
+            const string free = "Friend_info/Upgrade/Btn_Free", honey = "Friend_info/Upgrade/Btn_Honey", token = "Friend_info/Upgrade/Btn_Token", use = "Use";
+            Click(EnumPetType.Kathy, free);
             Assert.DoesNotContain("TutorialPet", Host.Show("WorldMap/TutorialManagerForWorldMap"));
             Assert.Contains("Text_Free \"3 Days Left\"", Host.Show("Popups/Popup_Buggle_Friends(Clone)001/content"));
             Assert.Equal("1", LocalDataManager.Load_LOCAL_PET().LOCAL_PET_Dic["1"].p_lv);
             Assert.Contains("1", Me.FreePets);
 
             // Oscar costs 12 tokens of the 10 the player has: the popup to ask friends for tokens opens.
-            Click(EnumPetType.Oscar, "OnClickUseToken");
+            Click(EnumPetType.Oscar, token);
             Assert.Equal(PopupManager.PopupType.AskForTokens_Scrollable, Core.popupManager.currentPopupType);
             Host.Send("WorldMap/Btn_Friends", "OnClick");
-            Click(EnumPetType.Oscar, "OnClickUseHoney");
-            Click(EnumPetType.Oscar, "OnClickUseToken");
+            Click(EnumPetType.Oscar, honey);
+            Click(EnumPetType.Oscar, token);
             Assert.Equal("2", LocalDataManager.Load_LOCAL_PET().LOCAL_PET_Dic["2"].p_lv);
             Assert.Equal((2, 60, 5), (Me.Pets[2].level, Me.Honey, Me.Ticket));
             Assert.Equal(2, LocalDataManager.Load_LOCAL_PET_USE_INDEX());
-            Click(EnumPetType.Kathy, "OnClickCheckBox");
+            Click(EnumPetType.Kathy, use);
             Assert.Equal(1, LocalDataManager.Load_LOCAL_PET_USE_INDEX());
 
             // Three days later the free Kathy is back at level 0.

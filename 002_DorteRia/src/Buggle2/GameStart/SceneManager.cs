@@ -45,6 +45,10 @@ namespace Buggle2.GameStart
             switch (type)
             {
                 case SceneType.Title:
+                    // Back on the title the loading screen is down, and the next map entry signs in again
+                    // (the player may sign in or out here).
+                    HideLoadingScene();
+                    GameStartDatas.isReservedFirstLoadingEnd = false;
                     title.Force_Start();
                     break;
                 case SceneType.WorldMap:
