@@ -123,6 +123,19 @@ namespace DorteRia.Host
                     foreach (var type in components)
                         (child == "" ? root : root.transform.Find(child).gameObject).AddComponent(type);
             }
+            // The friend-list popups: the button they hide for a guest, and the list a drag over it scrolls (five rows in view).
+            foreach (var (name, button, field) in new[] { ("Popup_Askforlives_Scrollable", "Btn_Send", "sendBtn"), ("Popup_Askfortokens_Scrollable", "Btn_Send", "sendBtn"), ("Popup_Invite_Scrollable", "Btn_Invite", "inviteBtn") })
+            {
+                var popup = pool.prefabs[name];
+                var script = popup.GetComponent<MonoBehaviour>();
+                script.GetType().GetField(field).SetValue(script, popup.Find(button).gameObject);
+                var area = popup.Find("scrollableArea").gameObject.AddComponent<tk2dUIScrollableArea>();
+                (area.contentContainer, area.VisibleAreaLength) = (popup.Find("content"), 4.7f);
+                var box = area.gameObject.AddComponent<BoxCollider>();
+                (box.center, box.size) = (new Vector3(0, -2.35f, 0), new Vector3(6, 4.7f, 1));
+                script.GetType().GetField("scrollableArea").SetValue(script, area);
+                script.GetType().GetField("content").SetValue(script, area.contentContainer);
+            }
             // A message row's buttons reach their popup four parents up: row, content, scrollable area, popup.
             pool.prefabs["Popup_Messagecenter_Scrollable"].Find("ScrollableArea/content");
             Add(eventPool, "Eff_World_Particle");

@@ -48,10 +48,11 @@ namespace UnityEngine
         public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
         public Vector3 ViewportToWorldPoint(Vector3 p) => ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z));
         public Vector3 WorldToViewportPoint(Vector3 p) { var s = WorldToScreenPoint(p); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
+        /// <summary>The ray starts in front of the whole scene, so what lies nearest the camera is hit first.</summary>
         public Ray ScreenPointToRay(Vector3 p)
         {
             var origin = ScreenToWorldPoint(new Vector3(p.x, p.y, 0));
-            return new Ray(origin, transform.forward);
+            return new Ray(origin - transform.forward * farClipPlane, transform.forward);
         }
     }
 

@@ -76,9 +76,7 @@ public class tk2dUICamera : MonoBehaviour
         {
             if (!uiCamera.isActiveAndEnabled) continue;
             RaycastHit hit;
-            // The camera sees from in front of the whole scene: the item nearest to it wins.
-            var ray = uiCamera.GetComponent<Camera>().ScreenPointToRay(screenPoint);
-            if (Physics.Raycast(ray.origin - ray.direction * 1000, ray.direction, out hit))
+            if (Physics.Raycast(uiCamera.GetComponent<Camera>().ScreenPointToRay(screenPoint), out hit))
                 return hit.collider.GetComponent<tk2dUIItem>();
         }
         return null;
@@ -109,6 +107,29 @@ public class tk2dUIScrollableArea : MonoBehaviour
     float value;
     public float ContentLength { get; set; }
     public float VisibleAreaLength { get; set; } = 10;
+    /// <summary>Where a finger that came down over the area (its box collider) last was, in world units.</summary>
+    Vector3? dragFrom;
+
+    /// <summary>A drag over the area moves the content with the finger, as tk2d does; Value follows it.</summary>
+    void Update()
+    {
+        var box = GetComponent<BoxCollider>();
+        if (box == null || contentContainer == null || Input.touchCount == 0) return;
+        var touch = Input.GetTouch(0);
+        var at = Camera.main.ScreenToWorldPoint(touch.position);
+        if (touch.phase == TouchPhase.Began)
+        {
+            var local = transform.InverseTransformPoint(at) - box.center;
+            dragFrom = Mathf.Abs(local.x) <= box.size.x / 2 && Mathf.Abs(local.y) <= box.size.y / 2 ? at : (Vector3?)null;
+        }
+        else if (dragFrom.HasValue)
+        {
+            float length = Mathf.Max(0.0001f, ContentLength - VisibleAreaLength);
+            float moved = scrollAxes == Axes.YAxis ? at.y - dragFrom.Value.y : dragFrom.Value.x - at.x;
+            Value = value + moved / length;
+            dragFrom = touch.phase == TouchPhase.Ended ? (Vector3?)null : at;
+        }
+    }
     /// <summary>0 shows the start of the content, 1 its end; the content moves to match.</summary>
     public float Value
     {

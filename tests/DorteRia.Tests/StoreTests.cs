@@ -149,9 +149,15 @@ namespace DorteRia.Tests
             string popup = gift == "heart" ? "Popups/Popup_Askforlives_Scrollable(Clone)001" : "Popups/Popup_Askfortokens_Scrollable(Clone)001";
             Assert.Equal(50, Host.Show(popup).Split("FB_Picture").Length - 1);
 
-            // Scrolled to the end, the last ten come; all sixty are asked in two requests.
-            GameObject.Find(popup + "/content").transform.localPosition = new Vector3(0, 1000, 0);
-            Host.Wait(0.1f);
+            // A drag over the list moves the list, not the map under the popup.
+            var map = GameObject.Find("3DCamera_Root").transform.position;
+            Host.Drag(320, 560, 320, 120, 0.3f);
+            Host.Wait(1);
+            Assert.Equal(map, GameObject.Find("3DCamera_Root").transform.position);
+            // Dragged up to its end, the list brings the last ten; all sixty are asked in two requests.
+            for (int drag = 0; drag < 10; drag++)
+                Host.Drag(320, 120, 320, 560, 0.3f);
+            Assert.Equal(60, Host.Show(popup).Split("FB_Picture").Length - 1);
             FB.SentRequests.Clear();
             Host.Send(popup + "/Btn_Send", "OnClick");
             Settle();
@@ -168,6 +174,8 @@ namespace DorteRia.Tests
             Host.Send("WorldMap/Btn_Invite", "OnClick");
             Assert.Equal(PopupManager.PopupType.Invite_Scrollable, Core.popupManager.currentPopupType);
             Assert.True(GameObject.Find("Popups/Popup_Invite_Scrollable(Clone)001/Invite_Img").activeSelf);
+            // The guest's popup hides its invite button: there is nothing to click.
+            Assert.False(Host.Send("Popups/Popup_Invite_Scrollable(Clone)001/Btn_Invite", "OnClick"));
             Host.Escape();
 
             QuitProcess();

@@ -1,3 +1,5 @@
+// Stand-in for the maker's consent module (Dorteria.GDPR), which this build doesn't have: the
+// privacy check is done at once and hands on to the game.
 using System;
 using UnityEngine;
 
