@@ -71,7 +71,8 @@ namespace DorteRia.Host
             Make("GamePlay/Canon_Top/Canon_Gun");
             var option = Button("GamePlay/Top_UI/Btn_Option", typeof(Btn_Option)).GetComponent<Btn_Option>();
             // In the top right corner, right of the board's bubbles.
-            option.transform.localPosition = new Vector3(3.05f, 5.5f, 0);
+            var corner = new Vector3(3.05f, 5.5f, 0);
+            option.transform.localPosition = corner;
             option.GetComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 1);
             main.Option_Port = option;
             // In play the option fan keeps the references its prefab held (the world map's finds its own).
@@ -82,10 +83,11 @@ namespace DorteRia.Host
             string[] fan = { "Bgm", "Sound", "Power", "Notice" };
             for (int i = 0; i < fan.Length; i++)
             {
-                Make("GamePlay/Top_UI/Option_On/hidePointForBtn_Option_" + fan[i]).transform.localPosition = new Vector3(3.05f, 5.5f, 1);
-                Make("GamePlay/Top_UI/Option_On/showPointForBtn_Option_" + fan[i]).transform.localPosition = new Vector3(3.05f, 5.05f - 0.4f * i, 0);
+                var hide = corner + Vector3.forward;
+                Make("GamePlay/Top_UI/Option_On/hidePointForBtn_Option_" + fan[i]).transform.localPosition = hide;
+                Make("GamePlay/Top_UI/Option_On/showPointForBtn_Option_" + fan[i]).transform.localPosition = corner + Vector3.down * (0.45f + 0.4f * i);
                 var button = Make("GamePlay/Top_UI/Option_On/btn_Option_" + fan[i], typeof(BoxCollider));
-                button.transform.localPosition = new Vector3(3.05f, 5.5f, 1);
+                button.transform.localPosition = hide;
                 button.GetComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 1);
             }
             Wire(Make("GamePlay/Top_UI/Option_On/btn_Option_Bgm", typeof(Btn_Option_Bgm)), null).GetComponent<Btn_Option_Bgm>().btn_Option_Bgm_Off = option.btn_Option_Bgm_Off;

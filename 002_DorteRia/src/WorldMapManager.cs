@@ -225,8 +225,8 @@ public class WorldMapManager : MonoBehaviour
         if (!GameUtilsForWorldMap.CheckIsOnGate() || zone == null)
         {
             // Off the gate the headmost zone keeps its own state (it is saved back into that zone).
-            USER_GAME_ZONE_ITEM own;
-            GameStartDatas.stage_unlock = zones.USER_GAME_ZONE_Dic.TryGetValue(GameUtilsForWorldMap.GetHeadmostStage().ToString(), out own) ? own.stage_unlock : "1";
+            USER_GAME_ZONE_ITEM own = Zone(zones, GameUtilsForWorldMap.GetHeadmostStage());
+            GameStartDatas.stage_unlock = own != null ? own.stage_unlock : "1";
             return true;
         }
         GameStartDatas.stage_unlock = zone.stage_unlock;
@@ -247,8 +247,14 @@ public class WorldMapManager : MonoBehaviour
     /// <summary>The saved zone of the gate the player is headed for, or null.</summary>
     private static USER_GAME_ZONE_ITEM HeadmostGateZone(USER_GAME_ZONE zones)
     {
+        return Zone(zones, GameUtilsForWorldMap.GetHeadmostStageForKey());
+    }
+
+    /// <summary>The saved zone of a stage, or null.</summary>
+    private static USER_GAME_ZONE_ITEM Zone(USER_GAME_ZONE zones, int stage)
+    {
         USER_GAME_ZONE_ITEM zone;
-        zones.USER_GAME_ZONE_Dic.TryGetValue(GameUtilsForWorldMap.GetHeadmostStageForKey().ToString(), out zone);
+        zones.USER_GAME_ZONE_Dic.TryGetValue(stage.ToString(), out zone);
         return zone;
     }
 

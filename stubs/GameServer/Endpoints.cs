@@ -345,7 +345,12 @@ namespace GameServerStandIn
                     user.Games[gid] = (Math.Max(old.best, score), Math.Max(old.stars, stars));
                     user.StarPoint = user.Games.Values.Sum(g => g.stars);
                     if (map != null) user.Ticket += int.Parse((string)map["star_reward_" + stars]);
-                    if (gid == user.Gid && ++user.Gid % 10 == 1) reply["game_zone"] = new JArray(ZoneJson(ZoneOf(user, user.Gid / 10)));
+                    if (gid == user.Gid)
+                    {
+                        user.Gid++;
+                        // Reaching a gate's level: the reply brings that gate's zone.
+                        if (user.Gid % 10 == 1) reply["game_zone"] = new JArray(ZoneJson(ZoneOf(user, user.Gid / 10)));
+                    }
                 }
                 else if (pt == "ck")
                 {

@@ -113,8 +113,9 @@ public class tk2dUIScrollableArea : MonoBehaviour
     /// <summary>A drag over the area moves the content with the finger, as tk2d does; Value follows it.</summary>
     void Update()
     {
+        if (Input.touchCount == 0 || contentContainer == null) return;
         var box = GetComponent<BoxCollider>();
-        if (box == null || contentContainer == null || Input.touchCount == 0) return;
+        if (box == null) return;
         var touch = Input.GetTouch(0);
         var at = Camera.main.ScreenToWorldPoint(touch.position);
         if (touch.phase == TouchPhase.Began)

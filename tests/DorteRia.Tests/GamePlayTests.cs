@@ -71,8 +71,6 @@ namespace DorteRia.Tests
             Settle();
         }
 
-        /// <summary>A tap at a point of the world, seen by the 2D camera (100 pixels a unit, the middle of the screen at 0,0).</summary>
-        void TapAt(Vector2 world) => Host.Tap(world.x * 100 + 320, world.y * 100 + 568);
 
         static Vector2 Aim() => Target() ?? new Vector2(0, 4);
 

@@ -52,6 +52,9 @@ namespace DorteRia.Tests
             new GameObject("LocalDataManager").AddComponent<DorteRia.LocalData.LocalDataManager>().SetLocalUserID();
         }
 
+        /// <summary>A tap at a point of the world, seen by the 2D camera (100 pixels a unit, the middle of the screen at 0,0).</summary>
+        protected void TapAt(Vector2 world) => Host.Tap(world.x * 100 + 320, world.y * 100 + 568);
+
         /// <summary>Runs frames until the network has been quiet for a while: every request sent is
         /// answered and its reply handled (at most 20 s of real time).</summary>
         protected void Settle()

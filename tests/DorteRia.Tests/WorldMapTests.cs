@@ -132,19 +132,21 @@ namespace DorteRia.Tests
         [Fact]
         public void TheGateAsksForAKeyAndOpensTheNextStageWhenOneIsBoughtWithHoney()
         {
-            EnterWorldMap();
-            for (int i = 0; i < 10; i++)
+            void LevelUps(int count)
             {
-                Host.Send("WorldMap/Cheat_Root", "LevelUp");
-                Settle();
-                // The app in the background away from the gate saves the first zone as it is: still locked.
-                if (i == 0)
+                for (int i = 0; i < count; i++)
                 {
-                    Host.Focus(false);
-                    Assert.Equal("0", LocalDataManager.Load_USER_GAME_ZONE().USER_GAME_ZONE_Dic["1"].stage_unlock);
-                    Host.Focus(true);
+                    Host.Send("WorldMap/Cheat_Root", "LevelUp");
+                    Settle();
                 }
             }
+            EnterWorldMap();
+            LevelUps(1);
+            // The app in the background away from the gate saves the first zone as it is: still locked.
+            Host.Focus(false);
+            Assert.Equal("0", LocalDataManager.Load_USER_GAME_ZONE().USER_GAME_ZONE_Dic["1"].stage_unlock);
+            Host.Focus(true);
+            LevelUps(9);
             Host.Wait(1.5f);
             Assert.Equal(11, LocalDataManager.Load_USER_INFO().gid);
             Assert.True(GameUtilsForWorldMap.CheckIsOnGate());
@@ -179,11 +181,7 @@ namespace DorteRia.Tests
             Assert.Contains("Popup_Title \"Level 11\"", Host.Show("Popups"));
 
             // Gate 2 holds the player at level 21 (the server keeps each gate's zone): its ball takes no tap.
-            for (int i = 0; i < 10; i++)
-            {
-                Host.Send("WorldMap/Cheat_Root", "LevelUp");
-                Settle();
-            }
+            LevelUps(10);
             Restart();
             Assert.Equal(21, LocalDataManager.Load_USER_INFO().gid);
             Assert.True(GameUtilsForWorldMap.CheckIsOnGate());
@@ -203,12 +201,11 @@ namespace DorteRia.Tests
             Host.Send("WorldMap/Btn_Friends", "OnClick");
             Assert.Contains("TutorialPet_2", Host.Show("WorldMap/TutorialManagerForWorldMap"));
             var pets = Core.popupManager.buggleFriendsPopup.GetComponent<PopupBuggleFriends>();
-            // A tap on a button of the pet's box where the opened popup shows it (100 pixels a unit, the middle of the screen at 0,0).
+            // A tap on a button of the pet's box where the opened popup shows it.
             void Click(EnumPetType pet, string button)
             {
                 Host.Wait(1);
-                var at = pets.friendsItemDic[pet].Find(button).position;
-                Host.Tap(at.x * 100 + 320, at.y * 100 + 568);
+                TapAt(pets.friendsItemDic[pet].Find(button).position);
                 Settle();
                 Host.Wait(2);
             }
