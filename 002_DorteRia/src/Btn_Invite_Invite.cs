@@ -7,6 +7,7 @@ public class Btn_Invite_Invite : MonoBehaviour {
 	public Popup_Invite_Scrollable popup_invite_scrolllable;
 	private List<string> sendUids;
 	private int Click_Send_Count;
+	private bool showTestInviteButtons = false;
 
 	void Awake() {		
 
@@ -28,6 +29,9 @@ public class Btn_Invite_Invite : MonoBehaviour {
 	}
 
 	void OnGUI() {
+		if (!showTestInviteButtons) {
+			return;
+		}
 		if (GUI.Button(new Rect(100, 100, 100, 100), "app_non_users")) {
 			string title = "Invite Buggle2!";
 			var filters = new List<object> {"app_non_users"};
