@@ -848,8 +848,8 @@ public class Bubble : MonoBehaviour {
 					if(GamePlayDatas.CURRENT_STATE != GamePlayDatas.STATE_SUCCESS 
 						&& GamePlayDatas.CURRENT_STATE != GamePlayDatas.STATE_FAILED && !GamePlay_DestroyBubble.IS_DESTROY) {
 						if(GamePlayDatas.CURRENT_STATE != GamePlayDatas.STATE_BOSSATTACK
-							|| GamePlayDatas.CURRENT_STATE != GamePlayDatas.STATE_SCROLLING
-							|| GamePlayDatas.CURRENT_STATE != GamePlayDatas.STATE_STARTSCROLLING) {
+							&& GamePlayDatas.CURRENT_STATE != GamePlayDatas.STATE_SCROLLING
+							&& GamePlayDatas.CURRENT_STATE != GamePlayDatas.STATE_STARTSCROLLING) {
 							if(StaticSet.IS_LOG_INGAME){
 								Debug.Log("?!?!?!?!?!?!?!?!? = " + GamePlayDatas.CURRENT_STATE);
 							}
@@ -1237,6 +1237,7 @@ public class Bubble : MonoBehaviour {
 					}
 					if(bubble_Score + 250 > 3700) {
 						bubble_Score = 3700;
+						gamePlay_ScoreManager.AddScore(bubble_Score);
 					} else {
 						gamePlay_ScoreManager.AddScore(bubble_Score + 250);
 					}
@@ -1313,6 +1314,7 @@ public class Bubble : MonoBehaviour {
 					}
 					if(bubble_Score + 500 > 3700) {
 						bubble_Score = 3700;
+						gamePlay_ScoreManager.AddScore(bubble_Score);
 					} else {
 						gamePlay_ScoreManager.AddScore(bubble_Score + 500);
 					}
@@ -1390,6 +1392,7 @@ public class Bubble : MonoBehaviour {
 					}
 					if(bubble_Score + 1000 > 3700) {
 						bubble_Score = 3700;
+						gamePlay_ScoreManager.AddScore(bubble_Score);
 					} else {
 						gamePlay_ScoreManager.AddScore(bubble_Score + 1000);
 					}
@@ -1465,6 +1468,7 @@ public class Bubble : MonoBehaviour {
 					}
 					if(bubble_Score + 500 > 3700) {
 						bubble_Score = 3700;
+						gamePlay_ScoreManager.AddScore(bubble_Score);
 					} else {
 						gamePlay_ScoreManager.AddScore(bubble_Score + 500);
 					}
@@ -1539,6 +1543,7 @@ public class Bubble : MonoBehaviour {
 					}
 					if(bubble_Score + 250 > 3700) {
 						bubble_Score = 3700;
+						gamePlay_ScoreManager.AddScore(bubble_Score);
 					} else {
 						gamePlay_ScoreManager.AddScore(bubble_Score + 250);
 					}
