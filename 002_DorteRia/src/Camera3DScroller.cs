@@ -301,17 +301,22 @@ public class Camera3DScroller : MonoBehaviour {
 
         
         RaycastHit hit;
-        if (Physics.Raycast(mouseRay.origin, mouseRay.direction * 1000, out hit))
-        {
-            //하드캐릭터를 Hit했다면
-            return;
-        }
+        bool isHit = Physics.Raycast(mouseRay.origin, mouseRay.direction * 1000, out hit);
 
         for (int i = 0; i < touchCount; ++i)
         {
             Touch touch = Input.GetTouch(i);
 
             int id = touch.fingerId;
+            if (id < 0 || id >= src.Length)
+            {
+                continue;
+            }
+            if (isHit && touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled)
+            {
+                //하드캐릭터를 Hit했다면
+                continue;
+            }
             Vector2 pos = GameUtilsForWorldMap.GetTk2DTouchPos(touch);
 
             if (touch.phase == TouchPhase.Began)
@@ -339,7 +344,7 @@ public class Camera3DScroller : MonoBehaviour {
                 src[id].y = y;
 
             }
-            else if (touch.phase == TouchPhase.Ended)
+            else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
             {
                 isTouched[id] = false;
 
@@ -364,7 +369,7 @@ public class Camera3DScroller : MonoBehaviour {
                         break;
                 }
             }
-            else if (touch.phase == TouchPhase.Ended)
+            else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
             {
                 switch (id)
                 {
