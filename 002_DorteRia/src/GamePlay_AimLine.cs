@@ -125,7 +125,12 @@ public class GamePlay_AimLine : MonoBehaviour
 			}
 			else
 			{
-				if (gamePlay_ShootManager.gamePlay_DestroyBubble.isDungBeetle && GuideLineMode == 7)
+				if (gamePlay_ShootManager.gamePlay_DestroyBubble.isDungBeetle && GuideLineMode != 7)
+				{
+					DeleteGuideLine();
+					FirstDrawGuideLine();
+				}
+				else if (gamePlay_ShootManager.gamePlay_DestroyBubble.isDungBeetle && GuideLineMode == 7)
 				{
 					DrawGuideLine();
 				}
