@@ -51,6 +51,8 @@ public class GamePlay_ComboManager : MonoBehaviour {
     public Tweener combotweenScale;
     public Tweener combotweenAlpha;
 
+    private int comboEffectId = 0;
+
     void Start()
     {
         //미리 이펙트 만들어 두기
@@ -105,7 +107,7 @@ public class GamePlay_ComboManager : MonoBehaviour {
         if (current_Combo >= 7)
         {
             //팟이 열었었는지 확인 
-            if (current_Combo_Mode < current_Combo && Pot_Cover_2.gameObject.activeSelf == false)
+            if (current_Combo_Mode < current_Combo && Pot_Cover_2.gameObject.activeSelf == false && Pot_Cover_2_P.gameObject.activeSelf == false)
             {
                 current_Combo_Mode = 7;
 
@@ -366,6 +368,7 @@ public class GamePlay_ComboManager : MonoBehaviour {
 
     IEnumerator CoStartComboEffect(Transform combo)
     {
+        int effectId = ++comboEffectId;
         
         Combo_Eff.gameObject.SetActive(false);
         yield return new WaitForEndOfFrame();
@@ -373,7 +376,8 @@ public class GamePlay_ComboManager : MonoBehaviour {
         Combo_Eff_Txt.GetComponent<tk2dTextMesh>().text = string.Format("{0} Combo", current_Combo);
         Combo_Eff.position = new Vector3(combo.position.x, combo.position.y,-315f);
         yield return new WaitForSeconds(2.0f);
-        Combo_Eff.gameObject.SetActive(false);
+        if (effectId == comboEffectId)
+            Combo_Eff.gameObject.SetActive(false);
     }
 
     public IEnumerator Despawn_BonusEffect(Transform effect)
@@ -469,7 +473,7 @@ public class GamePlay_ComboManager : MonoBehaviour {
             Bonus_5_disappear.gameObject.SetActive(true);
             StartCoroutine(Despawn_BonusDisappearEffect(Bonus_5_disappear));
         }
-        if (current_Combo_Mode >= 3)
+        if (current_Combo_Mode >= 4)
         {
             if (gamePlay_GameClearManager.Pot_1_normal == true)
             {
@@ -500,14 +504,14 @@ public class GamePlay_ComboManager : MonoBehaviour {
             }
             AudioPlay_Manager.InGame_Play_Pot_Open();
         }
-        if (current_Combo_Mode >= 2)
+        if (current_Combo_Mode >= 2 && current_Combo_Mode < 4)
         {
             Bonus_1.gameObject.SetActive(false);
             Bonus_1_disappear.gameObject.SetActive(true);
             StartCoroutine(Despawn_BonusDisappearEffect(Bonus_1_disappear));
         }
 
-        if (current_Combo_Mode >= 1)
+        if (current_Combo_Mode == 3)
         {
             Bonus_5.gameObject.SetActive(false);
             Bonus_5_disappear.gameObject.SetActive(true);
