@@ -271,7 +271,7 @@ public class GamePlay_EffectManager : MonoBehaviour
 
 		if(gamePlay_ItemManager.tutorial_Manager != null)
 		{
-			if(gamePlay_ItemManager.tutorial_Manager.isTutorialViewing && GamePlayDatas.currentPlayLevel >= 26)
+			if(gamePlay_ItemManager.tutorial_Manager.isTutorialViewing && GamePlayDatas.currentPlayLevel == 26)
 			{
 				Canon_GuideLine_Effect.transform.position 				= new Vector3(gamePlay_Canon_Top.transform.position.x, gamePlay_Canon_Top.transform.position.y, -400f);
 				gamePlay_ItemManager.tutorial_Manager.Click_OK_BT();
@@ -1046,6 +1046,8 @@ public class GamePlay_EffectManager : MonoBehaviour
 	//항아리 Effect 리셋
 	private IEnumerator ResetItem_Hole(Transform effect, Transform _pot, float time)
 	{
+		yield return new WaitForSeconds(time);
+		
 		if(_pot.name.IndexOf("Hole_1") > -1 && isHole_1){
 			isHole_1 = false;
 		}
@@ -1061,8 +1063,6 @@ public class GamePlay_EffectManager : MonoBehaviour
 		else if(_pot.name.IndexOf("Hole_5") > -1 && isHole_5){
 			isHole_5 = false;
 		}
-		
-		yield return new WaitForSeconds(time);
 		
 		effect.GetComponent<ParticleSystem>().Stop();
 		PoolManager.Pools["PoolManager"].Despawn(effect);
