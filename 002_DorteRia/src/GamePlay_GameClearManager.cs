@@ -218,7 +218,7 @@ public class GamePlay_GameClearManager : MonoBehaviour
 		if(Collect_Hole.Length > 0)
 		{
 			BossAttack_Mode             = int.Parse(Collect_Hole[0]);
-			BossAttack_Count            = int.Parse(Collect_Hole[1]);
+			if(Collect_Hole.Length > 1) BossAttack_Count = int.Parse(Collect_Hole[1]);
 		}
 	}
 
