@@ -16,6 +16,7 @@ public class GamePlay_ItemManager : MonoBehaviour
 	public Tutorial_Manager tutorial_Manager;
 
 	private List<Bubble> Hammer_Bubbles;
+	private List<float> Hammer_Bubbles_Z;
 
 	public GameObject Obstacle_Set;
 
@@ -173,14 +174,14 @@ public class GamePlay_ItemManager : MonoBehaviour
 				if(sPEC_ITEM.SPEC_ITEM_Dic.ContainsKey(13))
 					result = int.Parse(sPEC_ITEM.SPEC_ITEM_Dic[13].unlock_level);	
 
-				if( Preference_Manager.GetTutorialView(22) )
+				if( Preference_Manager.GetTutorialView(26) )
 				{
 					Item_Port_Set.GetChild(i).GetComponent<Item_Setting>().Force_Start(true, "Fireball");
 					isAvailable_Fireball = true;
 				}
 				else
 				{
-					if(!Preference_Manager.GetTutorialView(22) && GamePlayDatas.currentPlayLevel >= result)
+					if(!Preference_Manager.GetTutorialView(26) && GamePlayDatas.currentPlayLevel >= result)
 					{
 						Item_Port_Set.GetChild(i).GetComponent<Item_Setting>().Force_Start(true, "Fireball");
 						isAvailable_Fireball = true;
@@ -1097,6 +1098,7 @@ public class GamePlay_ItemManager : MonoBehaviour
 	public void FindHammer_Bubble_Front()
 	{
 		Hammer_Bubbles = new List<Bubble>();
+		Hammer_Bubbles_Z = new List<float>();
 		if( Hammer_Bubbles.Count > 0 ) {
 			Hammer_Bubbles.Clear();
 		}
@@ -1113,6 +1115,7 @@ public class GamePlay_ItemManager : MonoBehaviour
 					   && GamePlayDatas.Bubble_Tile[x,y].CurrentBubbleType != Define_GamePlay.BubbleType.T3
 					   ) {
 						Hammer_Bubbles.Add(GamePlayDatas.Bubble_Tile[x,y]);
+						Hammer_Bubbles_Z.Add(GamePlayDatas.Bubble_Tile[x,y].transform.localPosition.z);
 						GamePlayDatas.Bubble_Tile[x,y].transform.localPosition = new Vector3( 
 						                                                                     GamePlayDatas.Bubble_Tile[x,y].transform.localPosition.x,
 						                                                                     GamePlayDatas.Bubble_Tile[x,y].transform.localPosition.y,
@@ -1145,6 +1148,13 @@ public class GamePlay_ItemManager : MonoBehaviour
 					                                                        Hammer_Bubbles[i].transform.localPosition.x,
 					                                                        Hammer_Bubbles[i].transform.localPosition.y,
 					                                                        -1.0f);
+				}
+				else
+				{
+					Hammer_Bubbles[i].transform.localPosition = new Vector3( 
+					                                                        Hammer_Bubbles[i].transform.localPosition.x,
+					                                                        Hammer_Bubbles[i].transform.localPosition.y,
+					                                                        Hammer_Bubbles_Z[i]);
 				}
 			}
 		}
