@@ -386,19 +386,21 @@ public class GamePlay_ScoreManager : MonoBehaviour {
 
     #region Public Delegates
     /// <summary>
-    /// Resets in this order: the score and label, the effect counter, then the thresholds, icons
+    /// Stops running star effects, then resets in this order: the score and label, the effect counter, then the thresholds, icons
     /// and gauge. Last, it despawns any pooled effects still under Effect_Set, such as stars in
     /// flight.
     /// </summary>
     public void Force_Start()
     {                
+        StopAllCoroutines();
         Current_Score = 0;
         // The format #,##0 groups thousands, so 12345 shows as 12,345.
         Current_Score_txt_Port.text = string.Format("{0}", Current_Score.ToString("#,##0"));        
         Star_Effect_Count = 0;
         Managed_Start();
-        for (int i = 0; i < Effect_Set.childCount; i++)
+        for (int i = Effect_Set.childCount - 1; i >= 0; i--)
         {
+            HOTween.Kill(Effect_Set.GetChild(i));
             if (PoolManager.Pools["PoolManager"].IsSpawned(Effect_Set.GetChild(i)))
             {
                 PoolManager.Pools["PoolManager"].Despawn(Effect_Set.GetChild(i));

@@ -97,7 +97,7 @@ namespace Holoville.HOTween
 
     public class Tweener : ABSTweenComponent
     {
-        readonly object target;
+        internal readonly object target;
         readonly TweenParms parms;
         readonly List<(MemberInfo member, object from, object to)> tracks = new List<(MemberInfo, object, object)>();
 
@@ -201,6 +201,13 @@ namespace Holoville.HOTween
             var t = new Tweener(target, duration, parms);
             Add(t);
             return t;
+        }
+
+        /// <summary>Kills every running tween of the target.</summary>
+        public static void Kill(object target)
+        {
+            foreach (var t in running.ToArray())
+                if (t is Tweener tweener && tweener.target == target) t.Kill();
         }
 
         internal static void Add(ABSTweenComponent t)
