@@ -25,7 +25,7 @@ public class GameStartDataSetter : MonoBehaviour {
             LocalDataManager.Save_USER_INFO(uinfo);
         }
 
-        int stage = (uinfo.gid - 1) / 10 + 1;
+        int stage = uinfo != null ? (uinfo.gid - 1) / 10 + 1 : 0;
 
         if (StaticSet.IS_LOG_GAMESTART) Debug.Log("@ headmostStage" + stage);
 
