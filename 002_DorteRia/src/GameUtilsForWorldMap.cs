@@ -563,12 +563,12 @@ public class GameUtilsForWorldMap : MonoBehaviour
         bool isOnGate = false;
 
         USER_INFO uinfo = LocalDataManager.Load_USER_INFO();
-        if (StaticSet.IS_LOG_UPDATE)
+        if (StaticSet.IS_LOG_UPDATE && uinfo != null)
         {
             Debug.Log("CheckIsOnGate / uinfo.gid // " + uinfo.gid);
         }
 
-        // Note that the log call above already reads uinfo.gid before this null test.
+        // Note that the log call above only reads uinfo.gid when uinfo is not null.
         if (uinfo == null)
         {
             return false;
