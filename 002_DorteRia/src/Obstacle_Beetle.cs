@@ -26,6 +26,8 @@ public class Obstacle_Beetle : ObstacleBase
     
     private int Beetle_HP = 10;
 
+    private Coroutine returnDefaultCoroutine;
+
     public void Init()
     {
         SetAnimation(Beetle_AnimType.Start);
@@ -79,7 +81,7 @@ public class Obstacle_Beetle : ObstacleBase
             CurrentBeetleAnimType = Beetle_AnimType.Start;  
             AudioPlay_Manager.InGame_Play_Beetle_Appear();
 
-            StartCoroutine(ReturnDefaultAnimation(Beetle_AnimType.Default, 1.0f));
+            returnDefaultCoroutine = StartCoroutine(ReturnDefaultAnimation(Beetle_AnimType.Default, 1.0f));
         }
         else if (AnimType == Beetle_AnimType.Gone)
         {
@@ -95,8 +97,11 @@ public class Obstacle_Beetle : ObstacleBase
             CurrentBeetleAnimType = Beetle_AnimType.Hit;
             AudioPlay_Manager.InGame_Play_Beetle_Hit();
 
-            StopCoroutine("ReturnDefaultAnimation");
-            StartCoroutine(ReturnDefaultAnimation(Beetle_AnimType.Hit, 1.0f));
+            if (returnDefaultCoroutine != null)
+            {
+                StopCoroutine(returnDefaultCoroutine);
+            }
+            returnDefaultCoroutine = StartCoroutine(ReturnDefaultAnimation(Beetle_AnimType.Hit, 1.0f));
         }
     }
 
