@@ -132,6 +132,7 @@ public class Obstacle_Cicada : ObstacleBase{
 		DisAppear_Anim.SetActive (true);
 		Out_Anim.SetActive (false);
 
+		StopCoroutine ("StartStayAnim");
 		StartCoroutine ("StartDisappearAnim");
 	}
 
@@ -152,6 +153,7 @@ public class Obstacle_Cicada : ObstacleBase{
 		DisAppear_Anim.SetActive (false);
 		Out_Anim.SetActive (true);
 
+		StopCoroutine ("StartStayAnim");
 		StartCoroutine ("StartOutAnim");
 	}
 
