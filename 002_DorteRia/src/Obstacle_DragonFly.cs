@@ -268,7 +268,7 @@ public class Obstacle_DragonFly : ObstacleBase {
 		newEffect.localScale = new Vector3 (1f, 1f, 1f);
 		newEffect.GetComponent<ParticleSystem> ().Play ();
 
-		StartCoroutine (ResetItem (newEffect, 1f));
+		PoolManager.Pools["PoolManager"].StartCoroutine (ResetItem (newEffect, 1f));
 	}
 
 	IEnumerator ResetItem(Transform effect , float time)
