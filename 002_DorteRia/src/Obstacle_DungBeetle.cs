@@ -123,6 +123,11 @@ public class Obstacle_DungBeetle : ObstacleBase{
 
 		gamePlay_ShootManager.mReadyBubble.SetBubbleImg ();
 		gamePlay_ShootManager.mReadyBubble.transform.localPosition = new Vector3(0f , 0f , -2f);
+		if(gamePlay_ShootManager.mChangeBubble != null)
+		{
+			gamePlay_ShootManager.mChangeBubble.SetBubbleImg ();
+			gamePlay_ShootManager.mChangeBubble.transform.localPosition = new Vector3(0f , 0f , -2f);
+		}
 
 		PoolManager.Pools["PoolManager"].Despawn (this.transform);
 	}
