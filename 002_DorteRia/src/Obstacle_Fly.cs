@@ -277,7 +277,7 @@ public class Obstacle_Fly : ObstacleBase
         tr.position = new Vector3(_transform.position.x, _transform.position.y, _transform.position.z - 10.0f);
         tr.localScale = new Vector3(1.0f, 1.0f, 1.0f);
         tr.GetComponent<ParticleSystem>().Play();
-        StartCoroutine(ResetItem(tr, 1.0f));
+        PoolManager.Pools["PoolManager"].StartCoroutine(ResetItem(tr, 1.0f));
     }
 
 
