@@ -92,6 +92,7 @@ public class Obstacle_Flybug : ObstacleBase
 
     public void FlybugObstacle_End()
     {
+        StopCoroutine("StartStayAnim");
         Appear_Anim.SetActive(false);
         Stay_Anim.SetActive(false);
         DisAppear_Anim.SetActive(true);
