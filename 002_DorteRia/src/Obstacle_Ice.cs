@@ -26,6 +26,7 @@ public class Obstacle_Ice : MonoBehaviour
 
     public void Ice_Obstacle_Broken()
     {
+        StopCoroutine("SetIdle_Anim");
         Ice_Anim_Init();
         Break_Anim.SetActive(true);
         StartCoroutine("SetInit");
