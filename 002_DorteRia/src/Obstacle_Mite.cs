@@ -157,8 +157,11 @@ public class Obstacle_Mite : ObstacleBase
             }
         }
         var rand = Random.Range(0, Normal_Bubble.Count);
-        gamePlay_DestroyBubble.MakeMiteBubble(Normal_Bubble[rand]);
-        Normal_Bubble.RemoveAt(rand);
+        if (Normal_Bubble.Count > 0)
+        {
+            gamePlay_DestroyBubble.MakeMiteBubble(Normal_Bubble[rand]);
+            Normal_Bubble.RemoveAt(rand);
+        }
         PoolManager.Pools["PoolManager"].Despawn(transform);
     }
 
