@@ -23,6 +23,8 @@ public class Obstacle_Scorpion : ObstacleBase {
 
     private int Scorpion_HP = 5;
 
+    private Coroutine hitReturnCoroutine;
+
     public Tweener Move_Tweener;
 
     public enum Scorpion_AnimType
@@ -166,8 +168,9 @@ public class Obstacle_Scorpion : ObstacleBase {
             Hit_Anim.SetActive(true);
             CurrentScorpionAnimType = Scorpion_AnimType.Hit;
             AudioPlay_Manager.Scorpion_Hit();
-            StopCoroutine("ReturnDefaultAnimation");
-            StartCoroutine(ReturnDefaultAnimation(Scorpion_AnimType.Hit, 1f));
+            if (hitReturnCoroutine != null)
+                StopCoroutine(hitReturnCoroutine);
+            hitReturnCoroutine = StartCoroutine(ReturnDefaultAnimation(Scorpion_AnimType.Hit, 1f));
         }
     }
 
