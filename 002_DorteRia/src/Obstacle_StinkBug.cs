@@ -11,6 +11,7 @@ public class Obstacle_StinkBug : ObstacleBase {
     public GameObject Shoot_Anim;
     public GameObject Gone_Anim;
     public Stinik_AnimType CurrentBeetleAnimType;
+    private Coroutine revertCoroutine;
 
     public enum Stinik_AnimType
     {
@@ -28,6 +29,10 @@ public class Obstacle_StinkBug : ObstacleBase {
 
     public void SetAnimation(Stinik_AnimType AnimType)
     {
+        if (revertCoroutine != null) {
+            StopCoroutine(revertCoroutine);
+            revertCoroutine = null;
+        }
         if (Shoot_Anim.activeSelf) {
             Shoot_Anim.SetActive(false);
         }
@@ -45,7 +50,7 @@ public class Obstacle_StinkBug : ObstacleBase {
             Start_Anim.SetActive(true);
             CurrentBeetleAnimType = Stinik_AnimType.Start;
             AudioPlay_Manager.InGame_Play_Beetle_Appear();
-            StartCoroutine(ReturnDefaultAnimation(Stinik_AnimType.Shoot, 1f));
+            revertCoroutine = StartCoroutine(ReturnDefaultAnimation(Stinik_AnimType.Shoot, 1f));
         } else if (AnimType == Stinik_AnimType.Gone) {
             Gone_Anim.SetActive(true);
             CurrentBeetleAnimType = Stinik_AnimType.Gone;
