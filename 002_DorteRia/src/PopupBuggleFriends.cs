@@ -580,6 +580,7 @@ public class PopupBuggleFriends : MonoBehaviour
 			Touch touch = Input.GetTouch(i);
 
 			int id = touch.fingerId;
+			if (id >= src.Length) continue;
 			Vector2 touchPos = GameUtilsForWorldMap.GetTk2DTouchPos(touch);
 			if (touch.phase == TouchPhase.Began)
 			{
@@ -604,7 +605,7 @@ public class PopupBuggleFriends : MonoBehaviour
 				src[id].x = curX;
 				src[id].y = curY;
 			}
-			else if (touch.phase == TouchPhase.Ended)
+			else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 			{
 				isTouched[id] = false;
 				dy = dx = 0f;
@@ -628,7 +629,7 @@ public class PopupBuggleFriends : MonoBehaviour
 					break;
 				}
 			}
-			else if (touch.phase == TouchPhase.Ended)
+			else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 			{
 				switch (id)
 				{
@@ -645,7 +646,7 @@ public class PopupBuggleFriends : MonoBehaviour
 		if (extraForceX > 0)
 			extraForceX -= extraForceX * 2f * Time.deltaTime;
 		else
-			extraForceX += extraForceX * 2f * Time.deltaTime;
+			extraForceX -= extraForceX * 2f * Time.deltaTime;
 
 		if (extraForceX > -0.05f && extraForceX < -0.01f)
 		{
