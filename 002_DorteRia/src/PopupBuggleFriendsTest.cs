@@ -107,6 +107,10 @@ public class PopupBuggleFriendsTest : MonoBehaviour
         {
             Touch touch = Input.GetTouch(i);
             int fingerId = touch.fingerId;
+            if (fingerId >= src.Length)
+            {
+                continue;
+            }
             Vector2 tPos = GameUtilsForWorldMap.GetTk2DTouchPos(touch);
             if (touch.phase == TouchPhase.Began)
             {
@@ -133,7 +137,7 @@ public class PopupBuggleFriendsTest : MonoBehaviour
                 src[fingerId].x = posx;
                 src[fingerId].y = posy;
             }
-            else if (touch.phase == TouchPhase.Ended)
+            else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
             {
                 isTouched[fingerId] = false;
                 forcex = forcey = 0;
