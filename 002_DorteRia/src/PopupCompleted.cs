@@ -255,7 +255,7 @@ public class PopupCompleted : MonoBehaviour
         //-------------------------------- localSave_Ticket
 
         USER_INFO tempLocalUserInfo = LocalDataManager.Load_USER_INFO();
-        tempLocalUserInfo.ticket += int.Parse(_star);
+        tempLocalUserInfo.ticket += string.IsNullOrEmpty(_star) ? 0 : int.Parse(_star);
         LocalDataManager.Save_USER_INFO(tempLocalUserInfo);
 
         //-------------------------------- localSave_StarAndScore
