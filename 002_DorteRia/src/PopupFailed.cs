@@ -88,6 +88,8 @@ public class PopupFailed : MonoBehaviour
 
         popup_Title_txt.text = "Failed";
 
+        isClicking = false;
+
         // txt 비활성화
         popup_Mission_txt_plug.gameObject.SetActive(false);
         // Every pair is hidden first so that a mode from an earlier opening never stays visible;
