@@ -760,8 +760,9 @@ public class PopupManager : MonoBehaviour {
 		{
 			if (afterCloseWindowEvent.Value != null)
 			{
-				afterCloseWindowEvent.Value.Invoke();
+				System.Action afterClose = afterCloseWindowEvent.Value;
 				afterCloseWindowEvent = new KeyValuePair<PopupType, System.Action>(PopupType.AD_BonusItem, null);
+				afterClose.Invoke();
 			}
 			else
 			{
