@@ -97,13 +97,13 @@ public class PopupStuck : MonoBehaviour
                 closeEvent(() =>
                 {
                     ingame_PopupItem.Click_Retry();
-                    isClicked = true;
+                    isClicked = false;
                 });
             }
             else
             {
                 ingame_PopupItem.Click_Retry();
-                isClicked = true;
+                isClicked = false;
             }
         }
         else
@@ -113,13 +113,13 @@ public class PopupStuck : MonoBehaviour
                 closeEvent(() =>
                 {
                     ingame_PopupItem.Click_Close();
-                    isClicked = true;
+                    isClicked = false;
                 });
             }
             else
             {
                 ingame_PopupItem.Click_Close();
-                isClicked = true;
+                isClicked = false;
             }
         }
     }

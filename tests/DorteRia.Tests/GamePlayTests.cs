@@ -236,6 +236,21 @@ namespace DorteRia.Tests
             Assert.True(Me.Honey < honey);
             Assert.True(LocalDataManager.Load_LOCAL_INFO().item_1 > rainbows);
             Assert.Equal(GamePlayDatas.STATE_READY, GamePlayDatas.CURRENT_STATE);
+
+            // Each later row of three fails offers it again, and the offer closes each time.
+            for (int row = 0; row < 2; row++)
+            {
+                var local = LocalDataManager.Load_LOCAL_INFO();
+                local.heart = 5;
+                LocalDataManager.Save_LOCAL_INFO(local, false);
+                RetryFromTheOptions();
+                RetryFromTheOptions();
+                PlayOut();
+                Retry();
+                Host.Send("Popups/Popup_Stuck_Rainbow(Clone)001", "OnClickClose");
+                Host.Wait(6);
+                Assert.False(Core.popupManager.stuckRainbowPopup.activeSelf);
+            }
         }
 
         [Theory]
