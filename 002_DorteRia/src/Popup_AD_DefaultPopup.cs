@@ -72,20 +72,19 @@ public class Popup_AD_DefaultPopup : MonoBehaviour {
 
 	/// <summary>
 	/// A user cancel is reported to the server with "0", and the reward is refused with a zero
-	/// ticket in the reply; other failures only log WATCH_AD_FAILED.
+	/// ticket in the reply; other failures log WATCH_AD_FAILED and hide the loading screen.
 	/// </summary>
 	protected virtual void OnFailedCallBack(bool isUserCancel) {
 		string strEventId = ADConditionManager.Instance.lastPassedEvent.GetRewaridID();
 		if(isUserCancel)
 		{
-			FacebookAppEventManager.AppEvent_AD(EnumADType.AD_HeartZero, EnumADState.WATCH_AD_CLOSE);
+			FacebookAppEventManager.AppEvent_AD(ADConditionManager.Instance.lastPassedEvent.MyADType, EnumADState.WATCH_AD_CLOSE);
 			
 			Protocol_m_json_ad_reward.Request(strEventId, "0", delegate(NET_ADResultInfo reward) {
 				Core.sceneManager.HideLoadingScene();
 				Core.popupManager.TurnOffAll();
 				Debug.LogFormat("Reward failed : {0}", isUserCancel);
 				if( isUserCancel == true ) {
-					FacebookAppEventManager.AppEvent_AD(EnumADType.AD_HeartZero, EnumADState.WATCH_AD_CLOSE);
 					ADConditionManager.Instance.lastPassedEvent.RequestReward(false, 0);
 				}
 			});
@@ -93,6 +92,7 @@ public class Popup_AD_DefaultPopup : MonoBehaviour {
 		else
 		{
 			FacebookAppEventManager.AppEvent_AD(ADConditionManager.Instance.lastPassedEvent.MyADType, EnumADState.WATCH_AD_FAILED);
+			Core.sceneManager.HideLoadingScene();
 		}
 
 	}
