@@ -256,7 +256,7 @@ public class Popup_AD_RetrySpin : Popup_AD_DefaultPopup {
 	/// Clears isSpining and restores the close button so the player can leave or try again.
 	/// </summary>
 	protected override void OnFailedCallBack(bool isUserCancel) {
-		FacebookAppEventManager.AppEvent_AD(EnumADType.AD_RetrySpin, EnumADState.WATCH_AD_FINISH);
+		FacebookAppEventManager.AppEvent_AD(EnumADType.AD_RetrySpin, EnumADState.WATCH_AD_FAILED);
 		Core.sceneManager.HideLoadingScene();
 		Debug.LogFormat("Reward failed : {0}", isUserCancel);
 		isSpining = false;

@@ -89,7 +89,7 @@ public class Popup_AD_WelcomeBackPopup : Popup_AD_DefaultPopup {
 
 	protected override void OnFailedCallBack(bool isUserCancel)
 	{
-		FacebookAppEventManager.AppEvent_AD( EnumADType.AD_WelcomeBack, EnumADState.WATCH_AD_FINISH );
+		FacebookAppEventManager.AppEvent_AD( EnumADType.AD_WelcomeBack, EnumADState.WATCH_AD_FAILED );
 		Core.sceneManager.HideLoadingScene();
 		Debug.LogFormat("Reward failed : {0}", isUserCancel);
 	}

@@ -274,7 +274,7 @@ public class Popup_TokenExchangeStore : MonoBehaviour
 
 	protected void OnFailedCallBack(bool isUserCancel)
 	{
-		FacebookAppEventManager.AppEvent_AD(EnumADType.AD_TokenExchange, EnumADState.WATCH_AD_FINISH);
+		FacebookAppEventManager.AppEvent_AD(EnumADType.AD_TokenExchange, EnumADState.WATCH_AD_FAILED);
 		Core.sceneManager.HideLoadingScene();
 		Debug.LogFormat("Reward failed : {0}", isUserCancel);
 	}
