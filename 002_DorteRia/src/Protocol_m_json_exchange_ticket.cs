@@ -58,7 +58,7 @@ public class Protocol_m_json_exchange_ticket
 
 				Debug.Log ("Protocol_m_json_exchange_ticket / Response() / cData // " + cData);
 			
-				if (cData.result.Equals ("-1")) {
+				if (cData.result != null && cData.result.Equals ("-1")) {
 						Debug.Log (cData.result + " / Not enough Ticket");
 					 
 						GameObject.Find ("PopupManager").GetComponent<PopupManager> ().TurnOffAll ();
@@ -76,7 +76,7 @@ public class Protocol_m_json_exchange_ticket
 						return;
 				}
 
-				if (cData.result.Equals ("0")) {
+				if (cData.result != null && cData.result.Equals ("0")) {
 						Debug.Log (cData.result + " / Fail to buy pet ");					
 						
 						GameObject.Find ("PopupManager").GetComponent<PopupManager> ().TurnOffAll ();
