@@ -70,8 +70,8 @@ public class Protocol_m_json_game_data {
 
 	public static void RequestWhenGateKeyCheck(string stage) {		
 			if (StaticSet.IS_LOG_GATE_FOCUS) { Debug.Log("RequestWhenItemUse / Request()"); }
-			System.DateTime timestamp = System.DateTime.Now.ToLocalTime();
-			System.TimeSpan diff = timestamp - new System.DateTime(1970, 1, 1, 0, 0, 0, 0).ToLocalTime();
+			System.DateTime timestamp = System.DateTime.UtcNow;
+			System.TimeSpan diff = timestamp - new System.DateTime(1970, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Utc);
 			int iTimestamp = (int) diff.TotalSeconds;
 			if (StaticSet.IS_LOG_GATE_FOCUS) { Debug.Log("Timestamp:" + iTimestamp); }
 
