@@ -53,7 +53,7 @@ public class Protocol_m_json_game_rank : MonoBehaviour {
 				
 				if (StaticSet.IS_LOG_PROTOCOL) { Debug.Log("linfo.player_id : " + linfo.player_id); }
 				
-				if(fbFriends.FB_FRIENDS_Dic.Count > 0) {
+				if(sb.Length > 0) {
 						fb_friends_list = sb.ToString(0, sb.Length);
 				}
 				data_Network.Properties.Add("app_users", fb_friends_list);
@@ -78,12 +78,12 @@ public static void Response (string resData) {
 		}	
 	
 		JSON_Game_Rank cData = JsonFx.Json.JsonReader.Deserialize<JSON_Game_Rank>(resData);
-		if (StaticSet.IS_LOG_PROTOCOL) { Debug.Log("cData.network_result : " + cData.network_result); }
+		if (StaticSet.IS_LOG_PROTOCOL) { Debug.Log("cData.network_result : " + (cData != null ? cData.network_result : null)); }
 		
 		if (cData != null) {
 				DorteRia.LocalData.GAME_RANK gameRank = new DorteRia.LocalData.GAME_RANK();
 				gameRank.GAME_RANK_Dic = new Dictionary<string, GAME_RANK_ITEM>();
-				for (int i = 0; i < cData.rank.Length; i++) {
+				for (int i = 0; cData.rank != null && i < cData.rank.Length; i++) {
 						DorteRia.LocalData.GAME_RANK_ITEM gameRankItem = new DorteRia.LocalData.GAME_RANK_ITEM();
 						gameRankItem.uid = cData.rank[i].uid;
 						gameRankItem.score = cData.rank[i].score;
