@@ -8,6 +8,7 @@ public class Protocol_m_json_gift_get : MonoBehaviour {
 
 	private static int receiveCount;//0811 함수사이의 데이터 흐름 문제로 static으로 처리
 	private static string type; //0811 함수사이의 데이터 흐름 문제로 static으로 처리
+	private static Queue<string> pendingTypes = new Queue<string>();
 
 	public static readonly string ActionType_Receive = "rev";
     public static readonly string SendType_Heart = "heart";
@@ -46,6 +47,7 @@ public class Protocol_m_json_gift_get : MonoBehaviour {
 			}
 
 			    type = sendType; //다른 함수에서 사용 
+			    pendingTypes.Enqueue(sendType);
 					
             if (StaticSet.IS_LOG_PROTOCOL)
             {
@@ -286,6 +288,10 @@ public class Protocol_m_json_gift_get : MonoBehaviour {
 
     public static void Response(string resData)
     {
+        if (pendingTypes.Count > 0)
+        {
+            type = pendingTypes.Dequeue();
+        }
         if (StaticSet.IS_LOG_PROTOCOL)
         {
 			Debug.Log("Protocol_m_json_gift_get / Response() / resData // " + resData + "/ type // " + type);
