@@ -97,6 +97,7 @@ public class Stage_X : MonoBehaviour
 				} else {
 						for (int i = 0; i < cloudArr.Length; i++) {
 								if (cloudArr [i] != null) {
+										HOTween.Kill (cloudArr [i].transform);
 										PoolManager.Pools ["PoolManager"].Despawn (cloudArr [i].transform);
 										cloudArr [i] = null;
 								}

@@ -213,6 +213,7 @@ namespace DorteRia.Tests
                 (level["star_point_1"], level["star_point_2"], level["star_point_3"]) = ("90000", "95000", "99000");
                 spec["version"] = 2;
             });
+            Random.InitState(1);
             PlayOut();
             Assert.Equal(PopupManager.PopupType.FailedLowPoint, Core.popupManager.currentPopupType);
             Assert.Contains("textScoreStar \"90,000\"", Host.Show("Popups/Popup_fail_LowPoint(Clone)001"));
