@@ -568,7 +568,6 @@ public class GameUtilsForWorldMap : MonoBehaviour
             Debug.Log("CheckIsOnGate / uinfo.gid // " + uinfo.gid);
         }
 
-        // Note that the log call above only reads uinfo.gid when uinfo is not null.
         if (uinfo == null)
         {
             return false;
