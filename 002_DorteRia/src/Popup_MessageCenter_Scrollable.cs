@@ -917,8 +917,9 @@ public class Popup_MessageCenter_Scrollable : MonoBehaviour
         public void SetDic_Logic(JSON_Message_Msg msg, DictionaryType type)
         {
             // Runs across all rows of this message, so the second row's ids are keyed 6 to 10 and
-            // not again from 1.
-            int count = 0;
+            // not again from 1; it starts after the five slots of every row already built, so a
+            // second message of the same type does not repeat the keys of the first.
+            int count = index * 5;
 
             for (int i = 0; i < msg.send_uid.Length; i++)
             {

@@ -281,6 +281,12 @@ namespace DorteRia.Tests
             Open();
             Assert.Contains("Badge \"2\"", Host.Show("WorldMap/Btn_Message"));
             Assert.Equal(6, Host.Show("Popups").Split("PictureSlot").Length - 1);
+
+            // A server may list two heart gifts as two messages: each gets its row.
+            JSON_Message_Msg Gift(string from) => new JSON_Message_Msg { action = "send", type = "heart", send_uid = new[] { from } };
+            Core.popupManager.messageCenterPopup_Scrollable.GetComponent<Popup_MessageCenter_Scrollable>()
+                .SetPopup(new JSON_Message { msg = new[] { Gift(anna.FacebookId), Gift(bo.FacebookId) } });
+            Assert.Equal(2, Host.Show("Popups").Split("Thank your friends").Length - 1);
         }
     
         [Fact]
