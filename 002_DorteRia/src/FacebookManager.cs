@@ -78,7 +78,7 @@ public class FacebookManager : MonoBehaviour
 	public delegate void LF_CB_DEL ();
 	
 	/// <summary>
-	/// Invoked once at the end of CheckPermissions_CallFBLogin_Friends and then cleared.
+	/// Invoked once by the reply in CheckPermissions_CallFBLogin_Friends and then cleared.
 	/// </summary>
 	public LF_CB_DEL LF_CB;
 
@@ -275,8 +275,8 @@ public class FacebookManager : MonoBehaviour
 
 	/// <summary>
 	/// Permission check after the read-permission login: if publish_actions is already granted the
-	/// login ends, otherwise a publish-permission login is started. Nothing further runs when the
-	/// reply has an error.
+	/// login ends, otherwise a publish-permission login is started. When the reply has an error,
+	/// the loading scene is hidden and nothing further runs.
 	/// </summary>
 	void CheckPermissions_CallFBLogin ()
 	{
@@ -315,6 +315,10 @@ public class FacebookManager : MonoBehaviour
 					CallFBLogin_Publish();
 				}
 			}                 
+			else
+			{
+				Core.sceneManager.HideLoadingScene();
+			}
 		}                 
 		);
 		
@@ -394,14 +398,12 @@ public class FacebookManager : MonoBehaviour
 
 			}
 
-			
+			// LF_CB runs from the reply, once the flags show the new answer; it is then cleared so
+			// it runs once.
+			LF_CB();
+			LF_CB = null;
 		}                 
 		);
-
-		// LF_CB runs right after the request is issued, not from its reply, so the flags may not
-		// yet show the new answer; it is then cleared so it runs once.
-		LF_CB();
-		LF_CB = null;
 	}
 
 	/// <summary>
