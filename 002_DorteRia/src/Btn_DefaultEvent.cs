@@ -140,7 +140,7 @@ public class Btn_DefaultEvent : MonoBehaviour
         yield break;
     }
     /// <summary>
-    /// Re-anchors the button to the upper-left corner with the same pixel offset; the collider and
+    /// Re-anchors the button to the upper-right corner with Start's pixel offset; the collider and
     /// the timer are left as they are.
     /// </summary>
     public void Force_Start()
@@ -150,7 +150,7 @@ public class Btn_DefaultEvent : MonoBehaviour
             Debug.Log("Btn_DefaultEvent / Force_Start");
         }
         GetComponent<tk2dCameraAnchor>().AnchorCamera = GameObject.Find("MainCamera2d").GetComponent<Camera>();
-        GetComponent<tk2dCameraAnchor>().AnchorPoint = tk2dBaseSprite.Anchor.UpperLeft;
+        GetComponent<tk2dCameraAnchor>().AnchorPoint = tk2dBaseSprite.Anchor.UpperRight;
         float iPhoneXMargin = iPhoneXUIPositionSetter.iPhoneXMargin(true);
         GetComponent<tk2dCameraAnchor>().AnchorOffsetPixels = new Vector2(-73f, -450f + iPhoneXMargin);
 
